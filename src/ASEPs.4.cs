@@ -1,0 +1,930 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.ServiceProcess;
+using Microsoft.Win32;
+using CalnoVik.Utilities;
+
+namespace CalnoVik
+{
+    internal sealed partial class ASEPs
+    {
+        /// <summary>
+        /// Lists the Start Menu files whose names end in one of three suffixes. Each extra location
+        /// is optional. Its own try/catch means an unreadable or missing folder skips just that
+        /// folder and never stops the others.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetStartMenuShortcuts(bool topDirectoryOnly)
+        {
+            List<string> allFiles = new List<string>();
+            List<string> shortcuts = new List<string>();
+            try
+            {
+                foreach (string file in
+                    Directory.GetFiles(
+                        Environment.GetFolderPath(
+                            Environment.SpecialFolder.StartMenu),
+                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101280),
+                        ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
+                {
+                    allFiles.Add(file);
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101290)))
+                    {
+                        foreach (string file in
+                            Directory.GetFiles(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101380),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101470),
+                                ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
+                        {
+                            if (!shortcuts.Contains(file))
+                            {
+                                allFiles.Add(file);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101480)))
+                    {
+                        foreach (string file in
+                            Directory.GetFiles(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101576),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101672),
+                                ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
+                        {
+                            if (!shortcuts.Contains(file))
+                            {
+                                allFiles.Add(file);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101682) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101738)))
+                    {
+                        foreach (string file in
+                            Directory.GetFiles(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101764) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101820),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101846),
+                                ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
+                        {
+                            if (!allFiles.Contains(file))
+                            {
+                                shortcuts.Add(file);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101856)))
+                    {
+                        foreach (string file in
+                            Directory.GetFiles(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101964),
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102072),
+                            ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
+                        {
+                            if (!allFiles.Contains(file))
+                            {
+                                shortcuts.Add(file);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102082) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102104)))
+                    {
+                        foreach (string file in
+                            Directory.GetFiles(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102222) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102244),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102362),
+                                ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
+                        {
+                            if (!allFiles.Contains(file))
+                            {
+                                shortcuts.Add(file);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102372) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102394)))
+                    {
+                        foreach (string file in
+                            Directory.GetFiles(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102556) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102578),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102740),
+                                ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
+                        {
+                            if (!allFiles.Contains(file))
+                            {
+                                shortcuts.Add(file);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                // Only files that were gathered in allFiles and pass this suffix filter are
+                // returned as shortcuts. ToLower makes the suffix test case-insensitive.
+                foreach (string file in allFiles)
+                {
+                    if (file.ToLower().EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102750))
+                        || file.ToLower().EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102762))
+                        || file.ToLower().EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102774)))
+                    {
+                        shortcuts.Add(file);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // On any failure outside the per-folder guards the error is logged and the list
+                // built so far is returned, so callers always get a list and never null.
+                Program.vBSIa03tcJ(
+                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102786),
+                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102800),
+                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102854),
+                ex);
+            }
+
+            return shortcuts;
+        }
+
+        /// <summary>
+        /// Returns the files at the top of the user's Start Menu plus matching subdirectories from
+        /// other locations. Files and directories are mixed in one list. Each extra location is
+        /// guarded on its own so one failure does not stop the rest.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetStartMenuEntries()
+        {
+            List<string> entries = new List<string>();
+
+            try
+            {
+                foreach (string file in
+                    Directory.GetFiles(
+                        Environment.GetFolderPath(
+                        Environment.SpecialFolder.StartMenu)))
+                {
+                    entries.Add(file);
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102872)))
+                    {
+                        foreach (string directory in
+                            Directory.GetDirectories(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102962),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103052),
+                                SearchOption.AllDirectories))
+                        {
+                            // Each path is added only once, even if several locations return the
+                            // same directory.
+                            if (!entries.Contains(directory))
+                            {
+                                entries.Add(directory);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103062)))
+                    {
+                        foreach (string directory in
+                            Directory.GetDirectories(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103158),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103254),
+                                SearchOption.AllDirectories))
+                        {
+                            if (!entries.Contains(directory))
+                            {
+                                entries.Add(directory);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                try
+                {
+                    if (Directory.Exists(
+                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103264) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103320)))
+                    {
+                        foreach (string directory in
+                            Directory.GetDirectories(
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103346) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103400),
+                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103426),
+                                SearchOption.AllDirectories))
+                        {
+                            if (!entries.Contains(directory))
+                            {
+                                entries.Add(directory);
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.vBSIa03tcJ(
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103436),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103450),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103500),
+                    ex);
+            }
+
+            return entries;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool ContainsFileHash(List<string> ASEPList, string fileHash)
+        {
+            bool found = false;
+
+            try
+            {
+                foreach (string filePath in ASEPList)
+                {
+                    if (FileSystemUtils.iIw3RCu97B(filePath, fileHash, false) == true)
+                    {
+                        found = true;
+                        break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.vBSIa03tcJ(
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103518),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103532),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103560),
+                    ex);
+            }
+
+            return found;
+        }
+
+        /// <summary>
+        /// Convenience overload. The empty hash means no filter, and the null aseps means no
+        /// ASEPObjects are built, so only the path list is produced.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetServiceASEPs()
+        {
+            List<ASEPObject> aseps = null;
+
+            return GetServiceASEPs("", ref aseps);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetServiceASEPs(string checkHash, ref List<ASEPObject> aseps)
+        {
+            List<string> filePaths = new List<string>();
+
+            try
+            {
+                foreach (ServiceController service in
+                    ServiceController.GetServices(Environment.MachineName))
+                {
+                    string imagePath =
+                        RegistryUtils.qDEk4dFS2w(
+                        Registry.LocalMachine,
+                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103578) + service.ServiceName,
+                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103650));
+                    // The raw registry value may not be a usable path, so it is normalised here
+                    // before File.Exists is asked about it.
+                    imagePath = FileSystemUtils.gXO3BE2kj8(imagePath);
+
+                    if (File.Exists(imagePath))
+                    {
+                        // && binds tighter than ||, so this reads as (hash wanted and equal) or
+                        // (no hash wanted). Short-circuiting means the file is hashed only when
+                        // checkHash is non-empty, which keeps a plain listing from reading every
+                        // image file.
+                        if ((checkHash.Length > 0)
+                            && (FileSystemUtils.fK83JJluSn(imagePath) == checkHash)
+                            || (checkHash.Length == 0))
+                        {
+                            // Paths are lower-cased so callers can compare entries from different
+                            // sources with plain string equality.
+                            filePaths.Add(imagePath.ToLower());
+
+                            if (aseps != null)
+                            {
+                                ASEPObject asep = new ASEPObject();
+                                asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103672);
+                                asep.FilePath = imagePath.ToLower();
+                                asep.DisplayName = service.DisplayName;
+                                asep.ASEPID = service.ServiceName;
+                                asep.ExtraData1 = ServiceUtils.getServiceDescription(service.ServiceName);
+                                asep.ExtraData2 = service.ServiceType.ToString();
+
+                                // Only Stopped is mapped to Disabled. Any other status, such as
+                                // paused or pending, leaves State at its default.
+                                if (service.Status == ServiceControllerStatus.Stopped)
+                                {
+                                    asep.State = ASEPObject.States.Disabled;
+                                }
+
+                                aseps.Add(asep);
+                            }
+                        }
+                    }
+
+                    // Each ServiceController is disposed as soon as its entry has been handled,
+                    // instead of waiting for the whole array to be released.
+                    service.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.vBSIa03tcJ(
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103692),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103706),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103732),
+                    ex);
+            }
+
+            return filePaths;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetDriverASEPs()
+        {
+            List<ASEPObject> aseps = null;
+
+            return GetDriverASEPs("", ref aseps);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetDriverASEPs(string checkHash, ref List<ASEPObject> aseps)
+        {
+            List<string> filePaths = new List<string>();
+
+            try
+            {
+                foreach (ServiceController device in
+                    ServiceController.GetDevices(Environment.MachineName))
+                {
+                    string imagePath =
+                        RegistryUtils.qDEk4dFS2w(
+                        Registry.LocalMachine,
+                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103750) + device.ServiceName,
+                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103822));
+                    imagePath = FileSystemUtils.gXO3BE2kj8(imagePath);
+
+                    // If the registered image path does not resolve to a file, a second path is
+                    // tried. It is built from the System folder, the fixed parts and the driver's
+                    // service name. Drivers that match neither path are left out.
+                    if (!File.Exists(imagePath))
+                    {
+                        imagePath =
+                            Environment.GetFolderPath(Environment.SpecialFolder.System)
+                            + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103844)
+                            + device.ServiceName
+                            + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103866);
+                        imagePath = FileSystemUtils.gXO3BE2kj8(imagePath);
+                    }
+
+                    if (File.Exists(imagePath))
+                    {
+                        if ((checkHash.Length > 0)
+                            && (FileSystemUtils.fK83JJluSn(imagePath) == checkHash)
+                            || (checkHash.Length == 0))
+                        {
+                            filePaths.Add(imagePath.ToLower());
+
+                            if (aseps != null)
+                            {
+                                ASEPObject asep = new ASEPObject();
+                                asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103878);
+                                asep.FilePath = imagePath.ToLower();
+                                asep.DisplayName = device.DisplayName;
+                                asep.ASEPID = device.ServiceName;
+                                asep.ExtraData1 = ServiceUtils.getServiceDescription(device.ServiceName);
+                                asep.ExtraData2 = device.ServiceType.ToString();
+
+                                if (device.Status == ServiceControllerStatus.Stopped)
+                                {
+                                    asep.State = ASEPObject.States.Disabled;
+                                }
+
+                                aseps.Add(asep);
+                            }
+                        }
+                    }
+
+                    device.Dispose();
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.vBSIa03tcJ(
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103896),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103910),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103934),
+                    ex);
+            }
+
+            return filePaths;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetStartupFolderASEPs()
+        {
+            List<ASEPObject> aseps = null;
+
+            return GetStartupFolderASEPs("", ref aseps);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetStartupFolderASEPs(
+            string checkHash,
+            ref List<ASEPObject> aseps)
+        {
+            // A null resources list turns off broken-link reporting in the full overload.
+            List<ResourceObjectFilePath> resources = null;
+            return GetStartupFolderASEPs(checkHash, ref aseps, ref resources);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetStartupFolderASEPs(
+            string checkHash,
+            ref List<ASEPObject> aseps,
+            ref List<ResourceObjectFilePath> resources)
+        {
+            List<string> filePaths = new List<string>();
+
+            try
+            {
+                // Candidate folders are de-duplicated, because some of these locations can resolve
+                // to the same path and would otherwise be scanned twice.
+                List<string> folders = new List<string>();
+
+                string startupFolder =
+                    Environment.GetFolderPath(Environment.SpecialFolder.Startup);
+                if (!folders.Contains(startupFolder))
+                {
+                    folders.Add(startupFolder);
+                }
+
+                string startMenuFolder =
+                    Environment.GetFolderPath(Environment.SpecialFolder.StartMenu);
+                if (!folders.Contains(startMenuFolder))
+                {
+                    folders.Add(startMenuFolder);
+                }
+
+                string localFolder =
+                Path.Combine(
+                    Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103952));
+                if (!folders.Contains(localFolder))
+                {
+                    folders.Add(localFolder);
+                }
+
+                string roamingFolder =
+                    Path.Combine(
+                    Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104046));
+                if (!folders.Contains(roamingFolder))
+                {
+                    folders.Add(roamingFolder);
+                }
+
+                foreach (string folder in folders)
+                {
+                    // A folder that does not exist is skipped silently. An error inside an
+                    // existing folder falls through to the outer catch and ends the whole scan.
+                    if (Directory.Exists(folder))
+                    {
+                        string[] files = Directory.GetFiles(folder);
+                        foreach (string file in files)
+                        {
+                            // Files with this suffix are ignored entirely. Every other file in the
+                            // folder counts as an entry.
+                            if ((file != null) &&
+                                (!file.ToLower()
+                                .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104140))))
+                            {
+                                if (File.Exists(file))
+                                {
+                                    string targetPath = "";
+
+                                    // Only files with this suffix are treated as links and
+                                    // resolved. Any other file is its own target.
+                                    if (file.ToLower()
+                                        .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104166)))
+                                    {
+                                        targetPath = FileSystemUtils.lCl3EcV5HS(file, false);
+
+                                        if (resources != null)
+                                        {
+                                            // A broken link is recorded even when checkHash is
+                                            // set, because the check comes before hash filtering.
+                                            // The broken link itself never reaches filePaths.
+                                            if (!File.Exists(targetPath))
+                                            {
+                                                resources.Add(new
+                                                    ResourceObjectFilePath(file));
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        targetPath = file;
+                                    }
+
+                                    if (File.Exists(targetPath))
+                                    {
+                                        // The hash is taken of the file found in the folder, not
+                                        // of the resolved target. For a link, checkHash must
+                                        // therefore match the link file itself.
+                                        if ((checkHash.Length > 0)
+                                        && (FileSystemUtils.fK83JJluSn(file) == checkHash)
+                                        || (checkHash.Length == 0))
+                                        {
+                                            filePaths.Add(targetPath.ToLower());
+
+                                            if (aseps != null)
+                                            {
+                                                ASEPObject asep = new ASEPObject();
+                                                asep.ASEP =
+                                                  e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104178);
+                                                asep.FilePath = targetPath.ToLower();
+                                                asep.DisplayName =
+                                                    FileSystemUtils.Pwk7VE1eIZ(targetPath);
+                                                // Startup folder entries have no identifier, so
+                                                // ASEPID and ExtraData2 are left empty rather than
+                                                // null.
+                                                asep.ASEPID = "";
+                                                asep.ExtraData1 =
+                                                    FileSystemUtils.iAF7w0TK4B(file);
+                                                asep.ExtraData2 = "";
+
+                                                aseps.Add(asep);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.vBSIa03tcJ(
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104214),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104228),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104270),
+                    ex);
+            }
+
+            return filePaths;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetCommonStartupFolderASEPs()
+        {
+            List<ASEPObject> aseps = null;
+
+            return GetCommonStartupFolderASEPs("", ref aseps);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetCommonStartupFolderASEPs(
+            string checkHash,
+            ref List<ASEPObject> aseps)
+        {
+            List<ResourceObjectFilePath> resources = null;
+
+            return GetCommonStartupFolderASEPs(checkHash, ref aseps, ref resources);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetCommonStartupFolderASEPs(
+            string checkHash,
+            ref List<ASEPObject> aseps,
+            ref List<ResourceObjectFilePath> resources)
+        {
+            List<string> filePaths = new List<string>();
+
+            try
+            {
+                List<string> folders = new List<string>();
+
+                string commonStartupFolder = FileSystemUtils.H7g7BjCLLx();
+                if (!folders.Contains(commonStartupFolder))
+                {
+                    folders.Add(commonStartupFolder);
+                }
+
+                string otherFolder = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104288);
+                if (!folders.Contains(otherFolder))
+                {
+                    folders.Add(otherFolder);
+                }
+
+                foreach (string folder in folders)
+                {
+                    if (Directory.Exists(folder))
+                    {
+                        string[] files = Directory.GetFiles(folder);
+                        foreach (string file in files)
+                        {
+                            if ((file != null)
+                                && (!file.ToLower()
+                                .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104412))))
+                            {
+                                if (File.Exists(file))
+                                {
+                                    string targetPath = "";
+
+                                    if (file.ToLower()
+                                        .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104438)))
+                                    {
+                                        targetPath = FileSystemUtils.lCl3EcV5HS(file, false);
+
+                                        if (resources != null)
+                                        {
+                                            if (!File.Exists(targetPath))
+                                            {
+                                                resources.Add(new
+                                                    ResourceObjectFilePath(file));
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        targetPath = file;
+                                    }
+
+                                    if (File.Exists(targetPath))
+                                    {
+                                        if ((checkHash.Length > 0)
+                                            && (FileSystemUtils.fK83JJluSn(file) == checkHash)
+                                            || (checkHash.Length == 0))
+                                        {
+                                            filePaths.Add(targetPath.ToLower());
+
+                                            if (aseps != null)
+                                            {
+                                                ASEPObject asep = new ASEPObject();
+                                                asep.ASEP =
+                                                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104450);
+                                                asep.FilePath = targetPath.ToLower();
+                                                asep.DisplayName =
+                                                    FileSystemUtils.Pwk7VE1eIZ(targetPath);
+                                                asep.ASEPID = "";
+                                                asep.ExtraData1 =
+                                                    FileSystemUtils.iAF7w0TK4B(file);
+                                                asep.ExtraData2 = "";
+
+                                                aseps.Add(asep);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.vBSIa03tcJ(
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104486),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104500),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104550),
+                    ex);
+            }
+
+            return filePaths;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetRegistryASEPs(
+            string keyName,
+            Microsoft.Win32.RegistryKey baseKey,
+            string subKey)
+        {
+            List<ASEPObject> aseps = null;
+
+            return GetRegistryASEPs(keyName, baseKey, subKey, "", ref aseps);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetRegistryASEPs(
+            string keyName,
+            Microsoft.Win32.RegistryKey baseKey,
+            string subKey,
+            string checkHash,
+            ref List<ASEPObject> aseps)
+        {
+            // A null resources list means dangling registry values are dropped instead of
+            // reported.
+            List<ResourceObjectRegistryValue> resources = null;
+
+            return GetRegistryASEPs(keyName, baseKey, subKey, checkHash, ref aseps, ref resources);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetRegistryASEPs(
+            string keyName,
+            Microsoft.Win32.RegistryKey baseKey,
+            string subKey,
+            string checkHash,
+            ref List<ASEPObject> aseps,
+            ref List<ResourceObjectRegistryValue> resources)
+        {
+            List<string> filePaths = new List<string>();
+
+            try
+            {
+                string[] valueNames =
+                    RegistryUtils.PQN8AWqAmt(baseKey, subKey);
+                foreach (string valueName in valueNames)
+                {
+                    if (valueName != null)
+                    {
+                        string value =
+                        RegistryUtils.qDEk4dFS2w(baseKey, subKey, valueName);
+
+                        string filePath = value;
+
+                        // Values of two characters or fewer are skipped without being reported,
+                        // because they are too short to name a file.
+                        if (filePath.Length > 2)
+                        {
+                            // The stored value may carry arguments or quotes. The path is
+                            // extracted from it first, and File.Exists and hashing are applied to
+                            // the extracted path.
+                            filePath = FileSystemUtils.tVO3C2bQ0u(filePath, false, false);
+
+                            if (File.Exists(filePath))
+                            {
+                                if ((checkHash.Length > 0)
+                                && (FileSystemUtils.fK83JJluSn(filePath) == checkHash)
+                                || (checkHash.Length == 0))
+                                {
+                                    filePaths.Add(filePath.ToLower());
+
+                                    if (aseps != null)
+                                    {
+                                        ASEPObject asep = new ASEPObject();
+                                        asep.ASEP = keyName;
+                                        asep.FilePath = filePath.ToLower();
+                                        asep.DisplayName = valueName;
+                                        // ASEPID keeps a form derived from the full raw value,
+                                        // while FilePath holds only the extracted path.
+                                        asep.ASEPID =
+                                          FileSystemUtils.iAF7w0TK4B(value);
+                                        asep.ExtraData1 = "";
+                                        asep.ExtraData2 = "";
+
+                                        aseps.Add(asep);
+                                    }
+                                }
+                            }
+                            else
+                            {
+                                if (resources != null)
+                                {
+                                    resources.Add(
+                                    new ResourceObjectRegistryValue(baseKey,
+                                        subKey,
+                                        valueName,
+                                        value));
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // The log message includes keyName so a failure can be traced to the key that was
+                // being read. The paths collected before the failure are still returned.
+                Program.vBSIa03tcJ(
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104568),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104582),
+                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104644) + keyName,
+                    ex);
+            }
+
+            return filePaths;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetLocalMachineRegistryASEPs()
+        {
+            List<ASEPObject> aseps = null;
+
+            return GetLocalMachineRegistryASEPs("", ref aseps);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetLocalMachineRegistryASEPs(
+            string checkHash,
+            ref List<ASEPObject> aseps)
+        {
+            List<ResourceObjectRegistryValue> resources = null;
+
+            return GetLocalMachineRegistryASEPs(checkHash, ref aseps, ref resources);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetLocalMachineRegistryASEPs(
+            string checkHash,
+            ref List<ASEPObject> aseps,
+            ref List<ResourceObjectRegistryValue> resources)
+        {
+            // HKLM
+            List<string> currentASEPs =
+                ASEPs.GetRegistryASEPs(
+                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104672),
+                Registry.LocalMachine,
+                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104728),
+                checkHash, ref aseps, ref resources);
+            currentASEPs.AddRange(ASEPs.GetRegistryASEPs(
+                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104822),
+                Registry.LocalMachine,
+                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104878),
+                checkHash, ref aseps, ref resources));
+            return currentASEPs;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetAdditionalRegistryASEPs()
+        {
+            List<ASEPObject> aseps = null;
+
+            return GetAdditionalRegistryASEPs("", ref aseps);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetAdditionalRegistryASEPs(
+            string checkHash,
+            ref List<ASEPObject> aseps)
+        {
+            List<ResourceObjectRegistryValue> resources = null;
+
+            return mfdsWQZO2N(checkHash, ref aseps, ref resources);
+        }
+    }
+}

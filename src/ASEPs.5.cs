@@ -1,0 +1,400 @@
+using System;
+using System.IO;
+using System.Management;
+using System.ServiceProcess;
+using Microsoft.Win32;
+using CalnoVik.Utilities;
+using System.Collections.Generic;
+using Microsoft.Win32.TaskScheduler;
+
+namespace CalnoVik
+{
+    internal sealed partial class ASEPs
+    {
+        /// <summary>
+        /// Scans two LocalMachine locations and returns their files concatenated, first location
+        /// first. Both ref lists may be null, in which case details and orphans are not collected.
+        /// This is the only overload of this group shown.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles1(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            // Each call appends into the same ref lists, so records from both locations accumulate
+            // in scan order.
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(104996), Registry.LocalMachine, ProtectedStrings.Get(105060), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(105162), Registry.LocalMachine, ProtectedStrings.Get(105226), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        /// <summary>
+        /// Parameterless form: no filter and no detail or orphan collection, just the file list.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles2()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetLocalMachineAsepFiles2("", ref asepObjects);
+        }
+        /// <summary>
+        /// Passes a null orphan list, so missing targets are ignored while details may still be
+        /// gathered.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles2(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetLocalMachineAsepFiles2(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        /// <summary>
+        /// Same two-location pattern as group 1, appending into shared lists.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles2(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(105352), Registry.LocalMachine, ProtectedStrings.Get(105426), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(105540), Registry.LocalMachine, ProtectedStrings.Get(105614), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        /// <summary>
+        /// No filter and no detail or orphan collection.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles3()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetLocalMachineAsepFiles3("", ref asepObjects);
+        }
+        public static List<string> GetLocalMachineAsepFiles3(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetLocalMachineAsepFiles3(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        /// <summary>
+        /// Two further LocalMachine locations, combined in order.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles3(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(105752), Registry.LocalMachine, ProtectedStrings.Get(105820), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(105926), Registry.LocalMachine, ProtectedStrings.Get(105994), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        public static List<string> GetLocalMachineAsepFiles4()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetLocalMachineAsepFiles4("", ref asepObjects);
+        }
+        public static List<string> GetLocalMachineAsepFiles4(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetLocalMachineAsepFiles4(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        /// <summary>
+        /// Two further LocalMachine locations, combined in order.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles4(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(106124), Registry.LocalMachine, ProtectedStrings.Get(106196), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(106306), Registry.LocalMachine, ProtectedStrings.Get(106378), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        public static List<string> GetLocalMachineAsepFiles5()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetLocalMachineAsepFiles5("", ref asepObjects);
+        }
+        public static List<string> GetLocalMachineAsepFiles5(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetLocalMachineAsepFiles5(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        /// <summary>
+        /// Two further LocalMachine locations, combined in order.
+        /// </summary>
+        public static List<string> GetLocalMachineAsepFiles5(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(106512), Registry.LocalMachine, ProtectedStrings.Get(106592), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(106710), Registry.LocalMachine, ProtectedStrings.Get(106790), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        /// <summary>
+        /// CurrentUser counterpart with an empty filter, so every existing file is returned.
+        /// </summary>
+        public static List<string> GetCurrentUserAsepFiles1()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetCurrentUserAsepFiles1("", ref asepObjects);
+        }
+        public static List<string> GetCurrentUserAsepFiles1(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetCurrentUserAsepFiles1(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        /// <summary>
+        /// Both locations are read from the current user's hive, so results depend on which account
+        /// runs the scan.
+        /// </summary>
+        public static List<string> GetCurrentUserAsepFiles1(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(106932), Registry.CurrentUser, ProtectedStrings.Get(106988), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(107082), Registry.CurrentUser, ProtectedStrings.Get(107138), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        public static List<string> GetCurrentUserAsepFiles2()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetCurrentUserAsepFiles2("", ref asepObjects);
+        }
+        public static List<string> GetCurrentUserAsepFiles2(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetCurrentUserAsepFiles2(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        public static List<string> GetCurrentUserAsepFiles2(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(107256), Registry.CurrentUser, ProtectedStrings.Get(107320), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(107422), Registry.CurrentUser, ProtectedStrings.Get(107486), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        public static List<string> GetCurrentUserAsepFiles3()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetCurrentUserAsepFiles3("", ref asepObjects);
+        }
+        public static List<string> GetCurrentUserAsepFiles3(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetCurrentUserAsepFiles3(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        public static List<string> GetCurrentUserAsepFiles3(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(107612), Registry.CurrentUser, ProtectedStrings.Get(107686), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(107800), Registry.CurrentUser, ProtectedStrings.Get(107874), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        public static List<string> GetCurrentUserAsepFiles4()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetCurrentUserAsepFiles4("", ref asepObjects);
+        }
+        public static List<string> GetCurrentUserAsepFiles4(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetCurrentUserAsepFiles4(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        public static List<string> GetCurrentUserAsepFiles4(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(108012), Registry.CurrentUser, ProtectedStrings.Get(108080), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(108186), Registry.CurrentUser, ProtectedStrings.Get(108254), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        public static List<string> GetCurrentUserAsepFiles5()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetCurrentUserAsepFiles5("", ref asepObjects);
+        }
+        public static List<string> GetCurrentUserAsepFiles5(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetCurrentUserAsepFiles5(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        public static List<string> GetCurrentUserAsepFiles5(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = CollectRegistryValueFiles(ProtectedStrings.Get(108384), Registry.CurrentUser, ProtectedStrings.Get(108452), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(CollectRegistryValueFiles(ProtectedStrings.Get(108562), Registry.CurrentUser, ProtectedStrings.Get(108630), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            return files;
+        }
+        /// <summary>
+        /// Returns only paths, since both detail and orphan lists are null.
+        /// </summary>
+        public static List<string> GetSubKeyAsepFiles()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetSubKeyAsepFiles("", ref asepObjects);
+        }
+        public static List<string> GetSubKeyAsepFiles(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryKey> orphanedEntries = null;
+            return GetSubKeyAsepFiles(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        /// <summary>
+        /// Orphans here are whole registry keys, unlike the value-based overloads, because each
+        /// entry is a subkey.
+        /// </summary>
+        public static List<string> GetSubKeyAsepFiles(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> orphanedEntries)
+        {
+            List<string> files = new List<string>();
+            // Any exception in the scan, including a null fileNameFilter failing at .Length, is
+            // logged below and swallowed. The caller then gets whatever files were collected
+            // before the failure, possibly an empty list.
+            try
+            {
+                // Order matters for the returned list. LocalMachine locations are scanned before
+                // CurrentUser ones.
+                List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, ProtectedStrings.Get(108764)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, ProtectedStrings.Get(108914)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, ProtectedStrings.Get(109088)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, ProtectedStrings.Get(109238)));
+                RegistryKey hive;
+                string keyPath;
+                String[] entries;
+                string filePath;
+                ASEPObject asepObject;
+                foreach (KeyValuePair<RegistryKey, string> location in locations)
+                {
+                    hive = location.Key;
+                    keyPath = location.Value;
+                    entries = RegistryUtils.GetSubKeyNames(hive, keyPath);
+                    foreach (string entry in entries)
+                    {
+                        // Null names are skipped, so ResolveFilePath and File.Exists never see
+                        // them.
+                        if (entry != null)
+                        {
+                            // Subkey names are treated as file paths and resolved before the
+                            // existence check. A name that resolves to a missing file is not
+                            // listed.
+                            filePath = FileSystemUtils.ResolveFilePath(entry);
+                            if (File.Exists(filePath))
+                            {
+                                // && binds tighter than ||, so this reads as "filter matches the
+                                // file name, or there is no filter". An empty filter keeps every
+                                // existing file. A non-empty filter must equal the bare file name
+                                // exactly, with ordinary case-sensitive string equality, and is
+                                // compared before the path is lower-cased.
+                                if (fileNameFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileNameFilter || fileNameFilter.Length == 0)
+                                {
+                                    // Paths are stored lower-cased, and nothing here removes
+                                    // duplicates. The same file found under two locations appears
+                                    // twice.
+                                    files.Add(filePath.ToLower());
+                                    // A null asepObjects means the caller only wants the path
+                                    // list, so no detail records are built. A non-null list is
+                                    // appended to, never replaced.
+                                    if (asepObjects != null)
+                                    {
+                                        asepObject = new ASEPObject();
+                                        asepObject.ASEP = ProtectedStrings.Get(109412);
+                                        asepObject.FilePath = filePath.ToLower();
+                                        asepObject.DisplayName = entry;
+                                        // The ID is derived from the subkey name, not the resolved
+                                        // path. Two locations holding the same subkey name
+                                        // therefore get the same ID.
+                                        asepObject.ASEPID = ComputeAsepId(entry);
+                                        // Reads the default-named value of the entry's own subkey,
+                                        // so the lookup path is the location path, a separator and
+                                        // the entry name.
+                                        asepObject.ExtraData1 = RegistryUtils.GetValue(hive, keyPath + ProtectedStrings.Get(109428) + entry, "");
+                                        // Records which hive the entry came from, since the same
+                                        // scan covers both LocalMachine and CurrentUser.
+                                        asepObject.ExtraData2 = hive.Name.ToString();
+                                        asepObjects.Add(asepObject);
+                                    }
+                                }
+                            }
+                            else if (orphanedEntries != null)
+                            {
+                                // The orphan is identified by the full subkey path under the same
+                                // hive, so it can later be addressed as a key.
+                                orphanedEntries.Add(new ResourceObjectRegistryKey(hive, keyPath + ProtectedStrings.Get(109434) + entry));
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.LogError(ProtectedStrings.Get(109440), ProtectedStrings.Get(109454), ProtectedStrings.Get(109476), ex);
+            }
+            return files;
+        }
+        /// <summary>
+        /// Returns only paths, with no details or orphans.
+        /// </summary>
+        public static List<string> GetValueNameAsepFiles()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetValueNameAsepFiles("", ref asepObjects);
+        }
+        public static List<string> GetValueNameAsepFiles(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        {
+            List<ResourceObjectRegistryValue> orphanedEntries = null;
+            return GetValueNameAsepFiles(fileNameFilter, ref asepObjects, ref orphanedEntries);
+        }
+        /// <summary>
+        /// Each value name under the listed keys is taken as a program path.
+        /// </summary>
+        public static List<string> GetValueNameAsepFiles(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        {
+            List<string> files = new List<string>();
+            // Failures are logged and swallowed, so a partial list is returned rather than an
+            // exception.
+            try
+            {
+                // Both locations scanned here sit under LocalMachine.
+                List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, ProtectedStrings.Get(109494)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, ProtectedStrings.Get(109586)));
+                RegistryKey hive;
+                string keyPath;
+                String[] entries;
+                string filePath;
+                ASEPObject asepObject;
+                foreach (KeyValuePair<RegistryKey, string> location in locations)
+                {
+                    hive = location.Key;
+                    keyPath = location.Value;
+                    entries = RegistryUtils.GetValueNames(hive, keyPath);
+                    foreach (string entry in entries)
+                    {
+                        if (entry != null)
+                        {
+                            // Here the value names, not the value data, are the file paths.
+                            filePath = FileSystemUtils.ResolveFilePath(entry);
+                            if (File.Exists(filePath))
+                            {
+                                // Same test as the subkey scan. && binds before ||, so an empty
+                                // filter accepts everything and any other filter must equal the
+                                // file name exactly.
+                                if (fileNameFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileNameFilter || fileNameFilter.Length == 0)
+                                {
+                                    // Stored lower-cased with no de-duplication, matching the
+                                    // subkey scan.
+                                    files.Add(filePath.ToLower());
+                                    // Detail records are added only when the caller passed a list.
+                                    if (asepObjects != null)
+                                    {
+                                        asepObject = new ASEPObject();
+                                        asepObject.ASEP = ProtectedStrings.Get(109702);
+                                        asepObject.FilePath = filePath.ToLower();
+                                        asepObject.DisplayName = entry;
+                                        // The ID comes from the value name, as in the subkey scan.
+                                        asepObject.ASEPID = ComputeAsepId(entry);
+                                        asepObject.ExtraData1 = RegistryUtils.GetValue(hive, keyPath, entry);
+                                        // These locations are all under LocalMachine, so no hive
+                                        // name is recorded.
+                                        asepObject.ExtraData2 = "";
+                                        asepObjects.Add(asepObject);
+                                    }
+                                }
+                            }
+                            else if (orphanedEntries != null)
+                            {
+                                // Orphans from this scan are recorded as registry values, holding
+                                // the value name and its current data.
+                                orphanedEntries.Add(new ResourceObjectRegistryValue(Registry.LocalMachine, ProtectedStrings.Get(109726), entry, RegistryUtils.GetValue(Registry.LocalMachine, ProtectedStrings.Get(109818), entry)));
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Program.LogError(ProtectedStrings.Get(109910), ProtectedStrings.Get(109924), ProtectedStrings.Get(109954), ex);
+            }
+            return files;
+        }
+        /// <summary>
+        /// No filter and no detail collection, so only the file list is produced.
+        /// </summary>
+        public static List<string> GetAdditionalAsepFiles()
+        {
+            List<ASEPObject> asepObjects = null;
+            return GetAdditionalAsepFiles("", ref asepObjects);
+        }
+    }
+}

@@ -1,0 +1,597 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Microsoft.Win32;
+using Microsoft.Win32.TaskScheduler;
+using CalnoVik.Utilities;
+
+namespace CalnoVik
+{
+internal sealed partial class ASEPs
+{
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetClassServerEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	{
+		List<string> paths = new List<string>();
+		List<string> result;
+		try
+		{
+			string[] subKeyNames = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117362));
+			string[] array = subKeyNames;
+			foreach (string entryName in array)
+			{
+				if (entryName == null)
+				{
+					continue;
+				}
+				string serverPath = RegistryUtils.GetStringValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117422) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117484), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117492));
+				// Values of 10 characters or fewer are skipped as too short to be a usable server
+				// path. A missing value comes back as an empty string of length 0 and is dropped
+				// here too.
+				if (serverPath.Length <= 10)
+				{
+					continue;
+				}
+				string filePath = FileSystemUtils.ExpandPath(serverPath);
+				// An empty filter accepts every existing file. Otherwise the file name must equal
+				// the filter exactly, using ordinary case-sensitive string equality.
+				if (File.Exists(filePath) && ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0))
+				{
+					// Paths are stored lowercased and are not de-duplicated, so two entries naming
+					// the same file give two list items.
+					paths.Add(filePath.ToLower());
+					// A null list means the caller wants only the path list, so no ASEPObject is
+					// built.
+					if (asepObjects != null)
+					{
+						ASEPObject asepObject = new ASEPObject();
+						asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117506);
+						asepObject.FilePath = filePath.ToLower();
+						asepObject.DisplayName = entryName;
+						asepObject.ASEPID = RegistryUtils.GetStringValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117562) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117624), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117632));
+						asepObject.ExtraData1 = GetIdentifier(asepObject.ASEPID);
+						asepObject.ExtraData2 = "";
+						asepObjects.Add(asepObject);
+					}
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			// Any exception ends the whole scan. The paths gathered so far are still returned, so
+			// the result can be partial.
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117646), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117660), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117722), ex);
+		}
+		result = paths;
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetMachineValueEntries()
+	{
+		// Unfiltered scan that returns paths only: an empty filter matches every file, and a null
+		// list skips building ASEPObjects.
+		List<ASEPObject> aSEPObjectList = null;
+		return GetMachineValueEntries("", ref aSEPObjectList);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetMachineValueEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	{
+		// Passing null means entries whose file is missing are not collected.
+		List<ResourceObjectRegistryValue> resourceObjectRegistryValueList = null;
+		return GetMachineValueEntries(fileFilter, ref asepObjects, ref resourceObjectRegistryValueList);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetMachineValueEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
+	{
+		List<string> paths = new List<string>();
+		List<string> result;
+		try
+		{
+			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117740)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117884)));
+			foreach (KeyValuePair<RegistryKey, string> item in locations)
+			{
+				RegistryKey key = item.Key;
+				string value = item.Value;
+				string[] array = RegistryUtils.GetValueNames(key, value);
+				foreach (string valueName in array)
+				{
+					if (valueName == null)
+					{
+						continue;
+					}
+					// Here the value name itself is treated as the file path. The value's data is
+					// kept separately in ExtraData1.
+					string filePath = FileSystemUtils.ExpandPath(valueName);
+					if (File.Exists(filePath))
+					{
+						if ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0)
+						{
+							paths.Add(filePath.ToLower());
+							if (asepObjects != null)
+							{
+								ASEPObject asepObject = new ASEPObject();
+								asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118052);
+								asepObject.FilePath = filePath.ToLower();
+								asepObject.DisplayName = valueName;
+								asepObject.ASEPID = GetIdentifier(valueName);
+								asepObject.ExtraData1 = RegistryUtils.GetStringValue(key, value, valueName);
+								asepObject.ExtraData2 = "";
+								asepObjects.Add(asepObject);
+							}
+						}
+					}
+					else
+					{
+						// If the file does not exist, the entry is recorded only when the caller
+						// supplied a list. The value's data is captured so the entry can be shown
+						// or restored later.
+						missingEntries?.Add(new ResourceObjectRegistryValue(key, value, valueName, RegistryUtils.GetStringValue(key, value, valueName)));
+					}
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118094), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118108), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118156), ex);
+		}
+		result = paths;
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetScheduledTasks()
+	{
+		List<ASEPObject> aSEPObjectList = null;
+		return GetScheduledTasks("", ref aSEPObjectList);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetScheduledTasks(string fileFilter, ref List<ASEPObject> asepObjects)
+	{
+		// Passing null means missing tasks are not collected.
+		List<string> missingTasks = null;
+		return GetScheduledTasks(fileFilter, ref asepObjects, ref missingTasks);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetScheduledTasks(string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks)
+	{
+		List<string> result = new List<string>();
+		try
+		{
+			// The TaskService is disposed once the whole folder tree has been walked.
+			using (TaskService taskService = new TaskService())
+			{
+				// startupTriggeredOnly is false, so every enabled task qualifies regardless of
+				// trigger type.
+				result.AddRange(GetFolderTasks(taskService.RootFolder, fileFilter, ref asepObjects, ref missingTasks, startupTriggeredOnly: false));
+			}
+		}
+		catch (Exception ex)
+		{
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118174), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118188), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118226), ex);
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetFolderTasks(TaskFolder folder, string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks, bool startupTriggeredOnly)
+	{
+		List<string> paths = new List<string>();
+		List<string> result;
+		try
+		{
+			foreach (Microsoft.Win32.TaskScheduler.Task task in folder.Tasks)
+			{
+				bool include = true;
+				if (task.State == TaskState.Disabled)
+				{
+					include = false;
+				}
+				else if (!task.Definition.Settings.Enabled)
+				{
+					include = false;
+				}
+				else if (task.Name == e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118244))
+				{
+					include = false;
+				}
+				try
+				{
+					// In startup mode, inclusion depends only on the triggers. The task is kept if
+					// at least one enabled trigger fires at boot or logon, whatever the checks
+					// above decided.
+					if (startupTriggeredOnly)
+					{
+						include = false;
+						if (task.Definition.Triggers != null && task.Definition.Triggers.Count > 0)
+						{
+							foreach (Microsoft.Win32.TaskScheduler.Trigger trigger in task.Definition.Triggers)
+							{
+								if (trigger.Enabled && (trigger.TriggerType == TaskTriggerType.Boot || trigger.TriggerType == TaskTriggerType.Logon))
+								{
+									include = true;
+								}
+							}
+						}
+					}
+				}
+				catch (Exception ex)
+				{
+					// If reading the triggers fails, the error is logged and the task keeps
+					// whatever include value it had at that point.
+					Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118290), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118304), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118354), ex);
+				}
+				// Tasks without an action collection are skipped, because the file path is taken
+				// from the actions' text.
+				if (!include || task.Definition.Actions == null)
+				{
+					continue;
+				}
+				// The file path is extracted from the text form of all actions. A task whose
+				// action text yields no existing file is dropped silently and is not added to
+				// missingTasks.
+				string actions = task.Definition.Actions.ToString();
+				string filePath = FileSystemUtils.ExtractFilePath(actions);
+				string triggerType = "";
+				if (File.Exists(filePath) && ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0))
+				{
+					paths.Add(filePath.ToLower());
+					if (asepObjects != null)
+					{
+						try
+						{
+							// Only the first trigger is reported, and only when it is enabled.
+							// Otherwise triggerType stays empty.
+							if (task.Definition.Triggers != null && task.Definition.Triggers.Count > 0)
+							{
+								Microsoft.Win32.TaskScheduler.Trigger firstTrigger = task.Definition.Triggers[0];
+								if (firstTrigger.Enabled)
+								{
+									triggerType = firstTrigger.TriggerType.ToString();
+								}
+							}
+						}
+						catch (Exception ex2)
+						{
+							// A failure here only loses the trigger text. The task is still
+							// recorded.
+							Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118380), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118394), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118444), ex2);
+						}
+						// The trigger and trigger display text are read from this object so the
+						// ASEPObject gets the same formatting as other task views.
+						ResourceObjectTaskScheduler resourceObjectTaskScheduler = new ResourceObjectTaskScheduler(task.Path, task.Name, actions, task.LastRunTime, task.NextRunTime, triggerType);
+						ASEPObject asepObject = new ASEPObject();
+						asepObject.ASEP = (startupTriggeredOnly ? e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118496) : e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118464));
+						asepObject.FilePath = filePath.ToLower();
+						asepObject.DisplayName = task.Name;
+						// A matching suffix is removed from the display name so tasks show without
+						// it.
+						if (asepObject.DisplayName.EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118544), StringComparison.OrdinalIgnoreCase))
+						{
+							asepObject.DisplayName = FileSystemUtils.RemoveExtension(asepObject.DisplayName);
+						}
+						asepObject.ASEPID = task.Path;
+						// Null or empty trigger text is stored as an empty string, so ExtraData
+						// fields are never null.
+						asepObject.ExtraData1 = ((!string.IsNullOrEmpty(resourceObjectTaskScheduler.Trigger)) ? resourceObjectTaskScheduler.Trigger : "");
+						asepObject.ExtraData2 = ((!string.IsNullOrEmpty(resourceObjectTaskScheduler.TriggerDisplay)) ? resourceObjectTaskScheduler.TriggerDisplay : "");
+						asepObjects.Add(asepObject);
+					}
+				}
+			}
+			// Subfolders are walked depth-first using the same ref lists, so entries from every
+			// level land in one list in that order. A failure inside one subfolder is caught in
+			// that call, and its siblings are still scanned.
+			if (folder.SubFolders != null)
+			{
+				foreach (TaskFolder subFolder in folder.SubFolders)
+				{
+					paths.AddRange(GetFolderTasks(subFolder, fileFilter, ref asepObjects, ref missingTasks, startupTriggeredOnly));
+				}
+			}
+		}
+		catch (Exception ex3)
+		{
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118556), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118570), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118620), ex3);
+		}
+		result = paths;
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetStartupTriggeredTasks()
+	{
+		List<ASEPObject> aSEPObjectList = null;
+		return GetStartupTriggeredTasks("", ref aSEPObjectList);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetStartupTriggeredTasks(string fileFilter, ref List<ASEPObject> asepObjects)
+	{
+		List<string> missingTasks = null;
+		return GetStartupTriggeredTasks(fileFilter, ref asepObjects, ref missingTasks);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetStartupTriggeredTasks(string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks)
+	{
+		List<string> result = new List<string>();
+		try
+		{
+			using (TaskService taskService = new TaskService())
+			{
+				// Same walk as GetScheduledTasks, but keeps only tasks with an enabled boot or
+				// logon trigger, and records them under a different ASEP label.
+				result.AddRange(GetFolderTasks(taskService.RootFolder, fileFilter, ref asepObjects, ref missingTasks, startupTriggeredOnly: true));
+			}
+		}
+		catch (Exception ex)
+		{
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118638), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118652), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118706), ex);
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetClassIdEntries()
+	{
+		List<ASEPObject> aSEPObjectList = null;
+		return GetClassIdEntries("", ref aSEPObjectList);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetClassIdEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	{
+		// Passing null means keys whose file is missing are not collected.
+		List<ResourceObjectRegistryKey> missingKeys = null;
+		return GetClassIdEntries(fileFilter, ref asepObjects, ref missingKeys);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetClassIdEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> missingKeys)
+	{
+		List<string> result = new List<string>();
+		try
+		{
+			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118724)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118786)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118920)));
+			foreach (KeyValuePair<RegistryKey, string> item in locations)
+			{
+				RegistryKey key = item.Key;
+				string value = item.Value;
+				string[] array = RegistryUtils.GetSubKeyNames(key, value);
+				foreach (string subKeyName in array)
+				{
+					if (subKeyName == null)
+					{
+						continue;
+					}
+					string path = "";
+					// A subkey name that starts and ends with the given markers is itself used as
+					// the path. Otherwise the subkey's default (unnamed) value is read.
+					if (subKeyName.StartsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119078)) && subKeyName.EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119084)))
+					{
+						path = subKeyName;
+					}
+					else
+					{
+						path = RegistryUtils.GetStringValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119090) + subKeyName, "");
+					}
+					// As with the class-server entries, paths of 10 characters or fewer are
+					// ignored.
+					if (path.Length <= 10)
+					{
+						continue;
+					}
+					// ResolveFilePath is used here instead of ExpandPath, so registered values
+					// that are not plain paths can still map to a file.
+					string filePath = FileSystemUtils.ResolveFilePath(path, true);
+					if (File.Exists(filePath) && ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0))
+					{
+						// Results are added straight to the returned list, so an exception midway
+						// still returns what was found before it.
+						result.Add(filePath.ToLower());
+						if (asepObjects != null)
+						{
+							ASEPObject asepObject = new ASEPObject();
+							asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119096);
+							asepObject.FilePath = filePath.ToLower();
+							asepObject.DisplayName = subKeyName;
+							asepObject.ASEPID = path;
+							asepObject.ExtraData1 = GetIdentifier(path);
+							asepObject.ExtraData2 = "";
+							asepObjects.Add(asepObject);
+						}
+					}
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119138), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119152), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119200), ex);
+		}
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetStartupValueEntries()
+	{
+		List<ASEPObject> aSEPObjectList = null;
+		return GetStartupValueEntries("", ref aSEPObjectList);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetStartupValueEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	{
+		// Passing null means entries whose file is missing are not collected.
+		List<ResourceObjectRegistryValue> missingEntries = null;
+		return GetStartupValueEntries(fileFilter, ref asepObjects, ref missingEntries);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetStartupValueEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
+	{
+		List<string> paths = new List<string>();
+		List<string> result;
+		try
+		{
+			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119218)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119348)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119502)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119632)));
+			foreach (KeyValuePair<RegistryKey, string> item in locations)
+			{
+				RegistryKey key = item.Key;
+				string value = item.Value;
+				string[] array = RegistryUtils.GetValueNames(key, value);
+				foreach (string valueName in array)
+				{
+					if (valueName == null)
+					{
+						continue;
+					}
+					string filePath = RegistryUtils.GetStringValue(key, value, valueName);
+					// Values of one character or fewer, including empty or missing data, cannot
+					// name a file and are skipped.
+					if (filePath.Length <= 1)
+					{
+						continue;
+					}
+					// The stored command line may carry arguments, so only the file path part is
+					// checked.
+					filePath = FileSystemUtils.ExtractFilePath(filePath);
+					if (File.Exists(filePath))
+					{
+						if ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0)
+						{
+							paths.Add(filePath.ToLower());
+							if (asepObjects != null)
+							{
+								ASEPObject asepObject = new ASEPObject();
+								asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119786);
+								asepObject.FilePath = filePath.ToLower();
+								asepObject.DisplayName = valueName;
+								asepObject.ASEPID = "";
+								asepObject.ExtraData1 = RegistryUtils.GetStringValue(key, value, valueName);
+								// The hive name is kept so the same value name under the current
+								// user and under the local machine can be told apart.
+								asepObject.ExtraData2 = key.Name.ToString();
+								asepObjects.Add(asepObject);
+							}
+						}
+					}
+					else
+					{
+						// If the file does not exist, the entry is recorded only when the caller
+						// supplied a list.
+						missingEntries?.Add(new ResourceObjectRegistryValue(key, value, valueName, RegistryUtils.GetStringValue(key, value, valueName)));
+					}
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119828), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119842), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119890), ex);
+		}
+		result = paths;
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetMachineKeyEntries()
+	{
+		List<ASEPObject> aSEPObjectList = null;
+		return GetMachineKeyEntries("", ref aSEPObjectList);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetMachineKeyEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	{
+		// Passing null means keys whose file is missing are not collected.
+		List<ResourceObjectRegistryKey> missingKeys = null;
+		return GetMachineKeyEntries(fileFilter, ref asepObjects, ref missingKeys);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetMachineKeyEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> missingKeys)
+	{
+		List<string> paths = new List<string>();
+		List<string> result;
+		try
+		{
+			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119908)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120032)));
+			foreach (KeyValuePair<RegistryKey, string> item in locations)
+			{
+				RegistryKey key = item.Key;
+				string value = item.Value;
+				string[] array = RegistryUtils.GetSubKeyNames(key, value);
+				foreach (string subKeyName in array)
+				{
+					if (subKeyName == null)
+					{
+						continue;
+					}
+					// Each subkey is read for its named value. Missing data gives an empty string,
+					// which the length check below drops.
+					string registeredPath = RegistryUtils.GetStringValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120180) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120186));
+					if (registeredPath.Length <= 1)
+					{
+						continue;
+					}
+					string filePath = FileSystemUtils.ExtractFilePath(registeredPath);
+					if (File.Exists(filePath))
+					{
+						if ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0)
+						{
+							paths.Add(filePath.ToLower());
+							if (asepObjects != null)
+							{
+								ASEPObject asepObject = new ASEPObject();
+								asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120204);
+								asepObject.FilePath = filePath.ToLower();
+								asepObject.DisplayName = subKeyName;
+								asepObject.ASEPID = "";
+								asepObject.ExtraData1 = "";
+								asepObject.ExtraData2 = "";
+								asepObjects.Add(asepObject);
+							}
+						}
+					}
+					else
+					{
+						// The full subkey path is recorded, not just the name, so the whole key
+						// can be located later.
+						missingKeys?.Add(new ResourceObjectRegistryKey(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120244) + subKeyName));
+					}
+				}
+			}
+		}
+		catch (Exception ex)
+		{
+			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120250), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120264), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120308), ex);
+		}
+		result = paths;
+		return result;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static List<string> GetAdditionalEntries()
+	{
+		// Unfiltered scan that returns paths only, with no ASEPObjects built.
+		List<ASEPObject> aSEPObjectList = null;
+		return GetAdditionalEntries("", ref aSEPObjectList);
+	}
+}
+}

@@ -1,0 +1,744 @@
+using Microsoft.Win32;
+using CalnoVik.Utilities;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Xml.Serialization;
+using System.Runtime.CompilerServices;
+namespace CalnoVik
+{
+    internal sealed partial class ASEPs
+    {
+        /// <summary>
+        /// Collects file paths from six fixed run-style keys, four under LocalMachine and two under
+        /// CurrentUser. An empty filter keeps every existing file. A non-empty filter keeps only
+        /// files whose fK83JJluSn result equals it exactly, using a case-sensitive string
+        /// comparison. When asepObjects is not null, one ASEPObject is appended to it for each path
+        /// kept. The list is passed by ref but is never reassigned, so the caller's instance
+        /// receives the entries.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        public static List<String> PPQrRul4de(String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+                // Add keys from different locations:
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120326), filter, ref asepObjects));
+                // Each key is scanned on its own and the results are appended in this order. The
+                // same file found under two keys appears twice, because no duplicates are removed.
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120558), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120794), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120968), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121146), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121320), filter, ref asepObjects));
+            }
+            catch (Exception ex)
+            {
+                // An exception not handled inside vuWrBuFVD5 skips every key after the one that
+                // failed. The paths gathered up to that point are still returned.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121498), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121512), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121562), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        // Iterates through the specified Registry Key and returns the file path for each matching command
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static List<String> vuWrBuFVD5(RegistryKey rootKey, String keyPath, String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+                // Retrieve everything from the key
+                // Get the List of names of job values for the run key
+                String[] valueNames = RegistryUtils.PQN8AWqAmt(rootKey, keyPath);
+
+                // Execute foreach loop to see each value and see if it has what we need
+                foreach (String run in valueNames)
+                {
+                    // Make sure the value isn't null
+                    if (run != null)
+                    {
+                        // Stays empty when the command does not pass the check below, and the
+                        // value is then skipped.
+                        string filePath = "";
+                        // Retrieve the command to the file
+                        String command = RegistryUtils.qDEk4dFS2w(rootKey, keyPath, run).ToLower();
+                        // The command is lowercased first, so this test and the searches below
+                        // only match the lowercase forms of the tokens.
+                        if (command.IndexOf(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121580)) > -1)
+                        {
+                            // The search starts at index 4, so a token in the first four
+                            // characters is ignored. This can skip a leading quote or drive
+                            // prefix.
+                            if (command.IndexOf(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121598), 4) > -1)
+                            {
+                                // Keeps everything before the token found from index 4 onward. For
+                                // example, if the token is first found at index 20, characters 0
+                                // to 19 are kept.
+                                filePath = command.Substring(0, command.IndexOf(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121604), 4));
+                            }
+                            else
+                            {
+                                // With no token after index 4, the value name itself is used as
+                                // the candidate path, not the command.
+                                filePath = run;
+                            }
+
+                            // Clean it up via cleanPath() and add it to the ArrayList
+                            filePath = FileSystemUtils.gXO3BE2kj8(filePath);
+                            // Values whose cleaned path is not an existing file are dropped
+                            // silently and never reported.
+                            if (File.Exists(filePath))
+                            {
+                                // A null filter throws here. The catch below ends the scan of this
+                                // key, and the paths gathered so far are returned.
+                                if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(filePath) == filter)) || (filter.Length == 0))
+                                {
+                                    // Paths are stored lowercased both here and in the ASEPObject,
+                                    // so later comparisons must also be lowercase.
+                                    result.Add(filePath.ToLower());
+                                    // Callers that only want the paths pass null, and then no
+                                    // ASEPObject is built.
+                                    if (asepObjects != null)
+                                    {
+                                        ASEPObject asep = new ASEPObject();
+                                        // Every entry from these run keys is tagged with the same
+                                        // ASEP label.
+                                        asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121610);
+                                        asep.FilePath = filePath.ToLower();
+                                        asep.DisplayName = run;
+                                        asep.ASEPID = "";
+                                        // ExtraData1 and ExtraData2 record the key path and the
+                                        // root hive name, so the entry can later be traced back to
+                                        // its registry location.
+                                        asep.ExtraData1 = keyPath;
+                                        asep.ExtraData2 = rootKey.Name.ToString();
+                                        asepObjects.Add(asep);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // A failure here only abandons this one key. The caller goes on to the next key,
+                // because this method returns a list instead of throwing.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121654), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121668), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121730), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        //************************************
+        // BHOs
+        //************************************
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        public static List<String> JuorLduiKT()
+        {
+            // Passing null makes the callee gather paths only, with no ASEPObjects.
+            List<ASEPObject> asepObjects = null;
+            // An empty filter keeps every file that exists.
+            return lq9rCShY9e("", ref asepObjects);
+        }
+
+        /// <summary>
+        /// Walks the subkeys of four LocalMachine keys and reads the default value of each subkey
+        /// as a file path.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        public static List<String> lq9rCShY9e(String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+                // Add keys from different locations:
+                List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121748)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121896)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122068)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122202)));
+
+                // An exception in any key ends the whole loop, and the keys after it are not read.
+                foreach (KeyValuePair<RegistryKey, string> entry in keys)
+                {
+                    // copy values locally
+                    RegistryKey rootKey = entry.Key;
+                    // The same key path is used both to build the subkey path and as ExtraData1.
+                    string keyPath = entry.Value;
+
+                    // Get the List of names of job values for the run key
+                    string[] subKeyNames = RegistryUtils.apF8HqDuPJ(rootKey, keyPath);
+
+                    // Execute foreach loop to see each value and see if it has what we need
+                    foreach (String subKeyName in subKeyNames)
+                    {
+                        // Make sure the value isn't null
+                        if (subKeyName != null)
+                        {
+                            // Retrieve the CLSID to the file
+                            string rawPath = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122360) + subKeyName, "");
+                            // If the path is empty or less than 10 characters then it is very unlikely to be an exploit
+                            if (rawPath.Length > 10)
+                            {
+                                // If there is an environment variable in this string, apply it to the string
+                                String path = FileSystemUtils.Lq77Gd42IS(rawPath);
+
+                                // Make sure the file actually exists before going any further
+                                if (File.Exists(path))
+                                {
+                                    // Filter against the filter
+                                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                                    {
+                                        // Add it to the List
+                                        result.Add(path.ToLower());
+                                        // The hive name goes into ExtraData2 so the source can be
+                                        // told apart from the path alone.
+                                        if (asepObjects != null)
+                                        {
+                                            ASEPObject asep = new ASEPObject();
+                                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122366);
+                                            asep.FilePath = path.ToLower();
+                                            asep.DisplayName = subKeyName;
+                                            asep.ASEPID = "";
+                                            asep.ExtraData1 = keyPath;
+                                            asep.ExtraData2 = rootKey.Name.ToString();
+                                            asepObjects.Add(asep);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Logged once for the whole scan. The paths found before the failure are still
+                // returned.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122398), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122412), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122450), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        //************************************
+        // Browser Help Object
+        //************************************
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        public static List<String> vLurGmJ5gg()
+        {
+            // Path-only wrapper: no filter and no ASEPObjects.
+            List<ASEPObject> asepObjects = null;
+            return k05rxdZ1uM("", ref asepObjects);
+        }
+
+        /// <summary>
+        /// Resolves each subkey to a CLSID and then looks the CLSID up under ClassesRoot to find
+        /// the file. The lookup tries a ProgID-based entry first and then an in-process server
+        /// entry.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        public static List<String> k05rxdZ1uM(String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+                // Add keys from different locations:
+                List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122468)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122624)));
+
+                // All the CLSID lookups below read ClassesRoot, whichever hive the subkey was
+                // listed under.
+                foreach (KeyValuePair<RegistryKey, string> entry in keys)
+                {
+                    // copy values locally
+                    RegistryKey rootKey = entry.Key;
+                    string keyPath = entry.Value;
+
+                    // Get the List of names of job values for the run key
+                    string[] subKeyNames = RegistryUtils.apF8HqDuPJ(rootKey, keyPath);
+
+                    // Execute foreach loop to see each value and see if it has what we need
+                    foreach (String subKeyName in subKeyNames)
+                    {
+                        // Make sure the value isn't null
+                        if (subKeyName != null)
+                        {
+                            // Get a few different kinds of keys to account for various reasons for compatability
+
+                            // first try: get the default value
+                            string clsid = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122804) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122810));
+
+                            // second try: get the "ProgID" subvalue
+                            string ProgID = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122838) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122844));
+
+                            // third try: see if the search is already CLSID based? or else the default value doesn't exist. Then this is an odd one
+                            if (clsid.Length == 0)
+                            {
+                                // Used only when the first read returns an empty string. Subkeys
+                                // that still have no CLSID after this are skipped.
+                                clsid = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122868) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122874));
+                            }
+
+                            // Continue only when a CLSID was found
+                            if (clsid.Length > 0)
+                            {
+                                // Take the CLSID from the ProgID query result
+                                string cFilepath = RegistryUtils.qDEk4dFS2w(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122890) + ProgID + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122908), "");
+
+                                //This condition is a result of how BHO's were originally stored in Windows.
+                                String inprocServer = "";
+                                // The in-process server value is read only when the ProgID-based
+                                // lookup returns nothing. When both exist, the ProgID-based one
+                                // wins.
+                                if (cFilepath.Length == 0)
+                                {
+                                    // With no ProgID, the text in the ProgID lookup is empty, so
+                                    // this read uses a separate fixed suffix.
+                                    inprocServer = RegistryUtils.qDEk4dFS2w(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122928), "");
+                                }
+                                // Only the in-process server value is expanded with Lq77Gd42IS. A
+                                // ProgID-based path goes straight to gXO3BE2kj8.
+                                if (inprocServer.Length > 0)
+                                {
+                                    // This overwrites cFilepath only when inprocServer is
+                                    // non-empty, which can only happen when cFilepath was empty.
+                                    cFilepath = FileSystemUtils.Lq77Gd42IS(inprocServer);
+                                }
+
+                                // Parse through any special environment variables
+                                String path = FileSystemUtils.gXO3BE2kj8(cFilepath);
+
+                                // Make sure the file actually exists before going any further
+                                if (File.Exists(path))
+                                {
+                                    // Filter against the filter
+                                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                                    {
+                                        // Each subkey that resolves to an existing file adds one
+                                        // path, so two subkeys pointing at the same file add it
+                                        // twice.
+                                        result.Add(path.ToLower());
+                                        if (asepObjects != null)
+                                        {
+                                            ASEPObject asep = new ASEPObject();
+                                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122944);
+                                            asep.FilePath = path.ToLower();
+                                            asep.DisplayName = subKeyName;
+                                            // The resolved CLSID is kept as ASEPID. ExtraData1
+                                            // holds the ProgID, and ExtraData2 holds the raw
+                                            // in-process server value, which is empty when the
+                                            // ProgID path was used.
+                                            asep.ASEPID = clsid;
+                                            asep.ExtraData1 = ProgID;
+                                            asep.ExtraData2 = inprocServer;
+                                            asepObjects.Add(asep);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // One failing subkey ends the scan of all keys. Earlier results are kept.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122980), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122994), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123036), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        // Gathers legacy desktop component Objects.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<String> E1ArpP1qOf()
+        {
+            // Path-only wrapper with an empty filter.
+            List<ASEPObject> asepObjects = null;
+            return rLUrlVBwF6("", ref asepObjects);
+        }
+
+        /// <summary>
+        /// Reads the default value of each subkey under two CurrentUser keys as a component file
+        /// path.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Gathers legacy desktop component Objects.
+        public static List<String> rLUrlVBwF6(String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+                // Add keys from different locations:
+                List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
+                // Both keys are read from CurrentUser, so only the current user's components are
+                // found.
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123054)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123146)));
+
+                foreach (KeyValuePair<RegistryKey, string> entry in keys)
+                {
+                    // copy values locally
+                    RegistryKey rootKey = entry.Key;
+                    string keyPath = entry.Value;
+
+                    // Get the List of names of job values for the run key
+                    string[] subKeyNames = RegistryUtils.apF8HqDuPJ(rootKey, keyPath);
+
+                    // Execute foreach loop to see each value and see if it has what we need
+                    foreach (String subKeyName in subKeyNames)
+                    {
+                        // Make sure the value isn't null
+                        if (subKeyName != null)
+                        {
+                            // Retrieve the CLSID to the file
+                            string rawPath = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123262) + subKeyName, "");
+                            // Unlike the BHO scan, any non-empty value is accepted here; there is
+                            // no length threshold of 10.
+                            if (rawPath.Length > 0)
+                            {
+                                // Parse through any special environment Variables
+                                String path = FileSystemUtils.gXO3BE2kj8(rawPath);
+
+                                // Make sure the file actually exists before going any further
+                                if (File.Exists(path))
+                                {
+                                    // Filter against the filter
+                                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                                    {
+                                        result.Add(path.ToLower());
+                                        if (asepObjects != null)
+                                        {
+                                            ASEPObject asep = new ASEPObject();
+                                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123268);
+                                            asep.FilePath = path.ToLower();
+                                            asep.DisplayName = subKeyName;
+                                            asep.ASEPID = "";
+                                            // ExtraData1 keeps the raw value before cleaning, so
+                                            // the original registry text can be shown next to the
+                                            // resolved path.
+                                            asep.ExtraData1 = rawPath;
+                                            asep.ExtraData2 = "";
+                                            asepObjects.Add(asep);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Logged once. Paths found before the failure are still returned.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123292), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123306), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123336), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        // Gathers legacy desktop wallpaper Objects.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<String> z0lrEd84t3()
+        {
+            // Path-only wrapper with an empty filter.
+            List<ASEPObject> asepObjects = null;
+            return vNMrcEWp3x("", ref asepObjects);
+        }
+
+        /// <summary>
+        /// Yields at most one path: the single wallpaper value of the current user.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Gathers legacy desktop wallpaper Objects.
+        public static List<String> vNMrcEWp3x(String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+                // Retrieve the Wallpaper Value
+                String path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123354), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123400));
+
+                // Parse through any special environment Variables
+                path = FileSystemUtils.gXO3BE2kj8(path);
+
+                // Make sure the file actually exists before going any further
+                if (File.Exists(path))
+                {
+                    // Filter against the filter
+                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    {
+                        // An empty or missing wallpaper value fails the File.Exists test above,
+                        // and an empty list is returned.
+                        result.Add(path.ToLower());
+                        if (asepObjects != null)
+                        {
+                            ASEPObject asep = new ASEPObject();
+                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123428);
+                            asep.FilePath = path.ToLower();
+                            // No registry name is available here, so the display name comes from
+                            // the file path.
+                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.ASEPID = "";
+                            asep.ExtraData1 = "";
+                            asep.ExtraData2 = "";
+                            asepObjects.Add(asep);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any failure returns an empty list, because only one item is read.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123450), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123464), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123492), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        // Gathers logon and logoff script Objects.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<String> irvroVpKix()
+        {
+            // Path-only wrapper with an empty filter.
+            List<ASEPObject> asepObjects = null;
+            return l6crZ5VhQ0("", ref asepObjects);
+        }
+
+
+        /// <summary>
+        /// Reads three single script values from CurrentUser, one after another. Each can add at
+        /// most one path.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Gathers logon and logoff script Objects.
+        public static List<String> l6crZ5VhQ0(String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+                // Retrieve the LogonScripts
+                String path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123510), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123556));
+
+                // Parse through any special environment Variables
+                path = FileSystemUtils.gXO3BE2kj8(path);
+
+                // Make sure the file actually exists before going any further
+                if (File.Exists(path))
+                {
+                    // Filter against the filter
+                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    {
+                        // Each script value is checked on its own, so a missing first value does
+                        // not stop the later ones.
+                        result.Add(path.ToLower());
+                        if (asepObjects != null)
+                        {
+                            ASEPObject asep = new ASEPObject();
+                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123578);
+                            asep.FilePath = path.ToLower();
+                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.ASEPID = "";
+                            asep.ExtraData1 = "";
+                            asep.ExtraData2 = "";
+                            asepObjects.Add(asep);
+                        }
+                    }
+                }
+
+                // Retrieve the LogoffScripts
+                path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123602), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123710));
+
+                // Parse through any special environment Variables
+                path = FileSystemUtils.gXO3BE2kj8(path);
+
+                // Make sure the file actually exists before going any further
+                if (File.Exists(path))
+                {
+                    // Filter against the filter
+                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    {
+                        // The same file set as both a logon and a logoff script is added twice.
+                        result.Add(path.ToLower());
+                        if (asepObjects != null)
+                        {
+                            ASEPObject asep = new ASEPObject();
+                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123732);
+                            asep.FilePath = path.ToLower();
+                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.ASEPID = "";
+                            asep.ExtraData1 = "";
+                            asep.ExtraData2 = "";
+                            asepObjects.Add(asep);
+                        }
+                    }
+                }
+
+                // Retrieve the LogonScripts
+                path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123756), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123864));
+
+                // Parse through any special environment Variables
+                path = FileSystemUtils.gXO3BE2kj8(path);
+
+                // Make sure the file actually exists before going any further
+                if (File.Exists(path))
+                {
+                    // Filter against the filter
+                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    {
+                        // An exception in an earlier block skips this one, because all three
+                        // blocks share one try.
+                        result.Add(path.ToLower());
+                        if (asepObjects != null)
+                        {
+                            ASEPObject asep = new ASEPObject();
+                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123898);
+                            asep.FilePath = path.ToLower();
+                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.ASEPID = "";
+                            asep.ExtraData1 = "";
+                            asep.ExtraData2 = "";
+                            asepObjects.Add(asep);
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Paths added by the blocks that completed before the failure are still returned.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123922), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123936), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123966), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<String> pDwrVGBhAu()
+        {
+            // Path-only wrapper with an empty filter.
+            List<ASEPObject> asepObjects = null;
+            return pTgrmbH1yy("", ref asepObjects);
+        }
+
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<String> pTgrmbH1yy(String filter, ref List<ASEPObject> asepObjects)
+        {
+            // Create the list to return and populate it
+            List<String> result = new List<String>();
+
+            // Error handler
+            try
+            {
+
+                // Add keys from different locations:
+                List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
+                // Each ClassesRoot key has only its own default value read as a command; no
+                // subkeys are walked.
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123984)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124050)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124114)));
+
+                foreach (KeyValuePair<RegistryKey, string> entry in keys)
+                {
+                    // copy values locally
+                    RegistryKey rootKey = entry.Key;
+                    string keyPath = entry.Value;
+
+                    // Retrieve the command to the file
+                    String command = RegistryUtils.qDEk4dFS2w(rootKey, keyPath, "");
+
+                    // Parse through any special environment variables
+                    String path = FileSystemUtils.Lq77Gd42IS(command);
+
+                    // Make sure the file actually exists before going any further
+                    if (File.Exists(path))
+                    {
+                        // Filter against the filter
+                        if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                        {
+                            // At most one path is added for each of the three keys.
+                            result.Add(path.ToLower());
+                            if (asepObjects != null)
+                            {
+                                ASEPObject asep = new ASEPObject();
+                                asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124172);
+                                asep.FilePath = path.ToLower();
+                                // The display name is the key path with a fixed fragment removed.
+                                // A key path without that fragment is shown unchanged.
+                                asep.DisplayName = keyPath.Replace(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124200), "");
+                                asep.ASEPID = "";
+                                asep.ExtraData1 = keyPath;
+                                // The registry is read a second time here, so ExtraData2 holds the
+                                // unexpanded command while FilePath holds the expanded one.
+                                asep.ExtraData2 = RegistryUtils.qDEk4dFS2w(rootKey, keyPath, "");
+                                asepObjects.Add(asep);
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // One failing key stops the remaining keys. Earlier results are kept.
+                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124244), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124258), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124292), ex);
+            }
+
+            // Return the result
+            return result;
+        }
+
+        /// <summary>
+        /// Path-only wrapper: it passes an empty filter and a null ASEPObject list to HfVre6wkvc.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
+        public static List<String> U7dr5KEvc3()
+        {
+            // With null here, HfVre6wkvc is given no list to append ASEPObjects to.
+            List<ASEPObject> asepObjects = null;
+            return HfVre6wkvc("", ref asepObjects);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Management;
+using System.Runtime.CompilerServices;
+
+namespace CalnoVik.Utilities
+{
+public sealed class InstallerUtils
+{
+	[MethodImplAttribute(MethodImplOptions.NoInlining)]
+	public static Dictionary<string, string> GetProductsLocalPackagesWMI()
+	{
+		Dictionary<string, string> dictionary = new Dictionary<string, string>();
+		try
+		{
+			// Only products with a cached local installer package are queried, and the query is
+			// limited to 30 seconds.
+			ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Product WHERE LocalPackage <> NULL");
+			managementObjectSearcher.Options.Timeout = new TimeSpan(0, 0, 30);
+			foreach (ManagementObject managementObject in managementObjectSearcher.Get())
+			{
+				// Keys are package paths, and a null value becomes "". Duplicates are skipped and
+				// values stay empty, so the dictionary acts as a set.
+				string key = (managementObject["LocalPackage"] != null) ? managementObject["LocalPackage"].ToString() : "";
+				if (!dictionary.ContainsKey(key))
+				{
+					dictionary.Add(key, "");
+				}
+			}
+			managementObjectSearcher.Dispose();
+			managementObjectSearcher = null;
+			return dictionary;
+		}
+		catch (Exception)
+		{
+			// On failure the packages gathered so far are returned.
+			return dictionary;
+		}
+	}
+}
+}

@@ -1,0 +1,695 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Security.Cryptography;
+using System.Security.AccessControl;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+namespace CalnoVik.Utilities
+{
+    internal sealed class StringUtils
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string Truncate(string input, int maxLength, string postfix)
+        {
+            string result = input;
+            try
+            {
+                // A null input throws here and the catch returns null unchanged.
+                if (input.Length > maxLength)
+                {
+                    result = input.Substring(0, maxLength) + postfix;
+                }
+            }
+            catch { }
+            return result;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static bool IsXmlString(string input)
+        {
+            try
+            {
+                // Only constructs and closes a reader without reading any nodes, so the result is
+                // true for any non-null string.
+                XmlTextReader tr = new XmlTextReader(new StringReader(input));
+                tr.Close();
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatBytes(long byteCount)
+        {
+            try
+            {
+                string[] suf = { CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53186), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53194), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53202), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53210) };
+                // Starts at the largest unit, 1024 cubed, and steps down by 1024 each pass so the
+                // first unit the value exceeds is used.
+                long bytes = (long)Math.Pow(1024, suf.Length - 1);
+                foreach (string size in suf)
+                {
+                    // The comparison is strict, so a value of exactly 1024 is shown in the smaller
+                    // unit; values of 1 or less, zero and negatives fall through to the fixed text
+                    // below.
+                    if (byteCount > bytes)
+                        return String.Format(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53224), (decimal)byteCount / (decimal)bytes, size);
+                    bytes = bytes / 1024;
+                }
+            }
+            catch { }
+            return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53250);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatBytesFromString(string input)
+        {
+            long l = 0;
+            // Unparsable input leaves the value at zero, which FormatBytes shows as its fallback
+            // text.
+            long.TryParse(input, out l);
+            return StringUtils.FormatBytes(l);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatBytesFromPointer(IntPtr byteCount)
+        {
+            // On a 32-bit process the pointer value is widened to 64 bits first.
+            return StringUtils.FormatBytes(byteCount.ToInt64());
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatCompactSize(long byteCount)
+        {
+            try
+            {
+                string[] suf = { CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53268), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53276) };
+                // Only two units here: 1024 and 1. For 2048 bytes the value shown is 2048 divided
+                // by 1024, which is 2.
+                long bytes = (long)Math.Pow(1024, suf.Length - 1);
+                foreach (string size in suf)
+                {
+
+                    if (byteCount > bytes)
+                        return String.Format(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53290), (decimal)byteCount / (decimal)bytes, size);
+                    bytes = bytes / 1024;
+                }
+            }
+            catch { }
+            return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53338);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatMemorySize(long nBytesUint)
+        {
+            try
+            {
+                string[] suf = { CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53356), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53366) };
+                // Two units, 1024 and 1, as in FormatCompactSize, but with its own format and unit
+                // strings.
+                long bytes = (long)Math.Pow(1024, suf.Length - 1);
+                foreach (string size in suf)
+                {
+
+                    if (nBytesUint > bytes)
+                        return String.Format(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53376), (decimal)nBytesUint / (decimal)bytes, size);
+                    bytes = bytes / 1024;
+                }
+            }
+            catch { }
+            return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53406);
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatDuration(TimeSpan i)
+        {
+            string result = "";
+            try
+            {
+                // Uses the TimeSpan components, not totals, so each part stays within its range,
+                // such as hours 0 to 23; a zero or negative span gives an empty string.
+                result += (i.Days > 0 ? i.Days + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53420) + (i.Days == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53432)) : "");
+                result += (i.Hours > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53438) + i.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53446) + (i.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53460)) : "");
+                result += (i.Minutes > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53466) + i.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53474) + (i.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53486)) : "");
+                result += (i.Seconds > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53492) + i.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53500) + (i.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53512)) : "");
+            }
+            catch
+            {
+                result = "";
+            }
+            return result;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatDurationShort(TimeSpan i)
+        {
+            try
+            {
+                // Under one minute only seconds are shown; otherwise seconds are left out.
+                if (i.TotalMinutes < 1)
+                {
+                    return i.Seconds > 0 ? i.Seconds + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53534) : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53518);
+                }
+                else
+                {
+                    return (i.Days > 0 ? i.Days + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53548) + (i.Days == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53560)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53566) : "")
+                          + (i.Hours > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53572) + i.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53578) + (i.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53592)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53598) : "")
+                          + (i.Minutes > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53604) + i.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53610) + (i.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53622)) : "");
+                }
+            }
+            catch { return ""; }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatAge(TimeSpan i)
+        {
+            string result = "";
+            int Years = 0;
+            int Months = 0;
+            int Days = 0;
+            // Anything under one day, including negative spans, returns a fixed text.
+            if (i.TotalDays < 1)
+            {
+                return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53628);
+            }
+            // Years count as 364 days and months as 30, so the age is approximate.
+            Days = (int)i.TotalDays;
+            // Integer division means years are split off only from 728 days upward; 400 days stays
+            // as 13 months and 10 days.
+            if (Days / 364 > 1)
+            {
+                Years = (int)(Days / 364);
+                Days = Days - (Years * 364);
+            }
+            if (Days > 30)
+            {
+                Months = (int)(Days / 30);
+                Days = Days - (Months * 30);
+            }
+            if (Years > 0)
+            {
+                result = Years.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53642) + (Years == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53656)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53662);
+            }
+            if (Months > 0)
+            {
+                result += Months.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53668) + (Months == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53684)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53690);
+            }
+            if (Days > 0)
+            {
+                result += Days.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53696) + (Days == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53708)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53714);
+            }
+            return result.Trim();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatAgeDescription(TimeSpan i)
+        {
+            string result = "";
+            try
+            {
+                // Bands are checked from the oldest down, so each branch covers only the range
+                // above the next threshold; the order must be kept.
+                if (i.TotalDays > 364 * 5)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53720);
+                }
+                else if (i.TotalDays > 364 * 4)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53772);
+                }
+                else if (i.TotalDays > 364 * 3)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53824);
+                }
+                else if (i.TotalDays > 364 * 2)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53878);
+                }
+                else if (i.TotalDays > 500)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53928);
+                }
+                else if (i.TotalDays > 364 + 86)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53974);
+                }
+                else if (i.TotalDays > 364)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54032);
+                }
+                else if (i.TotalDays > 330)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54068);
+                }
+                else if (i.TotalDays > 300)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54114);
+                }
+                else if (i.TotalDays > 270)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54146);
+                }
+                else if (i.TotalDays > 240)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54180);
+                }
+                else if (i.TotalDays > 210)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54216);
+                }
+                else if (i.TotalDays > 180)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54252);
+                }
+                else if (i.TotalDays > 150)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54284);
+                }
+                else if (i.TotalDays > 120)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54318);
+                }
+                else if (i.TotalDays > 90)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54352);
+                }
+                else if (i.TotalDays > 60)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54388);
+                }
+                else if (i.TotalDays > 30)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54420);
+                }
+                else if (i.TotalDays > 1)
+                {
+                    result = i.TotalDays.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54450)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54458);
+                }
+                else if (i.TotalDays == 1)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54480);
+                }
+                else if (i.TotalHours > 12)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54502);
+                }
+                else if (i.TotalHours > 1)
+                {
+                    result = i.TotalHours.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54544)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54552);
+                }
+                else if (i.TotalHours == 1)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54576);
+                }
+                else if (i.TotalMinutes > 1)
+                {
+                    result = i.TotalMinutes.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54602)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54610);
+                }
+                else
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54638);
+                }
+            }
+            catch { }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatFriendlyDateTime(DateTime dateTime)
+        {
+            // Dates that are neither today nor yesterday keep the long date form.
+            string result = dateTime.ToLongDateString();
+            DateTime dtimeNow = DateTime.Now;
+            if (dateTime.Day == dtimeNow.Day && dateTime.Month == dtimeNow.Month && dateTime.Year == dtimeNow.Year)
+            {
+                // today
+                result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54658) + dateTime.ToShortTimeString();
+            }
+            else if (dateTime.AddDays(1).Day == dtimeNow.Day && dateTime.AddDays(1).Month == dtimeNow.Month && dateTime.AddDays(1).Year == dtimeNow.Year)
+            {
+                // yesterday
+                result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54680) + dateTime.ToShortTimeString();
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatFriendlyDate(DateTime dateTime)
+        {
+            string result = dateTime.ToShortDateString();
+            DateTime dtimeNow = DateTime.Now;
+            // Compares calendar day, month and year with local time now, ignoring the time of day.
+            if (dateTime.Day == dtimeNow.Day && dateTime.Month == dtimeNow.Month && dateTime.Year == dtimeNow.Year)
+            {
+                // today
+                result =CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54710);
+            }
+            else if (dateTime.AddDays(1).Day == dtimeNow.Day && dateTime.AddDays(1).Month == dtimeNow.Month && dateTime.AddDays(1).Year == dtimeNow.Year)
+            {
+                // yesterday
+                result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54724);
+            }
+            else
+            {
+                // Dates older than yesterday are described by age bands; under one day past that,
+                // and future dates, keep the short date.
+                TimeSpan t = new TimeSpan(DateTime.Now.Ticks - dateTime.Ticks);
+                // Any age past 728 days takes this branch, so the 500-day band below only covers
+                // 501 to 728 days.
+                if (t.TotalDays > 364 * 2)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54746);
+                }
+                else if (t.TotalDays > 500)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54786);
+                }
+                else if (t.TotalDays > 364)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54820);
+                }
+                else if (t.TotalDays > 330)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54856);
+                }
+                else if (t.TotalDays > 300)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54886);
+                }
+                else if (t.TotalDays > 270)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54918);
+                }
+                else if (t.TotalDays > 240)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54952);
+                }
+                else if (t.TotalDays > 210)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54988);
+                }
+                else if (t.TotalDays > 180)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55024);
+                }
+                else if (t.TotalDays > 150)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55056);
+                }
+                else if (t.TotalDays > 120)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55090);
+                }
+                else if (t.TotalDays > 90)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55124);
+                }
+                else if (t.TotalDays > 60)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55160);
+                }
+                else if (t.TotalDays > 30)
+                {
+                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55192);
+                }
+                else if (t.TotalDays > 1)
+                {
+                    result = t.TotalDays.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55222)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55230);
+                }
+            }
+            return result;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatMilliseconds(string input)
+        {
+            try
+            {
+                int l = 0;
+                // Unparsable, zero or negative input gives the fixed text below.
+                int.TryParse(input, out l);
+                if (l > 0)
+                {
+                    return FormatElapsedTime(new TimeSpan(0, 0, 0, 0, l));
+                }
+                else
+                {
+                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55252);
+                }
+            }
+            catch
+            {
+                return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55270);
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatElapsedTime(TimeSpan t)
+        {
+            string result = "";
+            try
+            {
+                // Uses the Hours component, so whole days in the span are not shown.
+                if (t.Hours > 0)
+                {
+                    result = t.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55288) + (t.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55302)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55308) + t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55316) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55334)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55340) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55348) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55366));
+                }
+                else if (t.Minutes > 0)
+                {
+                    result = t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55372) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55390)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55396) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55404) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55422));
+                }
+                else if (t.Seconds > 0)
+                {
+                    result = t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55428) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55446));
+                }
+            }
+            catch { }
+            return result;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string FormatElapsedTimeShort(TimeSpan t)
+        {
+            string result = "";
+            try
+            {
+                if (t.Hours > 0)
+                {
+                    result = t.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55452) + (t.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55466)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55472) + t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55480) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55492)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55498) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55506) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55518));
+                }
+                else if (t.Minutes > 0)
+                {
+                    result = t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55524) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55536)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55542) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55550) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55562));
+                }
+                else if (t.Seconds > 0)
+                {
+                    result = t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55568) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55580));
+                }
+            }
+            catch { }
+            return result;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string GetHiveName(Microsoft.Win32.RegistryKey input)
+        {
+            try
+            {
+                // Compares by reference with the static hive keys; a key opened any other way,
+                // even for the same hive, returns an empty string.
+                if (input == Microsoft.Win32.Registry.LocalMachine)
+                {
+                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55586);
+                }
+                if (input == Microsoft.Win32.Registry.CurrentUser)
+                {
+                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55598);
+                }
+                if (input == Microsoft.Win32.Registry.ClassesRoot)
+                {
+                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55610);
+                }
+                if (input == Microsoft.Win32.Registry.Users)
+                {
+                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55622);
+                }
+                if (input == Microsoft.Win32.Registry.CurrentConfig)
+                {
+                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55632);
+                }
+                return "";
+            }
+            catch { return ""; }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static string WordWrap(string strText, int nMaxCharDisplay)
+        {
+            try
+            {
+                char[] cWord = new char[] { ' ', '-', '\t' };
+                string[] strWords = StringUtils.SplitWords(strText, cWord);
+                int nPos = 0;
+                StringBuilder sbWrap = new StringBuilder();
+                for (int i = 0; i < strWords.Length; i++)
+                {
+                    string strWord = strWords[i];
+                    // A word that would run past the width starts a new line, unless the line is
+                    // still empty.
+                    if (nPos + strWord.Length > nMaxCharDisplay)
+                    {
+                        if (nPos > 0)
+                        {
+                            sbWrap.Append(Environment.NewLine);
+                            nPos = 0;
+                        }
+                        // A word longer than the width is cut into pieces of width minus one
+                        // characters, each followed by a marker string and a line break; with
+                        // width 10, a 25-character word gives pieces of 9, 9 and then 7
+                        // characters.
+                        while (strWord.Length > nMaxCharDisplay)
+                        {
+                            sbWrap.Append(strWord.Substring(0, nMaxCharDisplay - 1) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55644));
+                            strWord = strWord.Substring(nMaxCharDisplay - 1);
+                            sbWrap.Append(Environment.NewLine);
+                        }
+                        // Drops a leading space token so a wrapped line does not begin with blank
+                        // space.
+                        strWord = strWord.TrimStart();
+                    }
+                    sbWrap.Append(strWord);
+                    // Only the last line's length is tracked; the pieces cut off above already
+                    // ended in line breaks.
+                    nPos += strWord.Length;
+                }
+                return sbWrap.ToString();
+            }
+            catch { return ""; }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static string[] SplitWords(string s, char[] delims)
+        {
+            try
+            {
+                List<string> l = new List<string>();
+                int b = 0;
+                while (true)
+                {
+                    int e = s.IndexOfAny(delims, b);
+                    if (e == -1)
+                    {
+                        // The text after the last delimiter is always added, even when empty, so
+                        // text ending in a delimiter gives a final empty token.
+                        l.Add(s.Substring(b));
+                        break;
+                    }
+                    string strNext = s.Substring(b, e - b);
+                    char cTerminator = s.Substring(e, 1)[0];
+                    if (Char.IsWhiteSpace(cTerminator))
+                    {
+                        l.Add(strNext);
+                        l.Add(cTerminator.ToString());
+                    }
+                    else
+                    {
+                        l.Add(strNext + cTerminator);
+                    }
+                    b = e + 1;
+                }
+                return l.ToArray();
+            }
+            catch { return new string[] { }; }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string GetMd5Hash(string input)
+        {
+            string result = "";
+            try
+            {
+                // Use input string to calculate MD5 hash
+                System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create();
+                // ASCII encoding turns every non-ASCII character into the same replacement byte,
+                // so strings differing only in such characters hash alike.
+                byte[] bytesTemplate = System.Text.Encoding.ASCII.GetBytes(input);
+                byte[] md5Template = md5.ComputeHash(bytesTemplate);
+                md5.Clear();
+
+                StringBuilder sb = new StringBuilder();
+                for (int i = 0; i < md5Template.Length; i++)
+                {
+                    sb.Append(md5Template[i].ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55650)));
+                }
+                result = sb.ToString();
+            }
+            catch { }
+            return result;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string Compress(string s)
+        {
+            if ((string.IsNullOrEmpty(s)))
+                return "";
+            if (s.Length == 0)
+                return "";
+            try
+            {
+                byte[] encodedBytes = System.Text.Encoding.UTF8.GetBytes(s);
+                
+                using (MemoryStream ms = new MemoryStream())
+                using (System.IO.Compression.GZipStream tinyStream = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Compress, true))
+                {
+                    tinyStream.Write(encodedBytes, 0, encodedBytes.Length);
+                    // Closing the gzip stream flushes the final block and trailer; reading the
+                    // buffer before this would give an incomplete stream.
+                    tinyStream.Close();
+                    ms.Position = 0;
+                    byte[] tinyBuffer = new byte[ms.Length];
+                    ms.Read(tinyBuffer, 0, tinyBuffer.Length);
+                    // Four extra bytes in front carry the uncompressed length so Decompress can
+                    // size its buffer; for example, 10 UTF-8 bytes give a 4-byte prefix of 10
+                    // followed by the gzip bytes.
+                    byte[] inArray = new byte[tinyBuffer.Length + 4];
+                    Buffer.BlockCopy(tinyBuffer, 0, inArray, 4, tinyBuffer.Length);
+                    // BitConverter uses the machine byte order, and Decompress reads it back with
+                    // the same converter.
+                    Buffer.BlockCopy(BitConverter.GetBytes(encodedBytes.Length), 0, inArray, 0, 4);
+                    ms.Close();
+                    return Convert.ToBase64String(inArray);
+                }
+            }
+            catch { return ""; }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        internal static string Decompress(string s)
+        {
+            if ((string.IsNullOrEmpty(s)))
+                return "";
+            if (s.Length == 0)
+                return "";
+            try
+            {
+                byte[] ab = Convert.FromBase64String(s);
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    // The first four bytes hold the uncompressed UTF-8 length written by Compress;
+                    // the output buffer is sized from it, so the result is always exactly that
+                    // many bytes.
+                    int rootLength = BitConverter.ToInt32(ab, 0);
+                    // Only the bytes after the length prefix are the gzip stream.
+                    ms.Write(ab, 4, ab.Length - 4);
+                    byte[] buffer = new byte[rootLength];
+                    // Rewind so the decompressor reads from the start of what was just written.
+                    ms.Position = 0;
+                    using (System.IO.Compression.GZipStream outStream = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Decompress))
+                    {
+                        int total = 0;
+                        int read;
+                        // A single Read may return fewer bytes than asked, so keep reading until
+                        // the buffer is full or the stream ends; a short stream leaves trailing
+                        // zero bytes in the buffer.
+                        while (total < buffer.Length && (read = outStream.Read(buffer, total, buffer.Length - total)) > 0)
+                            total += read;
+                        outStream.Close();
+                    }
+                    ms.Close();
+                    // Any failure, such as text that is not Base64 or data that is not gzip, falls
+                    // to the catch and yields an empty string.
+                    return System.Text.Encoding.UTF8.GetString(buffer);
+                }
+            }
+            catch { return ""; }
+        }
+    }
+}

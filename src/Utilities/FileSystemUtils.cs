@@ -494,7 +494,7 @@ namespace CalnoVik.Utilities
             }
             catch (Exception err)
             {
-                Program.WriteToErrorLogFile(Program.APPTITLE, "Unable to get command from command string.", "fullcommandstring", err);
+                Program.LogError(Program.APPTITLE, "Unable to get command from command string.", "fullcommandstring", err);
             }
         }
 

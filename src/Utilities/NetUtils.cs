@@ -259,7 +259,7 @@ internal sealed class NetUtils
 		}
 		catch (Exception ex)
 		{
-			Program.LogAndDisplay("Error NetUtil.IsConnectedToNetwork()", "", "", ex);
+			Program.LogError("Error NetUtil.IsConnectedToNetwork()", "", "", ex);
 		}
 		return result;
 	}

@@ -1,0 +1,16 @@
+namespace CalnoVik.e3nXyWx54eXrMCJOPu
+{
+    /// <summary>
+    /// The program's hidden string table stands behind this accessor. Its contents are not part
+    /// of this source and are not reconstructed or decoded here, so every index gives an empty
+    /// string. Code that rests on these strings runs, but finds nothing where a hidden key, folder
+    /// or text would be (see README).
+    /// </summary>
+    internal static class eAcKHQHop2SvdpjExo
+    {
+        public static string cQNI9kbxsF(int index)
+        {
+            return string.Empty;
+        }
+    }
+}

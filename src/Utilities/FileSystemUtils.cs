@@ -371,7 +371,7 @@ namespace CalnoVik.Utilities
 
                             if (dirserver.Length > 0)
                             {
-                                if (NetUtils.DoesLocalNetworkResponseExist(dirserver))
+                                if (NetUtils.ValidateHost(dirserver))
                                 {
                                     dirseed = dirseed.Trim();
                                 }
@@ -3099,7 +3099,7 @@ namespace CalnoVik.Utilities
                 getd = GetLastPathPart(xtn);
                 getd = getd.ToLower();
 
-                kreg = RegistryUtils.GetExistingSubKeysForKey(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
+                kreg = RegistryUtils.GetSubKeyNames(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
                 foreach (String s in kreg)
                 {
                     if (s.Length > 20)
@@ -3189,7 +3189,7 @@ namespace CalnoVik.Utilities
                 getd = GetLastPathPart(xtn);
                 getd = getd.ToLower();
 
-                kreg = RegistryUtils.GetExistingSubKeysForKey(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
+                kreg = RegistryUtils.GetSubKeyNames(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
                 foreach (String s in kreg)
                 {
                     if (s.Length > 20)
@@ -3782,7 +3782,7 @@ namespace CalnoVik.Utilities
 
             try
             {
-                String[] kreg = RegistryUtils.GetExistingSubKeysForKey(Microsoft.Win32.Registry.ClassesRoot, "");
+                String[] kreg = RegistryUtils.GetSubKeyNames(Microsoft.Win32.Registry.ClassesRoot, "");
                 foreach (String s in kreg)
                 {
                     if ((s != null) && (s.Length > 10) && RegistryUtils.KeyExists(Microsoft.Win32.Registry.ClassesRoot, "" + s + "" + subkey))

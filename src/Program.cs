@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Resources;
 using System.Windows.Forms;
+using CalnoVik.GUI;
 
 namespace CalnoVik
 {

@@ -56,7 +56,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.TraceError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
+                Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
             }
         }
 
@@ -278,7 +278,7 @@ namespace CalnoVik
                                 //Estimated Size
                                 if (oProgramObject.EstimatedSize > 20000)
                                 {
-                                    Items.Add(Program.AppCulture.GetString("Size") + ": " + StringUtils.FormatFileSize(oProgramObject.EstimatedSize));
+                                    Items.Add(Program.AppCulture.GetString("Size") + ": " + StringUtils.FormatBytes(oProgramObject.EstimatedSize * 1024));
                                 }
 
                                 int p = 0;
@@ -368,12 +368,12 @@ namespace CalnoVik
                 }
                 catch (Exception ex)
                 {
-                    Program.TraceError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
+                    Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
                 }
             }
             catch (Exception ex)
             {
-                Program.TraceError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
+                Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
             }
         }
 
@@ -462,7 +462,7 @@ namespace CalnoVik
                         }
                         catch (Exception ex)
                         {
-                            Program.TraceError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
+                            Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
                             MessageBox.Show(this.ParentForm, "The uninstaller cannot currently be launched. The most likely cause is because it requires administrator permissions. Please launch YourUninstaller, locate the uninstaller for '" + oProgramObject.DisplayName + "' and press the 'Remove' button.", Program.AppCulture.GetString("Alert"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             // If the uninstaller fails to launch, the row that was hidden or
                             // animated away is shown again.
@@ -470,10 +470,10 @@ namespace CalnoVik
                         }
 
                         // Check for the internet
-                        if (NetUtils.IsInternetAvailable())
+                        if (NetUtils.IsConnectedToNetwork())
                         {
                             // Format and send the remove product submit request
-                            NetUtils.SendWebRequest(new Uri("http://calnovik.com/CalnoVik_ajax.aspx?cmd=RemoveProduct&productkey=" + oProgramObject.GetProductKey() + "&culture=" + Program.GetCultureName()));
+                            NetUtils.AsyncGetHTTP(new Uri("http://calnovik.com/CalnoVik_ajax.aspx?cmd=RemoveProduct&productkey=" + oProgramObject.GetProductKey() + "&culture=" + Program.GetCultureName()));
                         }
 
                         // Close the alert form after everything...
@@ -486,7 +486,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.TraceError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
+                Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
             }
         }
 
@@ -580,7 +580,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.TraceError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
+                Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
             }
         }
 
@@ -602,7 +602,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.TraceError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
+                Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
             }
         }
 

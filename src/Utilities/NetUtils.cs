@@ -247,7 +247,7 @@ internal sealed class NetUtils
 	[MethodImplAttribute(MethodImplOptions.NoInlining)]
 	public static bool IsConnectedToNetwork()
 	{
-		bool result = true;
+		bool result = false;
 		try
 		{
 			// The native query runs only when some interface reports the network as available.

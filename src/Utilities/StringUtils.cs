@@ -171,9 +171,8 @@ namespace CalnoVik.Utilities
             }
             // Years count as 364 days and months as 30, so the age is approximate.
             Days = (int)i.TotalDays;
-            // Integer division means years are split off only from 728 days upward; 400 days stays
-            // as 13 months and 10 days.
-            if (Days / 364 > 1)
+            // Years are split off from 364 days upward; 400 days gives 1 year, 1 month and 6 days.
+            if (Days / 364 >= 1)
             {
                 Years = (int)(Days / 364);
                 Days = Days - (Years * 364);

@@ -21,6 +21,7 @@ public class ProgramsTests : IDisposable
 {
     const string Uninstall = ctlFeature_Programs.UninstallKeyPath;
     readonly List<Tuple<RegistryKey, string>> seeded = new List<Tuple<RegistryKey, string>>();
+    readonly List<Tuple<RegistryKey, string>> made = new List<Tuple<RegistryKey, string>>();
     // Lower case: the uninstall command's path goes through GetCanonicalDirectory, which lowers it.
     readonly string dir = Path.Combine(Path.GetTempPath(), "calnovik-" + Guid.NewGuid().ToString("N"));
 
@@ -34,18 +35,40 @@ public class ProgramsTests : IDisposable
 
     public void Dispose()
     {
+        answerer?.Dispose();
         if (Program.ofrmMain != null)
             Program.ofrmMain.Dispose();
         Program.ofrmMain = null;
         foreach (var key in seeded)
             key.Item1.DeleteSubKeyTree(key.Item2, false);
+        // Parent keys the seeding made go too, while nothing else has been put under them.
+        foreach (var key in made)
+            using (RegistryKey k = key.Item1.OpenSubKey(key.Item2))
+                if (k != null && IsEmpty(k))
+                    key.Item1.DeleteSubKeyTree(key.Item2, false);
         Directory.Delete(dir, true);
+    }
+
+    static bool IsEmpty(RegistryKey key)
+    {
+        return key.ValueCount == 0 && key.GetSubKeyNames().All(name => { using (RegistryKey sub = key.OpenSubKey(name)) return IsEmpty(sub); });
     }
 
     /// <summary>Seeds an Uninstall subkey with the given name/value pairs; returns its name.</summary>
     string Seed(RegistryKey hive, string keyPath, params object[] values)
     {
         string name = "cnvtest-" + Guid.NewGuid().ToString("N");
+        string parent = "";
+        foreach (string part in keyPath.Split('\\'))
+        {
+            parent += (parent.Length > 0 ? @"\" : "") + part;
+            using (RegistryKey k = hive.OpenSubKey(parent))
+                if (k == null)
+                {
+                    made.Add(Tuple.Create(hive, parent));
+                    break;
+                }
+        }
         seeded.Add(Tuple.Create(hive, keyPath + @"\" + name));
         using (RegistryKey key = hive.CreateSubKey(keyPath + @"\" + name))
             for (int i = 0; i < values.Length; i += 2)
@@ -83,18 +106,24 @@ public class ProgramsTests : IDisposable
         Raise(row, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 50, 20, 0));
     }
 
-    static void Pump(Func<bool> until)
+    static void Pump(Func<bool> until, double seconds = 10)
     {
-        for (DateTime end = DateTime.Now.AddSeconds(10); !until() && DateTime.Now < end; Thread.Sleep(10))
+        for (DateTime end = DateTime.Now.AddSeconds(seconds); !until() && DateTime.Now < end; Thread.Sleep(10))
             Application.DoEvents();
     }
 
-    /// <summary>Answers the message boxes shown from now on, in turn; returns their captions.</summary>
+    /// <summary>
+    /// Answers the message boxes shown from now on with the answers in turn (any further box with
+    /// Cancel, so none is left open); returns their captions.
+    /// </summary>
+    static System.Windows.Forms.Timer answerer;
+
     static List<string> Answer(params DialogResult[] answers)
     {
         var captions = new List<string>();
         var answered = new HashSet<Form>();
-        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+        answerer?.Dispose();
+        var timer = answerer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
             Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && !answered.Contains(f));
@@ -102,9 +131,7 @@ public class ProgramsTests : IDisposable
                 return;
             answered.Add(box);
             captions.Add(box.Text);
-            box.DialogResult = answers[captions.Count - 1];
-            if (captions.Count == answers.Length)
-                timer.Dispose();
+            box.DialogResult = captions.Count <= answers.Length ? answers[captions.Count - 1] : DialogResult.Cancel;
         };
         timer.Start();
         return captions;
@@ -177,5 +204,107 @@ public class ProgramsTests : IDisposable
         Click(second);
         Assert.False(second.IsExpanded);
         Assert.Equal(40, second.Height);
+    }
+
+    [Fact]
+    public void Uninstall_asks_then_animates_the_row_away_and_runs_the_command()
+    {
+        string command = Script("remove.exe", "echo ran > " + dir + "/ran");
+        string key = Seed(Registry.LocalMachine, Uninstall, "DisplayName", "Paint Tool", "UninstallString", "\"" + command + "\"");
+        var row = Row(Window(), key);
+        Program.ofrmMain.Show();
+        Click(row);
+        Control uninstall = row.Controls["cmdUninstall"];
+
+        List<string> boxes = Answer(DialogResult.No);
+        Raise(uninstall, "OnClick", EventArgs.Empty);
+        Assert.Equal(new[] { "Confirm" }, boxes);
+        Pump(() => !row.Visible, 0.5);
+        Assert.True(row.Visible);
+        Assert.Equal(100, row.Height);
+        Assert.False(File.Exists(dir + "/ran"));
+
+        boxes = Answer(DialogResult.Yes);
+        Raise(uninstall, "OnClick", EventArgs.Empty);
+        Assert.Equal(new[] { "Confirm" }, boxes);
+        Pump(() => !row.Visible && File.Exists(dir + "/ran"));
+        Assert.False(row.Visible);
+        Assert.True(row.Height < 40);
+        Assert.True(File.Exists(dir + "/ran"));
+        // The removal is reported only when this says the internet is there; under Mono it can't.
+        Assert.False(NetUtils.IsConnectedToNetwork());
+    }
+
+    [Fact]
+    public void Uninstall_command_that_cannot_start_shows_the_message()
+    {
+        string key = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Paint Tool", "UninstallString", dir + "/missing.exe /S");
+        var row = Row(Window(), key);
+        Click(row);
+        List<string> boxes = Answer(DialogResult.Yes, DialogResult.OK);
+        Raise(row.Controls["cmdUninstall"], "OnClick", EventArgs.Empty);
+        Assert.Equal(new[] { "Confirm", "Alert" }, boxes);
+    }
+
+    [Theory]
+    [InlineData("7-ZIP", "", 5, 1, 9)]
+    [InlineData("Dell command", "", 4, 9, 18)]
+    [InlineData("HP On Demand", "", 3, 26, 35)]
+    [InlineData("Lync 2010 MUI (Finnish) 4.0.7577.0", "", 2, 61, 70)]
+    [InlineData("AuthXPlus", "", 1, 74, 83)]
+    [InlineData("Some Tool", "Nobody", 0, 1, 9)]
+    [InlineData("Intel Graphics", "", 0, 10, 10)]
+    [InlineData("Workstation Helper Tools", "VMware, Inc.", 0, 92, 92)]
+    public void Ratings_give_bands_name_and_publisher_rules_and_clamp(string name, string publisher, int rating, int min, int max)
+    {
+        Assert.Equal(rating, Ratings.GetRating(name));
+        Assert.InRange(Ratings.GetRemovalScore(rating, "HKLM", name, publisher, ""), min, max);
+    }
+
+    [Theory]
+    [InlineData("Acme", 0, false, 1)]
+    [InlineData("ACME Inc", 0, false, 1)]
+    [InlineData("Publisher:Acme", 0, false, 1)]
+    [InlineData("Acme", 30000, false, 2)]
+    [InlineData("Zed Soft", 0, true, 1)]
+    [InlineData("Zed Soft", 30000, true, 1)]
+    public void Publisher_goes_after_the_name_or_into_the_details(string publisher, int sizeKB, bool appended, int detailLines)
+    {
+        // Appended when the name lacks it ("Publisher:", "Inc" and case aside); then a detail line
+        // only for programs under 20000 KB, whose size line is left out.
+        string plain = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Acme Tool");
+        string key = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Acme Tool", "Publisher", publisher, "EstimatedSize", sizeKB);
+        var list = Window();
+        var row = Row(list, key);
+        int nameEnd = InkEnd(Render(Row(list, plain)), 42, row.Width - 240, 0, 40);
+        Assert.Equal(appended, InkEnd(Render(row), 42, row.Width - 240, 0, 40) > nameEnd + 10);
+        Click(row);
+        Bitmap expanded = Render(row);
+        Assert.Equal(detailLines, Enumerable.Range(0, 3).Count(line => InkEnd(expanded, 42, row.Width - 240, 38 + 18 * line, 52 + 18 * line) >= 0));
+    }
+
+    [Fact]
+    public void Uninstall_subkey_values_fill_the_program()
+    {
+        string command = Script("remove.exe", "");
+        string full = Seed(Registry.LocalMachine, Uninstall, "DisplayName", "Paint Tool", "Publisher", "Acme", "DisplayVersion", "2.1", "InstallDate", "20230115", "EstimatedSize", 30000, "UninstallString", "\"" + command + "\"");
+        string bare = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Bare Tool", "InstallDate", "15/01/2023", "UninstallString", "\"" + command + "\" /S --all");
+        List<ProgramObject> programs = ctlFeature_Programs.GetInstalledPrograms();
+
+        ProgramObject program = programs.Single(p => p.GetProductKey() == full);
+        Assert.Equal(new object[] { "Paint Tool", "Acme", "2.1", new DateTime(2023, 1, 15), 30000L, command, "" },
+            new object[] { program.DisplayName, program.Publisher, program.DisplayVersion, program.InstallDate, program.EstimatedSize, program.UninstallFilePath, program.UninstallArguments });
+        program = programs.Single(p => p.GetProductKey() == bare);
+        Assert.Equal(new object[] { "", "", DateTime.MinValue, 0L, "/S --all" },
+            new object[] { program.Publisher, program.DisplayVersion, program.InstallDate, program.EstimatedSize, program.UninstallArguments });
+    }
+
+    // The unit texts are hidden strings (""), so only the numbers show: years, months, days.
+    [Theory]
+    [InlineData(400, "116")]
+    [InlineData(363, "123")]
+    public void FormatAge_splits_years_from_364_days(int days, string expected)
+    {
+        Assert.Equal(expected, StringUtils.FormatAge(TimeSpan.FromDays(days)));
     }
 }

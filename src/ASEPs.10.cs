@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Microsoft.Win32.TaskScheduler;
 using CalnoVik.Utilities;
+using static CalnoVik.ASEP.Locations;
 
 
 namespace CalnoVik
@@ -16,11 +17,11 @@ namespace CalnoVik
 	internal sealed partial class ASEPs
 	{
 		/// <summary>
-		/// Collects files named by HKCR\CLSID entries; for braced subkeys the subkey name itself is
-		/// kept as the path, for others the key's default value is used. Returns lower-cased paths,
+		/// Collects files named by HKCR\CLSID entries: the default value of each subkey, braced or
+		/// not, is taken as the path. Returns lower-cased paths,
 		/// and when resourceObjectList is not null also appends one ASEPObject per hit.
 		/// </summary>
-		public static List<string> ASEP_AppInit_DLLs(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetAutomationObjectsFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -30,7 +31,7 @@ namespace CalnoVik
 				string clsidPath = "";
 				string aseppath1a = "";
 
-				clsidSubkeys = RegistryUtils.GetSubkeyNames(Registry.ClassesRoot, @"CLSID");
+				clsidSubkeys = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, @"CLSID");
 				foreach (string clsidSubkey in clsidSubkeys)
 				{
 					if (clsidSubkey != null)
@@ -38,19 +39,18 @@ namespace CalnoVik
 						if (clsidSubkey.StartsWith("{") && clsidSubkey.EndsWith("}"))
 						{
 							clsidPath = clsidSubkey;
-							RegistryUtils.GetStringValue(Registry.ClassesRoot, @"" + @"CLSID" + @"\" + clsidPath, "");
+							clsidPath = RegistryUtils.GetValue(Registry.ClassesRoot, @"" + @"CLSID" + @"\" + clsidPath, "");
 						}
 						else
 						{
-							clsidPath = RegistryUtils.GetStringValue(Registry.ClassesRoot, @"" + @"CLSID" + @"\" + clsidSubkey, "");
+							clsidPath = RegistryUtils.GetValue(Registry.ClassesRoot, @"" + @"CLSID" + @"\" + clsidSubkey, "");
 						}
 
-						// Names of ten characters or fewer are skipped; a standard braced CLSID is
-						// 38 characters, so every braced subkey passes this length check.
+						// Values of ten characters or fewer are skipped.
 						if (clsidPath.Length > 10)
 						{
 							// Check file exists.
-							aseppath1a = FileSystemUtils.ExpandenvironmentVariables(clsidPath);
+							aseppath1a = FileSystemUtils.ExpandEnvironmentVariables(clsidPath);
 							if (File.Exists(aseppath1a))
 							{
 								// An empty restrictToProgramFullPath means no filter and every
@@ -86,7 +86,7 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_AppInit_DLLs_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_AppInit_DLLs_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_AppInit_DLLs_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_AppInit_DLLs_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
@@ -94,17 +94,17 @@ namespace CalnoVik
 		/// <summary>
 		/// Parameterless form: no program filter and no ASEPObject output.
 		/// </summary>
-		public static List<string> ASEP_Winlogon_Notification_Prog_DLL()
+		public static List<string> GetStartupNotifyFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Winlogon_Notification_Prog_DLL("", ref resourceObjectList);
+			return GetStartupNotifyFilePaths("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Reads the value names under the 64-bit and Wow6432Node Winlogon\Notify keys and treats
 		/// each value name as a file path.
 		/// </summary>
-		public static List<string> ASEP_Winlogon_Notification_Prog_DLL(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetStartupNotifyFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -134,7 +134,7 @@ namespace CalnoVik
 						{
 							// The value name, not the value data, is what gets expanded and
 							// checked on disk; the data is kept only as ASEPID below.
-							path1 = FileSystemUtils.ExpandenvironmentVariables(valueName);
+							path1 = FileSystemUtils.ExpandEnvironmentVariables(valueName);
 							if (File.Exists(path1))
                             {
 								if (restrictToProgramFullPath.Length > 0 && FileSystemUtils.GetFullPathOrFileName(path1) == restrictToProgramFullPath || restrictToProgramFullPath.Length == 0)
@@ -148,7 +148,7 @@ namespace CalnoVik
 										resourceObject.ASEP = ASEP_Winlogon_Notification_Prog_DLL_Enum.ToString();
 										resourceObject.FilePath = path1.ToLower();
 										resourceObject.DisplayName = valueName;
-										resourceObject.ASEPID = RegistryUtils.GetStringValue(rootKey, rootKeyPath, valueName);
+										resourceObject.ASEPID = RegistryUtils.GetValue(rootKey, rootKeyPath, valueName);
 										resourceObject.ExtraData1 = "";
 										resourceObject.ExtraData2 = "";
 
@@ -162,21 +162,21 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_Winlogon_Notification_Prog_DLL_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Winlogon_Notification_Prog_DLL_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_Winlogon_Notification_Prog_DLL_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Winlogon_Notification_Prog_DLL_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
 
-		public static List<string> ASEP_Startup_Path_Current_User()
+		public static List<string> GetStartupUserFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Startup_Path_Current_User("", ref resourceObjectList);
+			return GetStartupUserFilePaths("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Lists files in the current user's Startup folder.
 		/// </summary>
-		public static List<string> ASEP_Startup_Path_Current_User(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetStartupUserFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -192,7 +192,7 @@ namespace CalnoVik
 					if (filepath.Length > 10)
 					{
 						// Check file exists.
-						path2 = FileSystemUtils.ExpandenvironmentVariables(filepath);
+						path2 = FileSystemUtils.ExpandEnvironmentVariables(filepath);
 						if (File.Exists(path2))
 						{
 							if ((restrictToProgramFullPath.Length > 0 && FileSystemUtils.GetFullPathOrFileName(path2) == restrictToProgramFullPath) || (restrictToProgramFullPath.Length == 0))
@@ -224,21 +224,21 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_Startup_Path_Current_User_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Startup_Path_Current_User_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_Startup_Path_Current_User_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Startup_Path_Current_User_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
 
-		public static List<string> ASEP_Startup_Path_All_Users()
+		public static List<string> GetStartupCommonFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Startup_Path_All_Users("", ref resourceObjectList);
+			return GetStartupCommonFilePaths("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Same scan as the current-user version, over the all-users Startup folder.
 		/// </summary>
-		public static List<string> ASEP_Startup_Path_All_Users(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetStartupCommonFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -251,7 +251,7 @@ namespace CalnoVik
 				{
 					if (filepath.Length > 10)
 					{
-						path2 = FileSystemUtils.ExpandenvironmentVariables(filepath);
+						path2 = FileSystemUtils.ExpandEnvironmentVariables(filepath);
 						if (File.Exists(path2))
 						{
 							if ((restrictToProgramFullPath.Length > 0 && FileSystemUtils.GetFullPathOrFileName(path2) == restrictToProgramFullPath) || (restrictToProgramFullPath.Length == 0))
@@ -278,22 +278,22 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_Startup_Path_All_Users_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Startup_Path_All_Users_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_Startup_Path_All_Users_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Startup_Path_All_Users_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
 
-		public static List<string> ASEP_Tasks_Windows()
+		public static List<string> GetSharedTaskSchedulerFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Tasks_Windows("", ref resourceObjectList);
+			return GetSharedTaskSchedulerFilePaths("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Lists files in the legacy Windows\Tasks folder, using the same ASEPID "file;folder"
 		/// layout as the startup scans.
 		/// </summary>
-		public static List<string> ASEP_Tasks_Windows(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetSharedTaskSchedulerFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -309,7 +309,7 @@ namespace CalnoVik
 				{
 					if (filepath.Length > 10)
 					{
-						path2 = FileSystemUtils.ExpandenvironmentVariables(filepath);
+						path2 = FileSystemUtils.ExpandEnvironmentVariables(filepath);
 						if (File.Exists(path2))
 						{
 							if ((restrictToProgramFullPath.Length > 0 && FileSystemUtils.GetFullPathOrFileName(path2) == restrictToProgramFullPath) || (restrictToProgramFullPath.Length == 0))
@@ -336,22 +336,22 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_Tasks_Windows_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Tasks_Windows_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_Tasks_Windows_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Tasks_Windows_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
 
-		public static List<string> ASEP_Tasks_Windows_System32_Tasks()
+		public static List<string> GetWinlogonPoliciesVmAppletFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Tasks_Windows_System32_Tasks("", ref resourceObjectList);
+			return GetWinlogonPoliciesVmAppletFilePaths("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Lists task files under System32\Tasks; the file names themselves become the entries, not
 		/// the programs the tasks run.
 		/// </summary>
-		public static List<string> ASEP_Tasks_Windows_System32_Tasks(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetWinlogonPoliciesVmAppletFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -365,7 +365,7 @@ namespace CalnoVik
 				{
 					if (filepath.Length > 10)
 					{
-						path2 = FileSystemUtils.ExpandenvironmentVariables(filepath);
+						path2 = FileSystemUtils.ExpandEnvironmentVariables(filepath);
 						if (File.Exists(path2))
 						{
 							if ((restrictToProgramFullPath.Length > 0 && FileSystemUtils.GetFullPathOrFileName(path2) == restrictToProgramFullPath) || (restrictToProgramFullPath.Length == 0))
@@ -392,22 +392,22 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_Tasks_Windows_System32_Tasks_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Tasks_Windows_System32_Tasks_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_Tasks_Windows_System32_Tasks_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Tasks_Windows_System32_Tasks_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
 
-		public static List<string> ASEP_Chrome_Installed_Extensions()
+		public static List<string> GetGoogleChromeExtensionsFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Chrome_Installed_Extensions("", ref resourceObjectList);
+			return GetGoogleChromeExtensionsFilePaths("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Gathers Chrome extensions from two sources, the Extensions registry keys and the
 		/// profile's Preferences file, appending both into one result.
 		/// </summary>
-		public static List<string> ASEP_Chrome_Installed_Extensions(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetGoogleChromeExtensionsFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -430,16 +430,16 @@ namespace CalnoVik
 				{
 					rootKey = rootKeyWithPath.Key;
 					rootKeyPath = rootKeyWithPath.Value;
-					subKeyNames = RegistryUtils.GetSubkeyNames(rootKey, rootKeyPath);
+					subKeyNames = RegistryUtils.GetSubKeyNames(rootKey, rootKeyPath);
 
 					foreach (string extensionId in subKeyNames)
 					{
 						if (extensionId != null)
 						{
-							path1 = RegistryUtils.GetStringValue(rootKey, rootKeyPath + @"\" + extensionId, @"path");
+							path1 = RegistryUtils.GetValue(rootKey, rootKeyPath + @"\" + extensionId, @"path");
 							// Doubled backslashes in the stored path are collapsed before the
 							// existence check, so "C:\\x\\y.crx" becomes "C:\x\y.crx".
-							path1 = FileSystemUtils.GetFullFileNameFromPath(path1.Replace(@"\\", @"\"));
+							path1 = FileSystemUtils.GetFullPathOrFileName(path1.Replace(@"\\", @"\"));
 
 							if (File.Exists(path1))
 							{
@@ -475,15 +475,16 @@ namespace CalnoVik
 					var chromePreferencesFilepath = Path.Combine(WebBrowserUtils.pathGoogleChromeUserData(), @"Default\Preferences");
 					if (File.Exists(chromePreferencesFilepath))
 					{
-						string jsonFileContents = FileSystemUtils.ReadAllFileText(chromePreferencesFilepath);
+						string jsonFileContents = FileSystemUtils.ReadWritableFileTo(chromePreferencesFilepath);
 						// Only a cheap substring test; the regex below still runs over the whole
 						// file text and matches every "path" entry, not only those inside the
 						// extensions section.
 						if (jsonFileContents.Contains("extensions"))
 						{
 							// Captures the text between quotes after a "path" key; the match is
-							// case-insensitive and stops at the first double quote.
-							MatchCollection matches = Regex.Matches(jsonFileContents, @"""path"": ""(?<PATH>[^""]+)""", RegexOptions.IgnoreCase);
+							// case-insensitive and stops at the first double quote. A "state" key
+							// right after it (0 for a disabled extension) is captured as ENABLED.
+							MatchCollection matches = Regex.Matches(jsonFileContents, @"""path"": ""(?<PATH>[^""]+)""(?:,\s*""state"": (?<ENABLED>\d))?", RegexOptions.IgnoreCase);
 							
 							if (matches != null)
 							{
@@ -532,7 +533,7 @@ namespace CalnoVik
 													resourceObject.ExtraData1 = filepath;
 													resourceObject.ExtraData2 = permissionsString;
 
-													// Set initial state
+													// Set initial state: ENABLED is "" when no state follows the path.
 													if (match.Groups["ENABLED"] != null && match.Groups["ENABLED"].Value == @"0")
 													{
 														resourceObject.State = ASEPObject.States.Disabled;
@@ -556,7 +557,7 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_Chrome_Installed_Extensions_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Chrome_Installed_Extensions_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_Chrome_Installed_Extensions_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Chrome_Installed_Extensions_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
@@ -577,7 +578,7 @@ namespace CalnoVik
 			{
 				if (File.Exists(chromePreferencesFilepath))
 				{
-					string jsonFileContents = FileSystemUtils.ReadAllFileText(chromePreferencesFilepath);
+					string jsonFileContents = FileSystemUtils.ReadWritableFileTo(chromePreferencesFilepath);
 					if (jsonFileContents.Length > 0)
 					{
 						// The case-insensitive search finds the first "name" key anywhere in the
@@ -642,21 +643,21 @@ namespace CalnoVik
 			{
 				// Errors are logged with the file path as context and the outputs keep whatever
 				// was set before the failure.
-				Program.Log("ParseExtensionChromePreferencesFile_1", Messages.AsepFindAnother, @"" + "\r\n\r\nContext Info:\r\n" + "filepath: " + chromePreferencesFilepath, ex);
+				Program.LogError("ParseExtensionChromePreferencesFile_1", Messages.AsepFindAnother, @"" + "\r\n\r\nContext Info:\r\n" + "filepath: " + chromePreferencesFilepath, ex);
 			}
 		}
 
-		public static List<string> ASEP_Chrome_Desktop_Shortcut()
+		public static List<string> GetGoogleChromePluginsFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Chrome_Desktop_Shortcut("", ref resourceObjectList);
+			return GetGoogleChromePluginsFilePaths("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Reuses the Preferences "path" entries but treats each captured value as an absolute file
 		/// path, reporting those that exist directly on disk.
 		/// </summary>
-		public static List<string> ASEP_Chrome_Desktop_Shortcut(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> GetGoogleChromePluginsFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 
@@ -666,7 +667,7 @@ namespace CalnoVik
 
 				if (File.Exists(aseppath1))
 				{
-					string jsonFileContents = FileSystemUtils.ReadAllFileText(aseppath1);
+					string jsonFileContents = FileSystemUtils.ReadWritableFileTo(aseppath1);
 					if (jsonFileContents.Contains("extensions"))
 					{
 						MatchCollection matches = Regex.Matches(jsonFileContents, @"""path"": ""(?<PATH>[^""]+)""", RegexOptions.IgnoreCase);
@@ -699,7 +700,7 @@ namespace CalnoVik
 												resourceObject.FilePath = filepathResolved.ToLower();
 												// The display name is the file name part of the
 												// path.
-												resourceObject.DisplayName = FileSystemUtils.GetFileNameFromPath(filepathResolved);
+												resourceObject.DisplayName = FileSystemUtils.GetFileName(filepathResolved);
 												resourceObject.ASEPID = "";
 												resourceObject.ExtraData1 = "";
 												resourceObject.ExtraData2 = "";
@@ -717,7 +718,7 @@ namespace CalnoVik
 			}
 			catch (Exception ex)
 			{
-				Program.Log("ASEP_Chrome_Desktop_Shortcut_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Chrome_Desktop_Shortcut_Enum), Program.LogFilePath, ex);
+				Program.LogError("ASEP_Chrome_Desktop_Shortcut_1", Messages.AsepFind + ASEP.GetASEPExportName(ASEP_Chrome_Desktop_Shortcut_Enum), Program.LogFilePath, ex);
 			}
 			return aseps;
 		}
@@ -725,10 +726,10 @@ namespace CalnoVik
 		/// <summary>
 		/// Parameterless form: no program filter and no ASEPObject output.
 		/// </summary>
-		public static List<string> ASEP_Chrome_Default_Preferences()
+		public static List<string> GetMozillaPluginsFilePaths()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return ASEP_Chrome_Default_Preferences("", ref resourceObjectList);
+			return GetMozillaPluginsFilePaths("", ref resourceObjectList);
 		}
 	}
 }

@@ -513,7 +513,7 @@ namespace CalnoVik
             {
                 // Any exception from the user's desktop or the filter loop is reported here and
                 // the method still returns whatever scripts were gathered, possibly none.
-                Program.ReportError(":(", "Exception ScanDesktop: Message :", "ASEPs.ScanDesktop", ex);
+                Program.LogError(":(", "Exception ScanDesktop: Message :", "ASEPs.ScanDesktop", ex);
             }
             // Never returns null; an empty list means no matching files were found or the scan
             // failed.

@@ -179,7 +179,7 @@ namespace CalnoVik
             {
                 // On any failure outside the per-folder guards the error is logged and the list
                 // built so far is returned, so callers always get a list and never null.
-                Program.vBSIa03tcJ(
+                Program.LogError(
                 e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102786),
                 e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102800),
                 e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102854),
@@ -279,7 +279,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.vBSIa03tcJ(
+                Program.LogError(
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103436),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103450),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103500),
@@ -307,7 +307,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.vBSIa03tcJ(
+                Program.LogError(
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103518),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103532),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103560),
@@ -322,15 +322,15 @@ namespace CalnoVik
         /// ASEPObjects are built, so only the path list is produced.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetServiceASEPs()
+        public static List<string> GetServicesFilePaths()
         {
             List<ASEPObject> aseps = null;
 
-            return GetServiceASEPs("", ref aseps);
+            return GetServicesFilePaths("", ref aseps);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetServiceASEPs(string checkHash, ref List<ASEPObject> aseps)
+        public static List<string> GetServicesFilePaths(string checkHash, ref List<ASEPObject> aseps)
         {
             List<string> filePaths = new List<string>();
 
@@ -340,13 +340,13 @@ namespace CalnoVik
                     ServiceController.GetServices(Environment.MachineName))
                 {
                     string imagePath =
-                        RegistryUtils.qDEk4dFS2w(
+                        RegistryUtils.GetValue(
                         Registry.LocalMachine,
                         e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103578) + service.ServiceName,
                         e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103650));
                     // The raw registry value may not be a usable path, so it is normalised here
                     // before File.Exists is asked about it.
-                    imagePath = FileSystemUtils.gXO3BE2kj8(imagePath);
+                    imagePath = FileSystemUtils.GetCanonicalDirectory(imagePath);
 
                     if (File.Exists(imagePath))
                     {
@@ -355,7 +355,7 @@ namespace CalnoVik
                         // checkHash is non-empty, which keeps a plain listing from reading every
                         // image file.
                         if ((checkHash.Length > 0)
-                            && (FileSystemUtils.fK83JJluSn(imagePath) == checkHash)
+                            && (FileSystemUtils.GetQMD5HashFromFile(imagePath) == checkHash)
                             || (checkHash.Length == 0))
                         {
                             // Paths are lower-cased so callers can compare entries from different
@@ -391,7 +391,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.vBSIa03tcJ(
+                Program.LogError(
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103692),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103706),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103732),
@@ -420,11 +420,11 @@ namespace CalnoVik
                     ServiceController.GetDevices(Environment.MachineName))
                 {
                     string imagePath =
-                        RegistryUtils.qDEk4dFS2w(
+                        RegistryUtils.GetValue(
                         Registry.LocalMachine,
                         e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103750) + device.ServiceName,
                         e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103822));
-                    imagePath = FileSystemUtils.gXO3BE2kj8(imagePath);
+                    imagePath = FileSystemUtils.GetCanonicalDirectory(imagePath);
 
                     // If the registered image path does not resolve to a file, a second path is
                     // tried. It is built from the System folder, the fixed parts and the driver's
@@ -436,13 +436,13 @@ namespace CalnoVik
                             + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103844)
                             + device.ServiceName
                             + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103866);
-                        imagePath = FileSystemUtils.gXO3BE2kj8(imagePath);
+                        imagePath = FileSystemUtils.GetCanonicalDirectory(imagePath);
                     }
 
                     if (File.Exists(imagePath))
                     {
                         if ((checkHash.Length > 0)
-                            && (FileSystemUtils.fK83JJluSn(imagePath) == checkHash)
+                            && (FileSystemUtils.GetQMD5HashFromFile(imagePath) == checkHash)
                             || (checkHash.Length == 0))
                         {
                             filePaths.Add(imagePath.ToLower());
@@ -472,7 +472,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.vBSIa03tcJ(
+                Program.LogError(
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103896),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103910),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103934),
@@ -595,7 +595,7 @@ namespace CalnoVik
                                         // of the resolved target. For a link, checkHash must
                                         // therefore match the link file itself.
                                         if ((checkHash.Length > 0)
-                                        && (FileSystemUtils.fK83JJluSn(file) == checkHash)
+                                        && (FileSystemUtils.GetQMD5HashFromFile(file) == checkHash)
                                         || (checkHash.Length == 0))
                                         {
                                             filePaths.Add(targetPath.ToLower());
@@ -607,13 +607,13 @@ namespace CalnoVik
                                                   e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104178);
                                                 asep.FilePath = targetPath.ToLower();
                                                 asep.DisplayName =
-                                                    FileSystemUtils.Pwk7VE1eIZ(targetPath);
+                                                    FileSystemUtils.GetFileName(targetPath);
                                                 // Startup folder entries have no identifier, so
                                                 // ASEPID and ExtraData2 are left empty rather than
                                                 // null.
                                                 asep.ASEPID = "";
                                                 asep.ExtraData1 =
-                                                    FileSystemUtils.iAF7w0TK4B(file);
+                                                    StringUtils.GetMd5Hash(file);
                                                 asep.ExtraData2 = "";
 
                                                 aseps.Add(asep);
@@ -628,7 +628,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.vBSIa03tcJ(
+                Program.LogError(
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104214),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104228),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104270),
@@ -717,7 +717,7 @@ namespace CalnoVik
                                     if (File.Exists(targetPath))
                                     {
                                         if ((checkHash.Length > 0)
-                                            && (FileSystemUtils.fK83JJluSn(file) == checkHash)
+                                            && (FileSystemUtils.GetQMD5HashFromFile(file) == checkHash)
                                             || (checkHash.Length == 0))
                                         {
                                             filePaths.Add(targetPath.ToLower());
@@ -729,10 +729,10 @@ namespace CalnoVik
                                                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104450);
                                                 asep.FilePath = targetPath.ToLower();
                                                 asep.DisplayName =
-                                                    FileSystemUtils.Pwk7VE1eIZ(targetPath);
+                                                    FileSystemUtils.GetFileName(targetPath);
                                                 asep.ASEPID = "";
                                                 asep.ExtraData1 =
-                                                    FileSystemUtils.iAF7w0TK4B(file);
+                                                    StringUtils.GetMd5Hash(file);
                                                 asep.ExtraData2 = "";
 
                                                 aseps.Add(asep);
@@ -747,7 +747,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.vBSIa03tcJ(
+                Program.LogError(
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104486),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104500),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104550),
@@ -797,13 +797,13 @@ namespace CalnoVik
             try
             {
                 string[] valueNames =
-                    RegistryUtils.PQN8AWqAmt(baseKey, subKey);
+                    RegistryUtils.GetValueNames(baseKey, subKey);
                 foreach (string valueName in valueNames)
                 {
                     if (valueName != null)
                     {
                         string value =
-                        RegistryUtils.qDEk4dFS2w(baseKey, subKey, valueName);
+                        RegistryUtils.GetValue(baseKey, subKey, valueName);
 
                         string filePath = value;
 
@@ -814,12 +814,12 @@ namespace CalnoVik
                             // The stored value may carry arguments or quotes. The path is
                             // extracted from it first, and File.Exists and hashing are applied to
                             // the extracted path.
-                            filePath = FileSystemUtils.tVO3C2bQ0u(filePath, false, false);
+                            filePath = FileSystemUtils.GetCanonicalDirectory(filePath, false, false);
 
                             if (File.Exists(filePath))
                             {
                                 if ((checkHash.Length > 0)
-                                && (FileSystemUtils.fK83JJluSn(filePath) == checkHash)
+                                && (FileSystemUtils.GetQMD5HashFromFile(filePath) == checkHash)
                                 || (checkHash.Length == 0))
                                 {
                                     filePaths.Add(filePath.ToLower());
@@ -833,7 +833,7 @@ namespace CalnoVik
                                         // ASEPID keeps a form derived from the full raw value,
                                         // while FilePath holds only the extracted path.
                                         asep.ASEPID =
-                                          FileSystemUtils.iAF7w0TK4B(value);
+                                          StringUtils.GetMd5Hash(value);
                                         asep.ExtraData1 = "";
                                         asep.ExtraData2 = "";
 
@@ -860,7 +860,7 @@ namespace CalnoVik
             {
                 // The log message includes keyName so a failure can be traced to the key that was
                 // being read. The paths collected before the failure are still returned.
-                Program.vBSIa03tcJ(
+                Program.LogError(
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104568),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104582),
                     e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104644) + keyName,
@@ -871,25 +871,25 @@ namespace CalnoVik
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetLocalMachineRegistryASEPs()
+        public static List<string> GetShellServiceObjectDelayLoadsFilePaths()
         {
             List<ASEPObject> aseps = null;
 
-            return GetLocalMachineRegistryASEPs("", ref aseps);
+            return GetShellServiceObjectDelayLoadsFilePaths("", ref aseps);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetLocalMachineRegistryASEPs(
+        public static List<string> GetShellServiceObjectDelayLoadsFilePaths(
             string checkHash,
             ref List<ASEPObject> aseps)
         {
             List<ResourceObjectRegistryValue> resources = null;
 
-            return GetLocalMachineRegistryASEPs(checkHash, ref aseps, ref resources);
+            return GetShellServiceObjectDelayLoadsFilePaths(checkHash, ref aseps, ref resources);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetLocalMachineRegistryASEPs(
+        public static List<string> GetShellServiceObjectDelayLoadsFilePaths(
             string checkHash,
             ref List<ASEPObject> aseps,
             ref List<ResourceObjectRegistryValue> resources)
@@ -910,21 +910,21 @@ namespace CalnoVik
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetAdditionalRegistryASEPs()
+        public static List<string> GetStartupRegistryHLMRunOnceFilePaths()
         {
             List<ASEPObject> aseps = null;
 
-            return GetAdditionalRegistryASEPs("", ref aseps);
+            return GetStartupRegistryHLMRunOnceFilePaths("", ref aseps);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetAdditionalRegistryASEPs(
+        public static List<string> GetStartupRegistryHLMRunOnceFilePaths(
             string checkHash,
             ref List<ASEPObject> aseps)
         {
             List<ResourceObjectRegistryValue> resources = null;
 
-            return mfdsWQZO2N(checkHash, ref aseps, ref resources);
+            return GetStartupRegistryHLMRunOnceFilePaths(checkHash, ref aseps, ref resources);
         }
     }
 }

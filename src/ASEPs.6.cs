@@ -14,15 +14,15 @@ namespace CalnoVik
     /// attribute sits on every method in this class.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetExtensionFiles(string fileHash, ref List<ASEPObject> asepObjects)
+    public static List<string> GetIEExtensionsFilePaths(string fileHash, ref List<ASEPObject> asepObjects)
     {
       var files = new List<string>();
       try
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, EncodedStrings.StringTable.Get(109972)),
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, EncodedStrings.StringTable.Get(110070)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109972)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110070)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -36,12 +36,12 @@ namespace CalnoVik
               // The subkey name itself is tried as a file path first. Only when no file exists
               // there are values under the subkey tried in turn. Each subkey therefore yields at
               // most one file, from the first source that resolves.
-              var filePath = FileSystemUtils.GetFilePath(subKeyName);
+              var filePath = FileSystemUtils.GetCanonicalDirectory(subKeyName);
               if (File.Exists(filePath) == true)
               {
                 // The || short-circuits, so the hash is computed only when a filter is given. With
                 // an empty filter, no file is hashed.
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                 {
                   // Paths are lower-cased before they are stored so that later comparisons ignore
                   // case. Duplicates across keys and roots are not removed.
@@ -52,11 +52,11 @@ namespace CalnoVik
                     // Each fallback level writes its own ASEP and ExtraData1 labels. This lets the
                     // caller tell which registry source produced the path, so the labels must stay
                     // paired with their lookup level.
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(110492);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110492);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
-                    asepObject.ASEPID = GetAsepId(subKeyName);
-                    asepObject.ExtraData1 = EncodedStrings.StringTable.Get(110520);
+                    asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
+                    asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110520);
                     // ExtraData2 records which root hive the entry came from.
                     asepObject.ExtraData2 = rootKey.Name.ToString();
                     asepObjects.Add(asepObject);
@@ -67,21 +67,21 @@ namespace CalnoVik
               {
                 // First fallback: read a value under this subkey. A missing value leads on to the
                 // next level, because File.Exists returns false for a null or empty path.
-                var firstValue = RegistryUtils.GetValue(rootKey, keyPath + EncodedStrings.StringTable.Get(110192) + subKeyName, EncodedStrings.StringTable.Get(110198));
-                filePath = FileSystemUtils.GetFilePath(firstValue);
+                var firstValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110192) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110198));
+                filePath = FileSystemUtils.GetCanonicalDirectory(firstValue);
                 if (File.Exists(filePath) == true)
                 {
-                  if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                  if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                   {
                     files.Add(filePath.ToLower());
                     if (asepObjects != null)
                     {
                       var asepObject = new ASEPObject();
-                      asepObject.ASEP = EncodedStrings.StringTable.Get(110432);
+                      asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110432);
                       asepObject.FilePath = filePath.ToLower();
                       asepObject.DisplayName = subKeyName;
-                      asepObject.ASEPID = GetAsepId(subKeyName);
-                      asepObject.ExtraData1 = EncodedStrings.StringTable.Get(110460);
+                      asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
+                      asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110460);
                       asepObject.ExtraData2 = rootKey.Name.ToString();
                       asepObjects.Add(asepObject);
                     }
@@ -91,21 +91,21 @@ namespace CalnoVik
                 {
                   // Second fallback: the same path shape, with a different separator and value
                   // name taken from the string table.
-                  var secondValue = RegistryUtils.GetValue(rootKey, keyPath + EncodedStrings.StringTable.Get(110230) + subKeyName, EncodedStrings.StringTable.Get(110236));
-                  filePath = FileSystemUtils.GetFilePath(secondValue);
+                  var secondValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110230) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110236));
+                  filePath = FileSystemUtils.GetCanonicalDirectory(secondValue);
                   if (File.Exists(filePath) == true)
                   {
-                    if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                    if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                     {
                       files.Add(filePath.ToLower());
                       if (asepObjects != null)
                       {
                         var asepObject = new ASEPObject();
-                        asepObject.ASEP = EncodedStrings.StringTable.Get(110382);
+                        asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110382);
                         asepObject.FilePath = filePath.ToLower();
                         asepObject.DisplayName = subKeyName;
-                        asepObject.ASEPID = GetAsepId(subKeyName);
-                        asepObject.ExtraData1 = EncodedStrings.StringTable.Get(110410);
+                        asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
+                        asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110410);
                         asepObject.ExtraData2 = rootKey.Name.ToString();
                         asepObjects.Add(asepObject);
                       }
@@ -115,21 +115,21 @@ namespace CalnoVik
                   {
                     // The last two levels go through ExpandFilePath instead of GetFilePath, so
                     // their values are expanded before the existence check.
-                    var thirdValue = RegistryUtils.GetValue(rootKey, keyPath + EncodedStrings.StringTable.Get(110258) + subKeyName, EncodedStrings.StringTable.Get(110264));
-                    filePath = FileSystemUtils.ExpandFilePath(thirdValue);
+                    var thirdValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110258) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110264));
+                    filePath = FileSystemUtils.ExpandEnvironmentVariables(thirdValue);
                     if (File.Exists(filePath) == true)
                     {
-                      if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                      if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                       {
                         files.Add(filePath.ToLower());
                         if (asepObjects != null)
                         {
                           var asepObject = new ASEPObject();
-                          asepObject.ASEP = EncodedStrings.StringTable.Get(110338);
+                          asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110338);
                           asepObject.FilePath = filePath.ToLower();
                           asepObject.DisplayName = subKeyName;
-                          asepObject.ASEPID = GetAsepId(subKeyName);
-                          asepObject.ExtraData1 = EncodedStrings.StringTable.Get(110366);
+                          asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
+                          asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110366);
                           asepObject.ExtraData2 = rootKey.Name.ToString();
                           asepObjects.Add(asepObject);
                         }
@@ -139,21 +139,21 @@ namespace CalnoVik
                     {
                       // Reuses thirdValue for the fourth and final lookup. If this also fails, the
                       // subkey is skipped silently and nothing is recorded as orphaned.
-                      thirdValue = RegistryUtils.GetValue(rootKey, keyPath + EncodedStrings.StringTable.Get(110280) + subKeyName, EncodedStrings.StringTable.Get(110286));
-                      filePath = FileSystemUtils.ExpandFilePath(thirdValue);
+                      thirdValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110280) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110286));
+                      filePath = FileSystemUtils.ExpandEnvironmentVariables(thirdValue);
                       if (File.Exists(filePath) == true)
                       {
-                        if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                        if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                         {
                           files.Add(filePath.ToLower());
                           if (asepObjects != null)
                           {
                             var asepObject = new ASEPObject();
-                            asepObject.ASEP = EncodedStrings.StringTable.Get(110298);
+                            asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110298);
                             asepObject.FilePath = filePath.ToLower();
                             asepObject.DisplayName = subKeyName;
-                            asepObject.ASEPID = GetAsepId(subKeyName);
-                            asepObject.ExtraData1 = EncodedStrings.StringTable.Get(110326);
+                            asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
+                            asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110326);
                             asepObject.ExtraData2 = rootKey.Name.ToString();
                             asepObjects.Add(asepObject);
                           }
@@ -169,8 +169,8 @@ namespace CalnoVik
         // HKCU
         keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(110534)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(110654)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110534)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110654)),
         };
         // Under HKCU the value names, not subkeys, are treated as paths, and there is no fallback
         // chain.
@@ -183,20 +183,20 @@ namespace CalnoVik
           {
             if (valueName != null)
             {
-              var filePath = FileSystemUtils.GetFilePath(valueName);
+              var filePath = FileSystemUtils.GetCanonicalDirectory(valueName);
               if (File.Exists(filePath) == true)
               {
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                 {
                   files.Add(filePath.ToLower());
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(110798);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110798);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = valueName;
-                    asepObject.ASEPID = GetAsepId(valueName);
-                    asepObject.ExtraData1 = EncodedStrings.StringTable.Get(110826);
+                    asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
+                    asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110826);
                     asepObject.ExtraData2 = rootKey.Name.ToString();
                     asepObjects.Add(asepObject);
                   }
@@ -210,7 +210,7 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(EncodedStrings.StringTable.Get(110840), EncodedStrings.StringTable.Get(110854), EncodedStrings.StringTable.Get(110888), ex);
+        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110840), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110854), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110888), ex);
         // Any exception ends the scan, but the files gathered before it are still returned, so
         // callers can receive a partial list.
         return files;
@@ -218,24 +218,24 @@ namespace CalnoVik
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSubKeyPathFiles()
+    public static List<string> GetIEExplorerBarsFilePaths()
     {
       // A null asepObjects makes the core overload skip building ASEPObject entries. Only paths
       // are returned, unfiltered.
       List<ASEPObject> asepObjects = null;
-      return GetSubKeyPathFiles("", ref asepObjects);
+      return GetIEExplorerBarsFilePaths("", ref asepObjects);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSubKeyPathFiles(string fileHash, ref List<ASEPObject> asepObjects)
+    public static List<string> GetIEExplorerBarsFilePaths(string fileHash, ref List<ASEPObject> asepObjects)
     {
       // A null list turns off orphan collection in the core overload.
       List<ResourceObjectRegistryKey> orphanedKeys = null;
-      return GetSubKeyPathFiles(fileHash, ref asepObjects, ref orphanedKeys);
+      return GetIEExplorerBarsFilePaths(fileHash, ref asepObjects, ref orphanedKeys);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSubKeyPathFiles(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> orphanedKeys)
+    public static List<string> GetIEExplorerBarsFilePaths(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> orphanedKeys)
     {
       var files = new List<string>();
       try
@@ -243,8 +243,8 @@ namespace CalnoVik
         // HKLM
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, EncodedStrings.StringTable.Get(110906)),
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, EncodedStrings.StringTable.Get(111010)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110906)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111010)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -255,21 +255,21 @@ namespace CalnoVik
           {
             if (subKeyName != null)
             {
-              var filePath = FileSystemUtils.GetFilePath(subKeyName);
+              var filePath = FileSystemUtils.GetCanonicalDirectory(subKeyName);
               // A subkey whose file exists but fails the hash filter is neither returned nor
               // counted as orphaned. Only a missing file makes a subkey orphaned.
               if (File.Exists(filePath) == true)
               {
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                 {
                   files.Add(filePath.ToLower());
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(111370);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111370);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
-                    asepObject.ASEPID = GetAsepId(subKeyName);
+                    asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                     // This source has no extra label, so ExtraData1 is left empty rather than
                     // null.
                     asepObject.ExtraData1 = "";
@@ -284,7 +284,7 @@ namespace CalnoVik
                 {
                   // The full path of the orphaned subkey is stored, relative to rootKey, so the
                   // whole subkey can be addressed on its own.
-                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + EncodedStrings.StringTable.Get(111402) + subKeyName));
+                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111402) + subKeyName));
                 }
               }
             }
@@ -293,8 +293,8 @@ namespace CalnoVik
         // HKCU
         keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(111138)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(111242)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111138)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111242)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -305,19 +305,19 @@ namespace CalnoVik
           {
             if (subKeyName != null)
             {
-              var filePath = FileSystemUtils.GetFilePath(subKeyName);
+              var filePath = FileSystemUtils.GetCanonicalDirectory(subKeyName);
               if (File.Exists(filePath) == true)
               {
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                 {
                   files.Add(filePath.ToLower());
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(111370);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111370);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
-                    asepObject.ASEPID = GetAsepId(subKeyName);
+                    asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                     asepObject.ExtraData1 = "";
                     asepObject.ExtraData2 = rootKey.Name.ToString();
                     asepObjects.Add(asepObject);
@@ -328,7 +328,7 @@ namespace CalnoVik
               {
                 if (orphanedKeys != null)
                 {
-                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + EncodedStrings.StringTable.Get(111402) + subKeyName));
+                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111402) + subKeyName));
                 }
               }
             }
@@ -338,35 +338,35 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(EncodedStrings.StringTable.Get(111408), EncodedStrings.StringTable.Get(111422), EncodedStrings.StringTable.Get(111460), ex);
+        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111408), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111422), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111460), ex);
         return files;
       }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSubKeyValueFiles()
+    public static List<string> GetAccessibilityUtilityManagerFilePaths()
     {
       List<ASEPObject> asepObjects = null;
-      return GetSubKeyValueFiles("", ref asepObjects);
+      return GetAccessibilityUtilityManagerFilePaths("", ref asepObjects);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSubKeyValueFiles(string fileHash, ref List<ASEPObject> asepObjects)
+    public static List<string> GetAccessibilityUtilityManagerFilePaths(string fileHash, ref List<ASEPObject> asepObjects)
     {
       List<ResourceObjectRegistryKey> orphanedKeys = null;
-      return GetSubKeyValueFiles(fileHash, ref asepObjects, ref orphanedKeys);
+      return GetAccessibilityUtilityManagerFilePaths(fileHash, ref asepObjects, ref orphanedKeys);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSubKeyValueFiles(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> orphanedKeys)
+    public static List<string> GetAccessibilityUtilityManagerFilePaths(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> orphanedKeys)
     {
       var files = new List<string>();
       try
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, EncodedStrings.StringTable.Get(111478)),
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, EncodedStrings.StringTable.Get(111590)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111478)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111590)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -377,19 +377,19 @@ namespace CalnoVik
           {
             if (subKeyName != null)
             {
-              var filePath = RegistryUtils.GetValue(rootKey, keyPath + EncodedStrings.StringTable.Get(111726) + subKeyName, EncodedStrings.StringTable.Get(111732));
+              var filePath = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111726) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111732));
               // The stored value may need expanding. A null value from GetValue leads to
               // File.Exists returning false, which sends the subkey down the orphan branch.
-              filePath = FileSystemUtils.ExpandFilePath(filePath);
+              filePath = FileSystemUtils.ExpandEnvironmentVariables(filePath);
               if (File.Exists(filePath) == true)
               {
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                 {
                   files.Add(filePath.ToLower());
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(111752);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111752);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
                     // Entries from this source carry no id or extra data, so all three fields are
@@ -405,7 +405,7 @@ namespace CalnoVik
               {
                 if (orphanedKeys != null)
                 {
-                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + EncodedStrings.StringTable.Get(111792) + subKeyName));
+                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111792) + subKeyName));
                 }
               }
             }
@@ -415,31 +415,31 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(EncodedStrings.StringTable.Get(111798), EncodedStrings.StringTable.Get(111812), EncodedStrings.StringTable.Get(111858), ex);
+        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111798), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111812), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111858), ex);
         return files;
       }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetFolderFiles()
+    public static List<string> GetAutoplayHandlersFilePaths()
     {
       List<ASEPObject> asepObjects = null;
-      return GetFolderFiles("", ref asepObjects);
+      return GetAutoplayHandlersFilePaths("", ref asepObjects);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetFolderFiles(string fileHash, ref List<ASEPObject> asepObjects)
+    public static List<string> GetAutoplayHandlersFilePaths(string fileHash, ref List<ASEPObject> asepObjects)
     {
       var files = new List<string>();
       try
       {
         var folders = new List<string>();
-        var folder = EncodedStrings.StringTable.Get(111876);
+        var folder = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111876);
         if (Directory.Exists(folder))
         {
           folders.Add(folder);
         }
-        folder = EncodedStrings.StringTable.Get(111964);
+        folder = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111964);
         if (Directory.Exists(folder))
         {
           folders.Add(folder);
@@ -448,26 +448,26 @@ namespace CalnoVik
         {
           // Only the top folder is searched, not subfolders. The file list is fetched before
           // filtering, so an unreadable folder ends the whole scan through the catch block.
-          foreach (var file in Directory.GetFiles(folderPath, EncodedStrings.StringTable.Get(112064)))
+          foreach (var file in Directory.GetFiles(folderPath, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112064)))
           {
             if (file != null)
             {
               // Files found by the search pattern that IsSupportedFile rejects are ignored
               // entirely.
-              var isSupported = FileSystemUtils.IsSupportedFile(file);
+              var isSupported = FileSystemUtils.IsPEFormat(file);
               if (isSupported)
               {
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(file) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(file) == fileHash) || fileHash.Length == 0)
                 {
                   files.Add(file.ToLower());
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(112074);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112074);
                     asepObject.FilePath = file.ToLower();
                     // The display name comes from the file, because no registry name exists for
                     // this source.
-                    asepObject.DisplayName = FileSystemUtils.GetFileDisplayName(file);
+                    asepObject.DisplayName = FileSystemUtils.GetFileName(file);
                     asepObject.ASEPID = "";
                     asepObject.ExtraData1 = "";
                     asepObject.ExtraData2 = "";
@@ -482,35 +482,35 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(EncodedStrings.StringTable.Get(112114), EncodedStrings.StringTable.Get(112128), EncodedStrings.StringTable.Get(112156), ex);
+        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112114), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112128), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112156), ex);
         return files;
       }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetPrimaryUserValueFiles()
+    public static List<string> GetIEShellBrowsersFilePaths()
     {
       List<ASEPObject> asepObjects = null;
-      return GetPrimaryUserValueFiles("", ref asepObjects);
+      return GetIEShellBrowsersFilePaths("", ref asepObjects);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetPrimaryUserValueFiles(string fileHash, ref List<ASEPObject> asepObjects)
+    public static List<string> GetIEShellBrowsersFilePaths(string fileHash, ref List<ASEPObject> asepObjects)
     {
       List<ResourceObjectRegistryValue> orphanedValues = null;
-      return GetPrimaryUserValueFiles(fileHash, ref asepObjects, ref orphanedValues);
+      return GetIEShellBrowsersFilePaths(fileHash, ref asepObjects, ref orphanedValues);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetPrimaryUserValueFiles(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedValues)
+    public static List<string> GetIEShellBrowsersFilePaths(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedValues)
     {
       var files = new List<string>();
       try
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(112174)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(112292)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112174)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112292)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -520,21 +520,21 @@ namespace CalnoVik
           foreach (var valueName in valueNames)
           {
             // Names without the prefix are neither returned nor reported as orphaned.
-            if (valueName != null && valueName.StartsWith(EncodedStrings.StringTable.Get(112434)))
+            if (valueName != null && valueName.StartsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112434)))
             {
-              var filePath = FileSystemUtils.GetFilePath(valueName);
+              var filePath = FileSystemUtils.GetCanonicalDirectory(valueName);
               if (File.Exists(filePath) == true)
               {
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                 {
                   files.Add(filePath.ToLower());
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(112440);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112440);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = valueName;
-                    asepObject.ASEPID = GetAsepId(valueName);
+                    asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
                     // ExtraData1 holds the value's data, read separately from the name used as the
                     // path.
                     asepObject.ExtraData1 = RegistryUtils.GetValue(rootKey, keyPath, valueName);
@@ -560,35 +560,35 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(EncodedStrings.StringTable.Get(112474), EncodedStrings.StringTable.Get(112488), EncodedStrings.StringTable.Get(112528), ex);
+        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112474), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112488), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112528), ex);
         return files;
       }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSecondaryUserValueFiles()
+    public static List<string> GetIEWebBrowsersFilePaths()
     {
       List<ASEPObject> asepObjects = null;
-      return GetSecondaryUserValueFiles("", ref asepObjects);
+      return GetIEWebBrowsersFilePaths("", ref asepObjects);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSecondaryUserValueFiles(string fileHash, ref List<ASEPObject> asepObjects)
+    public static List<string> GetIEWebBrowsersFilePaths(string fileHash, ref List<ASEPObject> asepObjects)
     {
       List<ResourceObjectRegistryValue> orphanedValues = null;
-      return GetSecondaryUserValueFiles(fileHash, ref asepObjects, ref orphanedValues);
+      return GetIEWebBrowsersFilePaths(fileHash, ref asepObjects, ref orphanedValues);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetSecondaryUserValueFiles(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedValues)
+    public static List<string> GetIEWebBrowsersFilePaths(string fileHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedValues)
     {
       var files = new List<string>();
       try
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(112546)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, EncodedStrings.StringTable.Get(112660)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112546)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112660)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -597,21 +597,21 @@ namespace CalnoVik
           var valueNames = RegistryUtils.GetValueNames(rootKey, keyPath);
           foreach (var valueName in valueNames)
           {
-            if (valueName != null && valueName.StartsWith(EncodedStrings.StringTable.Get(112798)))
+            if (valueName != null && valueName.StartsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112798)))
             {
-              var filePath = FileSystemUtils.GetFilePath(valueName);
+              var filePath = FileSystemUtils.GetCanonicalDirectory(valueName);
               if (File.Exists(filePath))
               {
-                if ((fileHash.Length > 0 && FileSystemUtils.GetFileHash(filePath) == fileHash) || fileHash.Length == 0)
+                if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(filePath) == fileHash) || fileHash.Length == 0)
                 {
                   files.Add(filePath.ToLower());
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = EncodedStrings.StringTable.Get(112804);
+                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112804);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = valueName;
-                    asepObject.ASEPID = GetAsepId(valueName);
+                    asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
                     asepObject.ExtraData1 = RegistryUtils.GetValue(rootKey, keyPath, valueName);
                     asepObject.ExtraData2 = "";
                     asepObjects.Add(asepObject);
@@ -632,24 +632,24 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(EncodedStrings.StringTable.Get(112834), EncodedStrings.StringTable.Get(112848), EncodedStrings.StringTable.Get(112884), ex);
+        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112834), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112848), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112884), ex);
         return files;
       }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetAdditionalValueFiles()
+    public static List<string> GetWinlogonPoliciesUIHostsFilePaths()
     {
       List<ASEPObject> asepObjects = null;
-      return GetAdditionalValueFiles("", ref asepObjects);
+      return GetWinlogonPoliciesUIHostsFilePaths("", ref asepObjects);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static List<string> GetAdditionalValueFiles(string fileHash, ref List<ASEPObject> asepObjects)
+    public static List<string> GetWinlogonPoliciesUIHostsFilePaths(string fileHash, ref List<ASEPObject> asepObjects)
     {
       // Orphan collection is turned off for this overload.
       List<ResourceObjectRegistryValue> orphanedValues = null;
-      return GetAdditionalValueFiles(fileHash, ref asepObjects, ref orphanedValues);
+      return GetWinlogonPoliciesUIHostsFilePaths(fileHash, ref asepObjects, ref orphanedValues);
     }
   }
 }

@@ -24,7 +24,7 @@ namespace CalnoVik
         /// the caller wants only the paths.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetEnumerationUserInit(string FoundFileName, ref List<ASEPObject> ASEPSList, ref List<ResourceObjectRegistryValue> lstRegistryResourcess)
+        public static List<string> GetWinlogonPoliciesUIHostsFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList, ref List<ResourceObjectRegistryValue> lstRegistryResourcess)
         {
             // Keys are scanned in this order, so the result lists keep this order: the user hive
             // first, then the machine hive.
@@ -54,7 +54,7 @@ namespace CalnoVik
                         {
                             continue;
                         }
-                        String FinalFileName = FileSystemUtils.SanitisePath(ValueName);
+                        String FinalFileName = FileSystemUtils.GetCanonicalDirectory(ValueName);
                         if (File.Exists(FinalFileName))
                         {
                             // An empty FoundFileName means no filter. A null one throws on Length,
@@ -82,7 +82,7 @@ namespace CalnoVik
                                 // Here the ID is the MD5 hash of the value name. The Run
                                 // enumerator keys its entries differently, by the raw command
                                 // line.
-                                curObject.ASEPID = GetMD5Hash(ValueName);
+                                curObject.ASEPID = StringUtils.GetMd5Hash(ValueName);
                                 curObject.ExtraData1 = RegistryUtils.GetValue(KVP.Key, KVP.Value, ValueName);
                                 // Name holds the full hive name, for example "HKEY_CURRENT_USER",
                                 // so the UI can show which hive the entry came from.
@@ -105,17 +105,17 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationUserInit", "An error occured while searching for ASEPs in Winlogon UserInit", ex);
+                Program.LogError("Error", "GetWinlogonPoliciesUIHostsFilePaths", "An error occured while searching for ASEPs in Winlogon UserInit", ex);
             }
             return Files;
         }
 
         /// <summary>
-        /// Same scan as GetEnumerationUserInit, over the Session Manager and Windows NT Windows
+        /// Same scan as GetWinlogonPoliciesUIHostsFilePaths, over the Session Manager and Windows NT Windows
         /// keys. ExtraData2 is left empty here rather than holding the hive name.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationAppInitDLLs(string FoundFileName, ref List<ASEPObject> ASEPSList, ref List<ResourceObjectRegistryValue> lstRegistryResourcess)
+        public static List<String> GetIEURLSearchHooksFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList, ref List<ResourceObjectRegistryValue> lstRegistryResourcess)
         {
             List<KeyValuePair<RegistryKey, String>> Folders = new List<KeyValuePair<RegistryKey, string>>();
             Folders.Add(new KeyValuePair<RegistryKey, String>(Registry.LocalMachine, @"SYSTEM\CurrentControlSet\Control\Session Manager\"));
@@ -139,7 +139,7 @@ namespace CalnoVik
                         {
                             continue;
                         }
-                        String FinalFileName = FileSystemUtils.SanitisePath(ValueName);
+                        String FinalFileName = FileSystemUtils.GetCanonicalDirectory(ValueName);
                         if (File.Exists(FinalFileName))
                         {
                             if (FoundFileName.Length > 0)
@@ -157,7 +157,7 @@ namespace CalnoVik
                                 curObject.ASEP = ResourceObject.ASEPAPPINITDLL;
                                 curObject.FilePath = FinalFileName.ToLower();
                                 curObject.DisplayName = ValueName;
-                                curObject.ASEPID = GetMD5Hash(ValueName);
+                                curObject.ASEPID = StringUtils.GetMd5Hash(ValueName);
                                 curObject.ExtraData1 = RegistryUtils.GetValue(KVP.Key, KVP.Value, ValueName);
                                 curObject.ExtraData2 = "";
                                 ASEPSList.Add(curObject);
@@ -177,7 +177,7 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationAppInitDLLs", "An error occured while searching for ASEPs in AppinitDLLs", ex);
+                Program.LogError("Error", "GetIEURLSearchHooksFilePaths", "An error occured while searching for ASEPs in AppinitDLLs", ex);
             }
             return Files;
         }
@@ -185,27 +185,27 @@ namespace CalnoVik
         /// Returns bare paths only: no file-name filter, no ASEP objects and no registry resources.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationAppInitDLLs()
+        public static List<String> GetIEURLSearchHooksFilePaths()
         {
             List<ASEPObject> curObjectList = null;
-            return GetEnumerationAppInitDLLs("", ref curObjectList);
+            return GetIEURLSearchHooksFilePaths("", ref curObjectList);
         }
         /// <summary>
         /// Passing null for the resource list means unresolved values are simply dropped.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationAppInitDLLs(string FoundFileName, ref List<ASEPObject> ASEPSList)
+        public static List<String> GetIEURLSearchHooksFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList)
         {
             List<ResourceObjectRegistryValue> lstRegistryResourcess = null;
-            return GetEnumerationAppInitDLLs(FoundFileName, ref ASEPSList, ref lstRegistryResourcess);
+            return GetIEURLSearchHooksFilePaths(FoundFileName, ref ASEPSList, ref lstRegistryResourcess);
         }
 
         /// <summary>
-        /// Lists Active Setup component subkeys whose names resolve to existing files, in both the
-        /// native and the Wow6432Node view.
+        /// Lists Active Setup components whose StubPath commands resolve to existing files, in
+        /// both the native and the Wow6432Node view.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationInstalledComponents(string FoundFileName, ref List<ASEPObject> ASEPSList)
+        public static List<String> GetActiveXInstallsFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList)
         {
             List<String> Files = new List<string>();
             RegistryKey BaseKey;
@@ -214,7 +214,7 @@ namespace CalnoVik
             {
                 List<KeyValuePair<RegistryKey, String>> Folders = new List<KeyValuePair<RegistryKey, string>>();
                 // These key paths have no trailing backslash, so the subkey path at the GetValue
-                // call below adds one. The GetEnumerationActiveSetup keys end in a backslash and
+                // call below adds one. The GetShellExecuteHooksFilePaths keys end in a backslash and
                 // append the subkey name directly.
                 Folders.Add(new KeyValuePair<RegistryKey, String>(Registry.LocalMachine, @"SOFTWARE\Microsoft\Active Setup\Installed Components"));
                 Folders.Add(new KeyValuePair<RegistryKey, String>(Registry.LocalMachine, @"SOFTWARE\Wow6432Node\Microsoft\Active Setup\Installed Components"));
@@ -232,14 +232,14 @@ namespace CalnoVik
                             continue;
                         }
                         String ValueData = RegistryUtils.GetValue(BaseKey, KeyName + @"\" + SubKeyName, "StubPath");
-                        // Only subkeys whose StubPath value comes back empty continue past this
-                        // point.
-                        if (!ValueData.Equals(""))
+                        // Only components with a StubPath command continue past this point; the
+                        // command names the file.
+                        if (ValueData.Equals(""))
                         {
                             continue;
                         }
 
-                        String FinalFileName = FileSystemUtils.SanitisePath(SubKeyName);
+                        String FinalFileName = FileSystemUtils.GetCanonicalDirectory(ValueData);
                         if (File.Exists(FinalFileName))
                         {
                             if (FoundFileName.Length > 0)
@@ -257,7 +257,7 @@ namespace CalnoVik
                                 curObject.ASEP = ResourceObject.ASEPINSTALLEDCOMPONENTS;
                                 curObject.FilePath = FinalFileName.ToLower();
                                 curObject.DisplayName = SubKeyName;
-                                curObject.ASEPID = GetMD5Hash(SubKeyName);
+                                curObject.ASEPID = StringUtils.GetMd5Hash(SubKeyName);
                                 curObject.ExtraData1 = "";
                                 curObject.ExtraData2 = "";
                                 ASEPSList.Add(curObject);
@@ -269,7 +269,7 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationInstalledComponents", "An error occured while searching for ASEPs in Installed Components", ex);
+                Program.LogError("Error", "GetActiveXInstallsFilePaths", "An error occured while searching for ASEPs in Installed Components", ex);
             }
             return Files;
         }
@@ -277,10 +277,10 @@ namespace CalnoVik
         /// Returns bare paths from Installed Components with no filter and no ASEP objects.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationInstalledComponents()
+        public static List<String> GetActiveXInstallsFilePaths()
         {
             List<ASEPObject> curObjectList = null;
-            return GetEnumerationInstalledComponents("", ref curObjectList);
+            return GetActiveXInstallsFilePaths("", ref curObjectList);
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace CalnoVik
         /// data, not the value name, is treated as the command line.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationRunEntries(string FoundFileName, ref List<ASEPObject> ASEPSList)
+        public static List<String> GetStartupRegistryHLMRunFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList)
         {
             List<String> Files = new List<string>();
             RegistryKey BaseKey;
@@ -321,7 +321,7 @@ namespace CalnoVik
                         {
                             continue;
                         }
-                        String FinalFileName = FileSystemUtils.SanitisePath(ValueData);
+                        String FinalFileName = FileSystemUtils.GetCanonicalDirectory(ValueData);
                         if (File.Exists(FinalFileName))
                         {
                             if (FoundFileName.Length > 0)
@@ -343,7 +343,7 @@ namespace CalnoVik
                                 // ExtraData1. Two values with identical data therefore share an ID
                                 // even if their names differ.
                                 curObject.ASEPID = ValueData;
-                                curObject.ExtraData1 = GetMD5Hash(ValueData);
+                                curObject.ExtraData1 = StringUtils.GetMd5Hash(ValueData);
                                 // Records which hive the entry came from, so machine-wide and
                                 // per-user entries with the same name stay distinguishable.
                                 curObject.ExtraData2 = BaseKey.Name.ToString();
@@ -356,7 +356,7 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationRunEntries", "An error occured while searching for ASEPs in Run Entries", ex);
+                Program.LogError("Error", "GetStartupRegistryHLMRunFilePaths", "An error occured while searching for ASEPs in Run Entries", ex);
             }
             return Files;
         }
@@ -364,10 +364,10 @@ namespace CalnoVik
         /// Returns bare paths from the Run keys with no filter and no ASEP objects.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationRunEntries()
+        public static List<String> GetStartupRegistryHLMRunFilePaths()
         {
             List<ASEPObject> curObjectList = null;
-            return GetEnumerationRunEntries("", ref curObjectList);
+            return GetStartupRegistryHLMRunFilePaths("", ref curObjectList);
         }
 
         /// <summary>
@@ -380,7 +380,7 @@ namespace CalnoVik
             try
             {
                 // The class names are split on commas, so a name added here must contain no comma.
-                String TargetStr = "txtfile,regfile,inifile,batfile,comfile,cmdfilefile,exefile,piffile,FirmwareFile";
+                String TargetStr = "txtfile,regfile,inifile,batfile,comfile,cmdfile,exefile,piffile,FirmwareFile";
                 String[] StrSpilt = TargetStr.Split(new Char[] { ',' });
 
                 foreach (String iC in StrSpilt)
@@ -394,7 +394,7 @@ namespace CalnoVik
                     String ValueData = RegistryUtils.GetValue(Registry.ClassesRoot, iC + @"\shell\open\command\", "");
                     // ValueData is overwritten with the cleaned path. The ASEPID assignment
                     // therefore has to re-read the key to keep the raw command line.
-                    ValueData = FileSystemUtils.GetAndCleanPath(ValueData);
+                    ValueData = FileSystemUtils.GetCanonicalDirectory(ValueData);
                     if (File.Exists(ValueData))
                     {
                         if (FoundFileName.Length > 0)
@@ -425,7 +425,7 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationShellOpenCommandFile", "An error occured while searching for ASEPs in Shell Open Command", ex);
+                Program.LogError("Error", "GetEnumerationShellOpenCommandFile", "An error occured while searching for ASEPs in Shell Open Command", ex);
             }
             return Files;
         }
@@ -445,7 +445,7 @@ namespace CalnoVik
         /// registries.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationShellOpenCommand(string FoundFileName, ref List<ASEPObject> ASEPSList)
+        public static List<String> GetShellOpenCommandsFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList)
         {
             List<String> Files = new List<String>();
             try
@@ -465,7 +465,7 @@ namespace CalnoVik
                     {
                         continue;
                     }
-                    String FinalFileName = FileSystemUtils.SanitisePath(ValueData);
+                    String FinalFileName = FileSystemUtils.GetCanonicalDirectory(ValueData);
                     if (File.Exists(FinalFileName))
                     {
                         if (FoundFileName.Length > 0)
@@ -486,7 +486,7 @@ namespace CalnoVik
                             // The raw command is re-read because ValueData was only used to derive
                             // the sanitised path. ExtraData1 then hashes that raw command.
                             curObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, iC + @"\shell\open\command\", "");
-                            curObject.ExtraData1 = GetMD5Hash(curObject.ASEPID);
+                            curObject.ExtraData1 = StringUtils.GetMd5Hash(curObject.ASEPID);
                             curObject.ExtraData2 = "";
                             ASEPSList.Add(curObject);
                         }
@@ -496,7 +496,7 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationShellOpenCommmand", "An error occured while searching for ASEPs in Shell Open Command", ex);
+                Program.LogError("Error", "GetEnumerationShellOpenCommmand", "An error occured while searching for ASEPs in Shell Open Command", ex);
             }
             return Files;
         }
@@ -504,10 +504,10 @@ namespace CalnoVik
         /// Returns bare paths for all classes with no filter and no ASEP objects.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationShellOpenCommand()
+        public static List<String> GetShellOpenCommandsFilePaths()
         {
             List<ASEPObject> curObjectList = null;
-            return GetEnumerationShellOpenCommand("", ref curObjectList);
+            return GetShellOpenCommandsFilePaths("", ref curObjectList);
         }
 
         /// <summary>
@@ -515,7 +515,7 @@ namespace CalnoVik
         /// both the Wow6432Node and native Installed Components views.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationActiveSetup(string FoundFileName, ref List<ASEPObject> ASEPSList)
+        public static List<String> GetShellExecuteHooksFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList)
         {
             List<String> Files = new List<String>();
             try
@@ -549,7 +549,7 @@ namespace CalnoVik
                                 continue;
                             }
                             // The value name, not its data, is cleaned into a path.
-                            String FinalFileName = FileSystemUtils.GetAndCleanPath(FinalFileName2);
+                            String FinalFileName = FileSystemUtils.GetCanonicalDirectory(FinalFileName2);
                             if (File.Exists(FinalFileName))
                             {
                                 if (FoundFileName.Length > 0)
@@ -569,7 +569,7 @@ namespace CalnoVik
                                     curObject.DisplayName = ValueName;
                                     // The ID is the hash of the component subkey name. Every hook
                                     // file under one component therefore shares the same ID.
-                                    curObject.ASEPID = GetMD5Hash(ValueName);
+                                    curObject.ASEPID = StringUtils.GetMd5Hash(ValueName);
                                     curObject.ExtraData1 = ValueData;
                                     curObject.ExtraData2 = Version;
                                     ASEPSList.Add(curObject);
@@ -582,7 +582,7 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationActiveSetup", "An error occured while searching for ASEPs in Active Setup", ex);
+                Program.LogError("Error", "GetShellExecuteHooksFilePaths", "An error occured while searching for ASEPs in Active Setup", ex);
             }
             return Files;
         }
@@ -590,10 +590,10 @@ namespace CalnoVik
         /// Returns bare paths from Active Setup hooks with no filter and no ASEP objects.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationActiveSetup()
+        public static List<String> GetShellExecuteHooksFilePaths()
         {
             List<ASEPObject> curObjectList = null;
-            return GetEnumerationActiveSetup("", ref curObjectList);
+            return GetShellExecuteHooksFilePaths("", ref curObjectList);
         }
 
         /// <summary>
@@ -601,7 +601,7 @@ namespace CalnoVik
         /// HKEY_CLASSES_ROOT.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationClassesFile(string FoundFileName, ref List<ASEPObject> ASEPSList)
+        public static List<String> GetCopyHookHandlersFilePaths(string FoundFileName, ref List<ASEPObject> ASEPSList)
         {
             List<String> Files = new List<String>();
             String KeyName;
@@ -623,7 +623,7 @@ namespace CalnoVik
                     {
                         continue;
                     }
-                    String FinalFileName = FileSystemUtils.SanitisePath(ValueData);
+                    String FinalFileName = FileSystemUtils.GetCanonicalDirectory(ValueData);
                     if (File.Exists(FinalFileName))
                     {
                         if (FoundFileName.Length > 0)
@@ -642,9 +642,9 @@ namespace CalnoVik
                             curObject.FilePath = FinalFileName.ToLower();
                             curObject.DisplayName = SubKeyName;
                             // The raw command is re-read for the ID, and ExtraData1 hashes it,
-                            // matching GetEnumerationShellOpenCommand.
+                            // matching GetShellOpenCommandsFilePaths.
                             curObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, KeyName + @"\" + SubKeyName + @"\shell\open\command\", "");
-                            curObject.ExtraData1 = GetMD5Hash(curObject.ASEPID);
+                            curObject.ExtraData1 = StringUtils.GetMd5Hash(curObject.ASEPID);
                             curObject.ExtraData2 = "";
                             ASEPSList.Add(curObject);
                         }
@@ -655,7 +655,7 @@ namespace CalnoVik
             }
             catch (System.Exception ex)
             {
-                Program.SendExceptionToErrorPage("Error", "GetEnumerationClassesFile", "An error occured while searching for ASEPs in ClassesFile", ex);
+                Program.LogError("Error", "GetCopyHookHandlersFilePaths", "An error occured while searching for ASEPs in ClassesFile", ex);
             }
             return Files;
         }
@@ -663,10 +663,10 @@ namespace CalnoVik
         /// Returns bare paths from CLSID open commands with no filter and no ASEP objects.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> GetEnumerationClassesFile()
+        public static List<String> GetCopyHookHandlersFilePaths()
         {
             List<ASEPObject> curObjectList = null;
-            return GetEnumerationClassesFile("", ref curObjectList);
+            return GetCopyHookHandlersFilePaths("", ref curObjectList);
         }
         #endregion Enumerate
     }

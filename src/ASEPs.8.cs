@@ -11,7 +11,7 @@ namespace CalnoVik
 internal sealed partial class ASEPs
 {
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetClassServerEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	public static List<string> GetPROTOCOLSFiltersFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		List<string> paths = new List<string>();
 		List<string> result;
@@ -25,7 +25,7 @@ internal sealed partial class ASEPs
 				{
 					continue;
 				}
-				string serverPath = RegistryUtils.GetStringValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117422) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117484), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117492));
+				string serverPath = RegistryUtils.GetValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117422) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117484), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117492));
 				// Values of 10 characters or fewer are skipped as too short to be a usable server
 				// path. A missing value comes back as an empty string of length 0 and is dropped
 				// here too.
@@ -33,7 +33,7 @@ internal sealed partial class ASEPs
 				{
 					continue;
 				}
-				string filePath = FileSystemUtils.ExpandPath(serverPath);
+				string filePath = FileSystemUtils.ExpandEnvironmentVariables(serverPath);
 				// An empty filter accepts every existing file. Otherwise the file name must equal
 				// the filter exactly, using ordinary case-sensitive string equality.
 				if (File.Exists(filePath) && ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0))
@@ -49,8 +49,8 @@ internal sealed partial class ASEPs
 						asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117506);
 						asepObject.FilePath = filePath.ToLower();
 						asepObject.DisplayName = entryName;
-						asepObject.ASEPID = RegistryUtils.GetStringValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117562) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117624), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117632));
-						asepObject.ExtraData1 = GetIdentifier(asepObject.ASEPID);
+						asepObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117562) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117624), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117632));
+						asepObject.ExtraData1 = StringUtils.GetMd5Hash(asepObject.ASEPID);
 						asepObject.ExtraData2 = "";
 						asepObjects.Add(asepObject);
 					}
@@ -68,24 +68,24 @@ internal sealed partial class ASEPs
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetMachineValueEntries()
+	public static List<string> GetWindowsFirewallFilesFilePaths()
 	{
 		// Unfiltered scan that returns paths only: an empty filter matches every file, and a null
 		// list skips building ASEPObjects.
 		List<ASEPObject> aSEPObjectList = null;
-		return GetMachineValueEntries("", ref aSEPObjectList);
+		return GetWindowsFirewallFilesFilePaths("", ref aSEPObjectList);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetMachineValueEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	public static List<string> GetWindowsFirewallFilesFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		// Passing null means entries whose file is missing are not collected.
 		List<ResourceObjectRegistryValue> resourceObjectRegistryValueList = null;
-		return GetMachineValueEntries(fileFilter, ref asepObjects, ref resourceObjectRegistryValueList);
+		return GetWindowsFirewallFilesFilePaths(fileFilter, ref asepObjects, ref resourceObjectRegistryValueList);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetMachineValueEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
+	public static List<string> GetWindowsFirewallFilesFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
 	{
 		List<string> paths = new List<string>();
 		List<string> result;
@@ -107,7 +107,7 @@ internal sealed partial class ASEPs
 					}
 					// Here the value name itself is treated as the file path. The value's data is
 					// kept separately in ExtraData1.
-					string filePath = FileSystemUtils.ExpandPath(valueName);
+					string filePath = FileSystemUtils.ExpandEnvironmentVariables(valueName);
 					if (File.Exists(filePath))
 					{
 						if ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0)
@@ -119,8 +119,8 @@ internal sealed partial class ASEPs
 								asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118052);
 								asepObject.FilePath = filePath.ToLower();
 								asepObject.DisplayName = valueName;
-								asepObject.ASEPID = GetIdentifier(valueName);
-								asepObject.ExtraData1 = RegistryUtils.GetStringValue(key, value, valueName);
+								asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
+								asepObject.ExtraData1 = RegistryUtils.GetValue(key, value, valueName);
 								asepObject.ExtraData2 = "";
 								asepObjects.Add(asepObject);
 							}
@@ -131,7 +131,7 @@ internal sealed partial class ASEPs
 						// If the file does not exist, the entry is recorded only when the caller
 						// supplied a list. The value's data is captured so the entry can be shown
 						// or restored later.
-						missingEntries?.Add(new ResourceObjectRegistryValue(key, value, valueName, RegistryUtils.GetStringValue(key, value, valueName)));
+						missingEntries?.Add(new ResourceObjectRegistryValue(key, value, valueName, RegistryUtils.GetValue(key, value, valueName)));
 					}
 				}
 			}
@@ -145,22 +145,22 @@ internal sealed partial class ASEPs
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetScheduledTasks()
+	public static List<string> GetScheduledTasksFilePaths()
 	{
 		List<ASEPObject> aSEPObjectList = null;
-		return GetScheduledTasks("", ref aSEPObjectList);
+		return GetScheduledTasksFilePaths("", ref aSEPObjectList);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetScheduledTasks(string fileFilter, ref List<ASEPObject> asepObjects)
+	public static List<string> GetScheduledTasksFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		// Passing null means missing tasks are not collected.
 		List<string> missingTasks = null;
-		return GetScheduledTasks(fileFilter, ref asepObjects, ref missingTasks);
+		return GetScheduledTasksFilePaths(fileFilter, ref asepObjects, ref missingTasks);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetScheduledTasks(string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks)
+	public static List<string> GetScheduledTasksFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks)
 	{
 		List<string> result = new List<string>();
 		try
@@ -204,10 +204,9 @@ internal sealed partial class ASEPs
 				}
 				try
 				{
-					// In startup mode, inclusion depends only on the triggers. The task is kept if
-					// at least one enabled trigger fires at boot or logon, whatever the checks
-					// above decided.
-					if (startupTriggeredOnly)
+					// In startup mode, a task that passed the checks above is kept only if at
+					// least one enabled trigger fires at boot or logon.
+					if (startupTriggeredOnly && include)
 					{
 						include = false;
 						if (task.Definition.Triggers != null && task.Definition.Triggers.Count > 0)
@@ -238,7 +237,7 @@ internal sealed partial class ASEPs
 				// action text yields no existing file is dropped silently and is not added to
 				// missingTasks.
 				string actions = task.Definition.Actions.ToString();
-				string filePath = FileSystemUtils.ExtractFilePath(actions);
+				FileSystemUtils.GetPathFromCommandString(actions, out string filePath, out _);
 				string triggerType = "";
 				if (File.Exists(filePath) && ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0))
 				{
@@ -306,28 +305,28 @@ internal sealed partial class ASEPs
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetStartupTriggeredTasks()
+	public static List<string> GetScheduledTasksStartupsFilePaths()
 	{
 		List<ASEPObject> aSEPObjectList = null;
-		return GetStartupTriggeredTasks("", ref aSEPObjectList);
+		return GetScheduledTasksStartupsFilePaths("", ref aSEPObjectList);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetStartupTriggeredTasks(string fileFilter, ref List<ASEPObject> asepObjects)
+	public static List<string> GetScheduledTasksStartupsFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		List<string> missingTasks = null;
-		return GetStartupTriggeredTasks(fileFilter, ref asepObjects, ref missingTasks);
+		return GetScheduledTasksStartupsFilePaths(fileFilter, ref asepObjects, ref missingTasks);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetStartupTriggeredTasks(string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks)
+	public static List<string> GetScheduledTasksStartupsFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks)
 	{
 		List<string> result = new List<string>();
 		try
 		{
 			using (TaskService taskService = new TaskService())
 			{
-				// Same walk as GetScheduledTasks, but keeps only tasks with an enabled boot or
+				// Same walk as GetScheduledTasksFilePaths, but keeps only tasks with an enabled boot or
 				// logon trigger, and records them under a different ASEP label.
 				result.AddRange(GetFolderTasks(taskService.RootFolder, fileFilter, ref asepObjects, ref missingTasks, startupTriggeredOnly: true));
 			}
@@ -340,22 +339,22 @@ internal sealed partial class ASEPs
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetClassIdEntries()
+	public static List<string> GetContextMenuHandlersFilePaths()
 	{
 		List<ASEPObject> aSEPObjectList = null;
-		return GetClassIdEntries("", ref aSEPObjectList);
+		return GetContextMenuHandlersFilePaths("", ref aSEPObjectList);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetClassIdEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	public static List<string> GetContextMenuHandlersFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		// Passing null means keys whose file is missing are not collected.
 		List<ResourceObjectRegistryKey> missingKeys = null;
-		return GetClassIdEntries(fileFilter, ref asepObjects, ref missingKeys);
+		return GetContextMenuHandlersFilePaths(fileFilter, ref asepObjects, ref missingKeys);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetClassIdEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> missingKeys)
+	public static List<string> GetContextMenuHandlersFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> missingKeys)
 	{
 		List<string> result = new List<string>();
 		try
@@ -384,7 +383,7 @@ internal sealed partial class ASEPs
 					}
 					else
 					{
-						path = RegistryUtils.GetStringValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119090) + subKeyName, "");
+						path = RegistryUtils.GetValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119090) + subKeyName, "");
 					}
 					// As with the class-server entries, paths of 10 characters or fewer are
 					// ignored.
@@ -394,7 +393,7 @@ internal sealed partial class ASEPs
 					}
 					// ResolveFilePath is used here instead of ExpandPath, so registered values
 					// that are not plain paths can still map to a file.
-					string filePath = FileSystemUtils.ResolveFilePath(path, true);
+					string filePath = FileSystemUtils.GetCanonicalDirectory(path, true);
 					if (File.Exists(filePath) && ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0))
 					{
 						// Results are added straight to the returned list, so an exception midway
@@ -407,7 +406,7 @@ internal sealed partial class ASEPs
 							asepObject.FilePath = filePath.ToLower();
 							asepObject.DisplayName = subKeyName;
 							asepObject.ASEPID = path;
-							asepObject.ExtraData1 = GetIdentifier(path);
+							asepObject.ExtraData1 = StringUtils.GetMd5Hash(path);
 							asepObject.ExtraData2 = "";
 							asepObjects.Add(asepObject);
 						}
@@ -423,22 +422,22 @@ internal sealed partial class ASEPs
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetStartupValueEntries()
+	public static List<string> GetPoliciesExplorerRunFilePaths()
 	{
 		List<ASEPObject> aSEPObjectList = null;
-		return GetStartupValueEntries("", ref aSEPObjectList);
+		return GetPoliciesExplorerRunFilePaths("", ref aSEPObjectList);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetStartupValueEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	public static List<string> GetPoliciesExplorerRunFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		// Passing null means entries whose file is missing are not collected.
 		List<ResourceObjectRegistryValue> missingEntries = null;
-		return GetStartupValueEntries(fileFilter, ref asepObjects, ref missingEntries);
+		return GetPoliciesExplorerRunFilePaths(fileFilter, ref asepObjects, ref missingEntries);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetStartupValueEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
+	public static List<string> GetPoliciesExplorerRunFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
 	{
 		List<string> paths = new List<string>();
 		List<string> result;
@@ -460,7 +459,7 @@ internal sealed partial class ASEPs
 					{
 						continue;
 					}
-					string filePath = RegistryUtils.GetStringValue(key, value, valueName);
+					string filePath = RegistryUtils.GetValue(key, value, valueName);
 					// Values of one character or fewer, including empty or missing data, cannot
 					// name a file and are skipped.
 					if (filePath.Length <= 1)
@@ -469,7 +468,7 @@ internal sealed partial class ASEPs
 					}
 					// The stored command line may carry arguments, so only the file path part is
 					// checked.
-					filePath = FileSystemUtils.ExtractFilePath(filePath);
+					FileSystemUtils.GetPathFromCommandString(filePath, out filePath, out _);
 					if (File.Exists(filePath))
 					{
 						if ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0)
@@ -482,7 +481,7 @@ internal sealed partial class ASEPs
 								asepObject.FilePath = filePath.ToLower();
 								asepObject.DisplayName = valueName;
 								asepObject.ASEPID = "";
-								asepObject.ExtraData1 = RegistryUtils.GetStringValue(key, value, valueName);
+								asepObject.ExtraData1 = RegistryUtils.GetValue(key, value, valueName);
 								// The hive name is kept so the same value name under the current
 								// user and under the local machine can be told apart.
 								asepObject.ExtraData2 = key.Name.ToString();
@@ -494,7 +493,7 @@ internal sealed partial class ASEPs
 					{
 						// If the file does not exist, the entry is recorded only when the caller
 						// supplied a list.
-						missingEntries?.Add(new ResourceObjectRegistryValue(key, value, valueName, RegistryUtils.GetStringValue(key, value, valueName)));
+						missingEntries?.Add(new ResourceObjectRegistryValue(key, value, valueName, RegistryUtils.GetValue(key, value, valueName)));
 					}
 				}
 			}
@@ -508,22 +507,22 @@ internal sealed partial class ASEPs
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetMachineKeyEntries()
+	public static List<string> GetIEActiveXObjectsFilePaths()
 	{
 		List<ASEPObject> aSEPObjectList = null;
-		return GetMachineKeyEntries("", ref aSEPObjectList);
+		return GetIEActiveXObjectsFilePaths("", ref aSEPObjectList);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetMachineKeyEntries(string fileFilter, ref List<ASEPObject> asepObjects)
+	public static List<string> GetIEActiveXObjectsFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		// Passing null means keys whose file is missing are not collected.
 		List<ResourceObjectRegistryKey> missingKeys = null;
-		return GetMachineKeyEntries(fileFilter, ref asepObjects, ref missingKeys);
+		return GetIEActiveXObjectsFilePaths(fileFilter, ref asepObjects, ref missingKeys);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetMachineKeyEntries(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> missingKeys)
+	public static List<string> GetIEActiveXObjectsFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> missingKeys)
 	{
 		List<string> paths = new List<string>();
 		List<string> result;
@@ -545,12 +544,12 @@ internal sealed partial class ASEPs
 					}
 					// Each subkey is read for its named value. Missing data gives an empty string,
 					// which the length check below drops.
-					string registeredPath = RegistryUtils.GetStringValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120180) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120186));
+					string registeredPath = RegistryUtils.GetValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120180) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120186));
 					if (registeredPath.Length <= 1)
 					{
 						continue;
 					}
-					string filePath = FileSystemUtils.ExtractFilePath(registeredPath);
+					FileSystemUtils.GetPathFromCommandString(registeredPath, out string filePath, out _);
 					if (File.Exists(filePath))
 					{
 						if ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0)
@@ -587,11 +586,11 @@ internal sealed partial class ASEPs
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public static List<string> GetAdditionalEntries()
+	public static List<string> GetStartupRegistryHLMRunServicesFilePaths()
 	{
 		// Unfiltered scan that returns paths only, with no ASEPObjects built.
 		List<ASEPObject> aSEPObjectList = null;
-		return GetAdditionalEntries("", ref aSEPObjectList);
+		return GetStartupRegistryHLMRunServicesFilePaths("", ref aSEPObjectList);
 	}
 }
 }

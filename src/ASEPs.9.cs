@@ -20,7 +20,7 @@ namespace CalnoVik
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
-        public static List<String> PPQrRul4de(String filter, ref List<ASEPObject> asepObjects)
+        public static List<String> GetStartupRegistryHLMRunServicesFilePaths(String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();
@@ -42,7 +42,7 @@ namespace CalnoVik
             {
                 // An exception not handled inside vuWrBuFVD5 skips every key after the one that
                 // failed. The paths gathered up to that point are still returned.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121498), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121512), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121562), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121498), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121512), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121562), ex);
             }
 
             // Return the result
@@ -61,7 +61,7 @@ namespace CalnoVik
             {
                 // Retrieve everything from the key
                 // Get the List of names of job values for the run key
-                String[] valueNames = RegistryUtils.PQN8AWqAmt(rootKey, keyPath);
+                String[] valueNames = RegistryUtils.GetValueNames(rootKey, keyPath);
 
                 // Execute foreach loop to see each value and see if it has what we need
                 foreach (String run in valueNames)
@@ -73,7 +73,7 @@ namespace CalnoVik
                         // value is then skipped.
                         string filePath = "";
                         // Retrieve the command to the file
-                        String command = RegistryUtils.qDEk4dFS2w(rootKey, keyPath, run).ToLower();
+                        String command = RegistryUtils.GetValue(rootKey, keyPath, run).ToLower();
                         // The command is lowercased first, so this test and the searches below
                         // only match the lowercase forms of the tokens.
                         if (command.IndexOf(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121580)) > -1)
@@ -96,14 +96,14 @@ namespace CalnoVik
                             }
 
                             // Clean it up via cleanPath() and add it to the ArrayList
-                            filePath = FileSystemUtils.gXO3BE2kj8(filePath);
+                            filePath = FileSystemUtils.GetCanonicalDirectory(filePath);
                             // Values whose cleaned path is not an existing file are dropped
                             // silently and never reported.
                             if (File.Exists(filePath))
                             {
                                 // A null filter throws here. The catch below ends the scan of this
                                 // key, and the paths gathered so far are returned.
-                                if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(filePath) == filter)) || (filter.Length == 0))
+                                if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(filePath) == filter)) || (filter.Length == 0))
                                 {
                                     // Paths are stored lowercased both here and in the ASEPObject,
                                     // so later comparisons must also be lowercase.
@@ -136,7 +136,7 @@ namespace CalnoVik
             {
                 // A failure here only abandons this one key. The caller goes on to the next key,
                 // because this method returns a list instead of throwing.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121654), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121668), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121730), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121654), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121668), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121730), ex);
             }
 
             // Return the result
@@ -148,12 +148,12 @@ namespace CalnoVik
         //************************************
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
-        public static List<String> JuorLduiKT()
+        public static List<String> GetIEBHOsFilePaths()
         {
             // Passing null makes the callee gather paths only, with no ASEPObjects.
             List<ASEPObject> asepObjects = null;
             // An empty filter keeps every file that exists.
-            return lq9rCShY9e("", ref asepObjects);
+            return GetIEBHOsFilePaths("", ref asepObjects);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace CalnoVik
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
-        public static List<String> lq9rCShY9e(String filter, ref List<ASEPObject> asepObjects)
+        public static List<String> GetIEBHOsFilePaths(String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();
@@ -186,7 +186,7 @@ namespace CalnoVik
                     string keyPath = entry.Value;
 
                     // Get the List of names of job values for the run key
-                    string[] subKeyNames = RegistryUtils.apF8HqDuPJ(rootKey, keyPath);
+                    string[] subKeyNames = RegistryUtils.GetSubKeyNames(rootKey, keyPath);
 
                     // Execute foreach loop to see each value and see if it has what we need
                     foreach (String subKeyName in subKeyNames)
@@ -195,18 +195,18 @@ namespace CalnoVik
                         if (subKeyName != null)
                         {
                             // Retrieve the CLSID to the file
-                            string rawPath = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122360) + subKeyName, "");
+                            string rawPath = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122360) + subKeyName, "");
                             // If the path is empty or less than 10 characters then it is very unlikely to be an exploit
                             if (rawPath.Length > 10)
                             {
                                 // If there is an environment variable in this string, apply it to the string
-                                String path = FileSystemUtils.Lq77Gd42IS(rawPath);
+                                String path = FileSystemUtils.ExpandEnvironmentVariables(rawPath);
 
                                 // Make sure the file actually exists before going any further
                                 if (File.Exists(path))
                                 {
                                     // Filter against the filter
-                                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                                    if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                                     {
                                         // Add it to the List
                                         result.Add(path.ToLower());
@@ -234,7 +234,7 @@ namespace CalnoVik
             {
                 // Logged once for the whole scan. The paths found before the failure are still
                 // returned.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122398), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122412), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122450), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122398), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122412), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122450), ex);
             }
 
             // Return the result
@@ -246,11 +246,11 @@ namespace CalnoVik
         //************************************
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
-        public static List<String> vLurGmJ5gg()
+        public static List<String> GetPROTOCOLSHandlersFilePaths()
         {
             // Path-only wrapper: no filter and no ASEPObjects.
             List<ASEPObject> asepObjects = null;
-            return k05rxdZ1uM("", ref asepObjects);
+            return GetPROTOCOLSHandlersFilePaths("", ref asepObjects);
         }
 
         /// <summary>
@@ -260,7 +260,7 @@ namespace CalnoVik
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
-        public static List<String> k05rxdZ1uM(String filter, ref List<ASEPObject> asepObjects)
+        public static List<String> GetPROTOCOLSHandlersFilePaths(String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();
@@ -282,7 +282,7 @@ namespace CalnoVik
                     string keyPath = entry.Value;
 
                     // Get the List of names of job values for the run key
-                    string[] subKeyNames = RegistryUtils.apF8HqDuPJ(rootKey, keyPath);
+                    string[] subKeyNames = RegistryUtils.GetSubKeyNames(rootKey, keyPath);
 
                     // Execute foreach loop to see each value and see if it has what we need
                     foreach (String subKeyName in subKeyNames)
@@ -293,24 +293,24 @@ namespace CalnoVik
                             // Get a few different kinds of keys to account for various reasons for compatability
 
                             // first try: get the default value
-                            string clsid = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122804) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122810));
+                            string clsid = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122804) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122810));
 
                             // second try: get the "ProgID" subvalue
-                            string ProgID = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122838) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122844));
+                            string ProgID = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122838) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122844));
 
                             // third try: see if the search is already CLSID based? or else the default value doesn't exist. Then this is an odd one
                             if (clsid.Length == 0)
                             {
                                 // Used only when the first read returns an empty string. Subkeys
                                 // that still have no CLSID after this are skipped.
-                                clsid = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122868) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122874));
+                                clsid = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122868) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122874));
                             }
 
                             // Continue only when a CLSID was found
                             if (clsid.Length > 0)
                             {
                                 // Take the CLSID from the ProgID query result
-                                string cFilepath = RegistryUtils.qDEk4dFS2w(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122890) + ProgID + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122908), "");
+                                string cFilepath = RegistryUtils.GetValue(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122890) + ProgID + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122908), "");
 
                                 //This condition is a result of how BHO's were originally stored in Windows.
                                 String inprocServer = "";
@@ -321,7 +321,7 @@ namespace CalnoVik
                                 {
                                     // With no ProgID, the text in the ProgID lookup is empty, so
                                     // this read uses a separate fixed suffix.
-                                    inprocServer = RegistryUtils.qDEk4dFS2w(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122928), "");
+                                    inprocServer = RegistryUtils.GetValue(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122928), "");
                                 }
                                 // Only the in-process server value is expanded with Lq77Gd42IS. A
                                 // ProgID-based path goes straight to gXO3BE2kj8.
@@ -329,17 +329,17 @@ namespace CalnoVik
                                 {
                                     // This overwrites cFilepath only when inprocServer is
                                     // non-empty, which can only happen when cFilepath was empty.
-                                    cFilepath = FileSystemUtils.Lq77Gd42IS(inprocServer);
+                                    cFilepath = FileSystemUtils.ExpandEnvironmentVariables(inprocServer);
                                 }
 
                                 // Parse through any special environment variables
-                                String path = FileSystemUtils.gXO3BE2kj8(cFilepath);
+                                String path = FileSystemUtils.GetCanonicalDirectory(cFilepath);
 
                                 // Make sure the file actually exists before going any further
                                 if (File.Exists(path))
                                 {
                                     // Filter against the filter
-                                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                                    if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                                     {
                                         // Each subkey that resolves to an existing file adds one
                                         // path, so two subkeys pointing at the same file add it
@@ -370,7 +370,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // One failing subkey ends the scan of all keys. Earlier results are kept.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122980), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122994), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123036), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122980), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122994), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123036), ex);
             }
 
             // Return the result
@@ -379,11 +379,11 @@ namespace CalnoVik
 
         // Gathers legacy desktop component Objects.
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> E1ArpP1qOf()
+        public static List<String> GetIEMenuExtsFilePaths()
         {
             // Path-only wrapper with an empty filter.
             List<ASEPObject> asepObjects = null;
-            return rLUrlVBwF6("", ref asepObjects);
+            return GetIEMenuExtsFilePaths("", ref asepObjects);
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace CalnoVik
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Gathers legacy desktop component Objects.
-        public static List<String> rLUrlVBwF6(String filter, ref List<ASEPObject> asepObjects)
+        public static List<String> GetIEMenuExtsFilePaths(String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();
@@ -414,7 +414,7 @@ namespace CalnoVik
                     string keyPath = entry.Value;
 
                     // Get the List of names of job values for the run key
-                    string[] subKeyNames = RegistryUtils.apF8HqDuPJ(rootKey, keyPath);
+                    string[] subKeyNames = RegistryUtils.GetSubKeyNames(rootKey, keyPath);
 
                     // Execute foreach loop to see each value and see if it has what we need
                     foreach (String subKeyName in subKeyNames)
@@ -423,19 +423,19 @@ namespace CalnoVik
                         if (subKeyName != null)
                         {
                             // Retrieve the CLSID to the file
-                            string rawPath = RegistryUtils.qDEk4dFS2w(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123262) + subKeyName, "");
+                            string rawPath = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123262) + subKeyName, "");
                             // Unlike the BHO scan, any non-empty value is accepted here; there is
                             // no length threshold of 10.
                             if (rawPath.Length > 0)
                             {
                                 // Parse through any special environment Variables
-                                String path = FileSystemUtils.gXO3BE2kj8(rawPath);
+                                String path = FileSystemUtils.GetCanonicalDirectory(rawPath);
 
                                 // Make sure the file actually exists before going any further
                                 if (File.Exists(path))
                                 {
                                     // Filter against the filter
-                                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                                    if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                                     {
                                         result.Add(path.ToLower());
                                         if (asepObjects != null)
@@ -462,7 +462,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // Logged once. Paths found before the failure are still returned.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123292), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123306), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123336), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123292), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123306), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123336), ex);
             }
 
             // Return the result
@@ -492,16 +492,16 @@ namespace CalnoVik
             try
             {
                 // Retrieve the Wallpaper Value
-                String path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123354), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123400));
+                String path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123354), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123400));
 
                 // Parse through any special environment Variables
-                path = FileSystemUtils.gXO3BE2kj8(path);
+                path = FileSystemUtils.GetCanonicalDirectory(path);
 
                 // Make sure the file actually exists before going any further
                 if (File.Exists(path))
                 {
                     // Filter against the filter
-                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                     {
                         // An empty or missing wallpaper value fails the File.Exists test above,
                         // and an empty list is returned.
@@ -513,7 +513,7 @@ namespace CalnoVik
                             asep.FilePath = path.ToLower();
                             // No registry name is available here, so the display name comes from
                             // the file path.
-                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.DisplayName = FileSystemUtils.GetFileName(path);
                             asep.ASEPID = "";
                             asep.ExtraData1 = "";
                             asep.ExtraData2 = "";
@@ -525,7 +525,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // Any failure returns an empty list, because only one item is read.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123450), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123464), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123492), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123450), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123464), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123492), ex);
             }
 
             // Return the result
@@ -557,16 +557,16 @@ namespace CalnoVik
             try
             {
                 // Retrieve the LogonScripts
-                String path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123510), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123556));
+                String path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123510), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123556));
 
                 // Parse through any special environment Variables
-                path = FileSystemUtils.gXO3BE2kj8(path);
+                path = FileSystemUtils.GetCanonicalDirectory(path);
 
                 // Make sure the file actually exists before going any further
                 if (File.Exists(path))
                 {
                     // Filter against the filter
-                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                     {
                         // Each script value is checked on its own, so a missing first value does
                         // not stop the later ones.
@@ -576,7 +576,7 @@ namespace CalnoVik
                             ASEPObject asep = new ASEPObject();
                             asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123578);
                             asep.FilePath = path.ToLower();
-                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.DisplayName = FileSystemUtils.GetFileName(path);
                             asep.ASEPID = "";
                             asep.ExtraData1 = "";
                             asep.ExtraData2 = "";
@@ -586,16 +586,16 @@ namespace CalnoVik
                 }
 
                 // Retrieve the LogoffScripts
-                path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123602), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123710));
+                path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123602), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123710));
 
                 // Parse through any special environment Variables
-                path = FileSystemUtils.gXO3BE2kj8(path);
+                path = FileSystemUtils.GetCanonicalDirectory(path);
 
                 // Make sure the file actually exists before going any further
                 if (File.Exists(path))
                 {
                     // Filter against the filter
-                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                     {
                         // The same file set as both a logon and a logoff script is added twice.
                         result.Add(path.ToLower());
@@ -604,7 +604,7 @@ namespace CalnoVik
                             ASEPObject asep = new ASEPObject();
                             asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123732);
                             asep.FilePath = path.ToLower();
-                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.DisplayName = FileSystemUtils.GetFileName(path);
                             asep.ASEPID = "";
                             asep.ExtraData1 = "";
                             asep.ExtraData2 = "";
@@ -614,16 +614,16 @@ namespace CalnoVik
                 }
 
                 // Retrieve the LogonScripts
-                path = RegistryUtils.qDEk4dFS2w(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123756), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123864));
+                path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123756), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123864));
 
                 // Parse through any special environment Variables
-                path = FileSystemUtils.gXO3BE2kj8(path);
+                path = FileSystemUtils.GetCanonicalDirectory(path);
 
                 // Make sure the file actually exists before going any further
                 if (File.Exists(path))
                 {
                     // Filter against the filter
-                    if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                    if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                     {
                         // An exception in an earlier block skips this one, because all three
                         // blocks share one try.
@@ -633,7 +633,7 @@ namespace CalnoVik
                             ASEPObject asep = new ASEPObject();
                             asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123898);
                             asep.FilePath = path.ToLower();
-                            asep.DisplayName = FileSystemUtils.Pwk7VE1eIZ(path);
+                            asep.DisplayName = FileSystemUtils.GetFileName(path);
                             asep.ASEPID = "";
                             asep.ExtraData1 = "";
                             asep.ExtraData2 = "";
@@ -645,7 +645,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // Paths added by the blocks that completed before the failure are still returned.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123922), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123936), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123966), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123922), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123936), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123966), ex);
             }
 
             // Return the result
@@ -654,16 +654,16 @@ namespace CalnoVik
 
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> pDwrVGBhAu()
+        public static List<String> GetDataHandlersFilePaths()
         {
             // Path-only wrapper with an empty filter.
             List<ASEPObject> asepObjects = null;
-            return pTgrmbH1yy("", ref asepObjects);
+            return GetDataHandlersFilePaths("", ref asepObjects);
         }
 
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> pTgrmbH1yy(String filter, ref List<ASEPObject> asepObjects)
+        public static List<String> GetDataHandlersFilePaths(String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();
@@ -687,16 +687,16 @@ namespace CalnoVik
                     string keyPath = entry.Value;
 
                     // Retrieve the command to the file
-                    String command = RegistryUtils.qDEk4dFS2w(rootKey, keyPath, "");
+                    String command = RegistryUtils.GetValue(rootKey, keyPath, "");
 
                     // Parse through any special environment variables
-                    String path = FileSystemUtils.Lq77Gd42IS(command);
+                    String path = FileSystemUtils.ExpandEnvironmentVariables(command);
 
                     // Make sure the file actually exists before going any further
                     if (File.Exists(path))
                     {
                         // Filter against the filter
-                        if (((filter.Length > 0) && (FileSystemUtils.fK83JJluSn(path) == filter)) || (filter.Length == 0))
+                        if (((filter.Length > 0) && (FileSystemUtils.GetQMD5HashFromFile(path) == filter)) || (filter.Length == 0))
                         {
                             // At most one path is added for each of the three keys.
                             result.Add(path.ToLower());
@@ -712,7 +712,7 @@ namespace CalnoVik
                                 asep.ExtraData1 = keyPath;
                                 // The registry is read a second time here, so ExtraData2 holds the
                                 // unexpanded command while FilePath holds the expanded one.
-                                asep.ExtraData2 = RegistryUtils.qDEk4dFS2w(rootKey, keyPath, "");
+                                asep.ExtraData2 = RegistryUtils.GetValue(rootKey, keyPath, "");
                                 asepObjects.Add(asep);
                             }
                         }
@@ -722,7 +722,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // One failing key stops the remaining keys. Earlier results are kept.
-                Program.vBSIa03tcJ(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124244), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124258), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124292), ex);
+                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124244), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124258), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124292), ex);
             }
 
             // Return the result
@@ -730,15 +730,15 @@ namespace CalnoVik
         }
 
         /// <summary>
-        /// Path-only wrapper: it passes an empty filter and a null ASEPObject list to HfVre6wkvc.
+        /// Path-only wrapper: it passes an empty filter and a null ASEPObject list to GetAutomationObjectsFilePaths.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Retrieves all Commands stored at the specifed location and returns their file paths as a List<String>
-        public static List<String> U7dr5KEvc3()
+        public static List<String> GetAutomationObjectsFilePaths()
         {
-            // With null here, HfVre6wkvc is given no list to append ASEPObjects to.
+            // With null here, GetAutomationObjectsFilePaths is given no list to append ASEPObjects to.
             List<ASEPObject> asepObjects = null;
-            return HfVre6wkvc("", ref asepObjects);
+            return GetAutomationObjectsFilePaths("", ref asepObjects);
         }
     }
 }

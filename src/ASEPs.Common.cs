@@ -28,7 +28,7 @@ namespace CalnoVik
         /// for each one when Entries is not null.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> MozillaFireFoxExtensionsRegistry(string FilePathStopAt, ref List<ASEPObject> Entries)
+        public static List<string> GetMozillaPluginsFilePaths(string FilePathStopAt, ref List<ASEPObject> Entries)
         {
             List<string> ret = new List<string>();
 
@@ -47,7 +47,7 @@ namespace CalnoVik
 
                     // A key that is missing is expected to give an empty array here, so the loop
                     // simply does nothing for that location.
-                    string[] subKeys = RegistryUtils.getSubKeyNames(regRoot, subKey);
+                    string[] subKeys = RegistryUtils.GetSubKeyNames(regRoot, subKey);
 
                     foreach (string sK in subKeys)
                     {
@@ -56,7 +56,7 @@ namespace CalnoVik
                         // The default value of each add-on subkey holds the add-on's file or
                         // folder path. File.Exists is false for a folder, so only values that
                         // point at a file get through.
-                        string defaultValue = RegistryUtils.getDefaultRegValue(regRoot, subKey + @"\" + sK, "");
+                        string defaultValue = RegistryUtils.GetValue(regRoot, subKey + @"\" + sK, "");
 
                         defaultValue = FileSystemUtils.ExpandEnvironmentVariables(defaultValue);
                         if (File.Exists(defaultValue))
@@ -65,7 +65,7 @@ namespace CalnoVik
                             {
                                 // Matching is by content hash, so a file that was renamed or moved
                                 // is still found. Only that one file is recorded.
-                                if (FileSystemUtils.getHash(defaultValue) == FilePathStopAt)
+                                if (FileSystemUtils.GetQMD5HashFromFile(defaultValue) == FilePathStopAt)
                                 {
                                     ret.Add(defaultValue.ToLower());
 
@@ -77,10 +77,10 @@ namespace CalnoVik
                                         // A Vendor value that is missing or empty falls back to
                                         // the subkey name, which is the add-on id. This means
                                         // DisplayName is never empty.
-                                        entry.DisplayName = RegistryUtils.getDefaultRegValue(regRoot, subKey + @"\" + sK, "Vendor");
+                                        entry.DisplayName = RegistryUtils.GetValue(regRoot, subKey + @"\" + sK, "Vendor");
                                         if (entry.DisplayName.Length == 0)
                                             entry.DisplayName = sK;
-                                        entry.ASEPID = RegistryUtils.getDefaultRegValue(regRoot, subKey + @"\" + sK, "");
+                                        entry.ASEPID = RegistryUtils.GetValue(regRoot, subKey + @"\" + sK, "");
                                         entry.ExtraData1 = sK;
                                         // The root hive name is kept so that the subkey can be
                                         // found again under the right hive later.
@@ -100,10 +100,10 @@ namespace CalnoVik
                                     ASEPObject entry = new ASEPObject();
                                     entry.ASEP = @"Mozilla Firefox Extensions";
                                     entry.FilePath = defaultValue.ToLower();
-                                    entry.DisplayName = RegistryUtils.getDefaultRegValue(regRoot, subKey + @"\" + sK, "Vendor");
+                                    entry.DisplayName = RegistryUtils.GetValue(regRoot, subKey + @"\" + sK, "Vendor");
                                     if (entry.DisplayName.Length == 0)
                                         entry.DisplayName = sK;
-                                    entry.ASEPID = RegistryUtils.getDefaultRegValue(regRoot, subKey + @"\" + sK, "");
+                                    entry.ASEPID = RegistryUtils.GetValue(regRoot, subKey + @"\" + sK, "");
                                     entry.ExtraData1 = sK;
                                     entry.ExtraData2 = regRoot.Name.ToString();
                                     entry.ParentProcess = WebBrowserUtils.filePathMozillaFirefox();
@@ -119,16 +119,16 @@ namespace CalnoVik
             {
                 // Any failure ends the whole scan. Paths already gathered are still returned, but
                 // the remaining keys are skipped.
-                Program.DebugThis("Exception getting Mozilla Firefox Extensions: ", MethodBase.GetCurrentMethod().Name, @"Exception", ex);
+                Program.LogError("Exception getting Mozilla Firefox Extensions: ", MethodBase.GetCurrentMethod().Name, @"Exception", ex);
             }
             return ret;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> MozillaFireFoxExtensions()
+        public static List<string> GetMozillaExtensionsFilePaths()
         {
             List<ASEPObject> Entries = null;
-            return MozillaFireFoxExtensions("", ref Entries);
+            return GetMozillaExtensionsFilePaths("", ref Entries);
         }
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace CalnoVik
         /// names contain '@'. Paths are returned lower-cased.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> MozillaFireFoxExtensions(string FilePathStopAt, ref List<ASEPObject> Entries)
+        public static List<string> GetMozillaExtensionsFilePaths(string FilePathStopAt, ref List<ASEPObject> Entries)
         {
             // This flag is always false, so the folder scan below always runs.
             bool useProfileSection = false;
@@ -162,7 +162,7 @@ namespace CalnoVik
                             {
                                 if (FilePathStopAt.Length > 0)
                                 {
-                                    if (FileSystemUtils.getHash(file) == FilePathStopAt)
+                                    if (FileSystemUtils.GetQMD5HashFromFile(file) == FilePathStopAt)
                                     {
                                         ret.Add(file.ToLower());
 
@@ -171,7 +171,7 @@ namespace CalnoVik
                                             ASEPObject entry = new ASEPObject();
                                             entry.ASEP = @"Mozilla Firefox Extensions";
                                             entry.FilePath = file.ToLower();
-                                            entry.DisplayName = FileSystemUtils.getBaseName(file);
+                                            entry.DisplayName = FileSystemUtils.GetFileName(file);
                                             // Unlike FilePath, the id keeps the original casing of
                                             // the path.
                                             entry.ASEPID = file;
@@ -191,7 +191,7 @@ namespace CalnoVik
                                         ASEPObject entry = new ASEPObject();
                                         entry.ASEP = @"Mozilla Firefox Extensions";
                                         entry.FilePath = file.ToLower();
-                                        entry.DisplayName = FileSystemUtils.getBaseName(file);
+                                        entry.DisplayName = FileSystemUtils.GetFileName(file);
                                         entry.ASEPID = file;
                                         entry.ExtraData1 = file;
                                         entry.ExtraData2 = "";
@@ -220,7 +220,7 @@ namespace CalnoVik
                                 {
                                     if (FilePathStopAt.Length > 0)
                                     {
-                                        if (FileSystemUtils.getHash(fileToLookFor) == FilePathStopAt)
+                                        if (FileSystemUtils.GetQMD5HashFromFile(fileToLookFor) == FilePathStopAt)
                                         {
                                             ret.Add(fileToLookFor.ToLower());
 
@@ -236,11 +236,9 @@ namespace CalnoVik
                                                 ASEPObject entry = new ASEPObject();
                                                 entry.ASEP = @"Mozilla Firefox Extensions";
                                                 entry.FilePath = fileToLookFor.ToLower();
-                                                // Path.GetDirectoryName gives the parent extensions
-                                                // folder, not the add-on's own folder name. Every
-                                                // unnamed add-on therefore shows the same fallback
-                                                // text.
-                                                entry.DisplayName = name.Length > 0 ? name : Path.GetDirectoryName(subdir);
+                                                // An unnamed add-on falls back to its own folder
+                                                // name.
+                                                entry.DisplayName = name.Length > 0 ? name : Path.GetFileName(subdir);
                                                 entry.ASEPID = id;
                                                 entry.ExtraData1 = subdir;
                                                 entry.ExtraData2 = "";
@@ -265,7 +263,7 @@ namespace CalnoVik
                                             ASEPObject entry = new ASEPObject();
                                             entry.ASEP = @"Mozilla Firefox Extensions";
                                             entry.FilePath = fileToLookFor.ToLower();
-                                            entry.DisplayName = name.Length > 0 ? name : Path.GetDirectoryName(subdir);
+                                            entry.DisplayName = name.Length > 0 ? name : Path.GetFileName(subdir);
                                             entry.ASEPID = id;
                                             entry.ExtraData1 = subdir;
                                             entry.ExtraData2 = "";
@@ -283,7 +281,7 @@ namespace CalnoVik
             {
                 // An exception stops both the loose-file pass and the folder pass at that point.
                 // Results gathered so far are returned.
-                Program.DebugThis("Exception getting Mozilla Firefox Extensions: ", MethodBase.GetCurrentMethod().Name, @"Exception", ex);
+                Program.LogError("Exception getting Mozilla Firefox Extensions: ", MethodBase.GetCurrentMethod().Name, @"Exception", ex);
             }
             return ret;
         }
@@ -303,7 +301,7 @@ namespace CalnoVik
                     // one without a dot before it.
                     if (FilePath.ToLower().EndsWith(@"rdf"))
                     {
-                        string rdfData = FileSystemUtils.readFromFile(FilePath);
+                        string rdfData = FileSystemUtils.ReadWritableFileTo(FilePath);
 
                         if (rdfData.Length > 0)
                         {
@@ -313,10 +311,10 @@ namespace CalnoVik
                             // the tag falls through to the escaped-colon search.
                             if (indexValue > 0)
                             {
-                                // The skip of 9 is the length of "em:name" plus one character for
+                                // The skip is the length of "em:name" plus one character for
                                 // '>'. For example, "<em:name>Foo</em:name>" has the tag at index
-                                // 1, so reading starts at 10, which is 'F'.
-                                indexValue = indexValue + 9;
+                                // 1, so reading starts at 9, which is 'F'.
+                                indexValue = indexValue + "em:name".Length + 1;
                                 int indexValueFinish = rdfData.IndexOf(@"</em", indexValue + 1);
                                 if (indexValueFinish > indexValue)
                                 {
@@ -325,13 +323,12 @@ namespace CalnoVik
                             }
                             else
                             {
-                                // This branch has no found check. If the text is missing, IndexOf
-                                // gives -1 and reading starts at 8, and only the finish>start test
-                                // guards it.
+                                // In the escaped form the tag closes with "&#62;". A missing tag
+                                // (IndexOf -1) reads nothing.
                                 indexValue = rdfData.IndexOf(@"em&#58;name", StringComparison.CurrentCultureIgnoreCase);
-                                indexValue = indexValue + 9;
+                                indexValue = indexValue + "em&#58;name&#62;".Length;
                                 int indexValueFinish = rdfData.IndexOf(@"&#", indexValue + 1);
-                                if (indexValueFinish > indexValue)
+                                if (indexValue >= "em&#58;name&#62;".Length && indexValueFinish > indexValue)
                                 {
                                     Name = rdfData.Substring(indexValue, indexValueFinish - indexValue);
                                 }
@@ -341,10 +338,8 @@ namespace CalnoVik
                             indexValue = rdfData.IndexOf(@"em:id", StringComparison.CurrentCultureIgnoreCase);
                             if (indexValue > 0)
                             {
-                                // The skip of 16 is longer than "em:id" (5 characters). Values
-                                // here are read from 11 characters past the tag's end, not
-                                // straight after '>'.
-                                indexValue = indexValue + 16;
+                                // The skip is the tag plus '>', as for the name.
+                                indexValue = indexValue + "em:id".Length + 1;
                                 int indexValueFinish = rdfData.IndexOf(@"</em", indexValue + 1);
                                 if (indexValueFinish > indexValue)
                                 {
@@ -356,7 +351,7 @@ namespace CalnoVik
                                 indexValue = rdfData.IndexOf(@"em&#58;id", StringComparison.CurrentCultureIgnoreCase);
                                 if (indexValue > 0)
                                 {
-                                    indexValue = indexValue + 16;
+                                    indexValue = indexValue + "em&#58;id&#62;".Length;
                                     int indexValueFinish = rdfData.IndexOf(@"&#", indexValue + 1);
                                     if (indexValueFinish > indexValue)
                                     {
@@ -370,9 +365,7 @@ namespace CalnoVik
                             indexValue = rdfData.IndexOf(@"em:description", StringComparison.CurrentCultureIgnoreCase);
                             if (indexValue > 0)
                             {
-                                // The skip of 12 is shorter than "em:description" (14 characters),
-                                // so the value starts inside the tag name.
-                                indexValue = indexValue + 12;
+                                indexValue = indexValue + "em:description".Length + 1;
                                 int indexValueFinish = rdfData.IndexOf(@"</em", indexValue + 1);
                                 if (indexValueFinish > indexValue)
                                 {
@@ -384,7 +377,7 @@ namespace CalnoVik
                                 indexValue = rdfData.IndexOf(@"em&#58;description", StringComparison.CurrentCultureIgnoreCase);
                                 if (indexValue > 0)
                                 {
-                                    indexValue = indexValue + 12;
+                                    indexValue = indexValue + "em&#58;description&#62;".Length;
                                     int indexValueFinish = rdfData.IndexOf(@"&#", indexValue + 1);
                                     if (indexValueFinish > indexValue)
                                     {
@@ -397,9 +390,7 @@ namespace CalnoVik
                             indexValue = rdfData.IndexOf(@"em:creator", StringComparison.CurrentCultureIgnoreCase);
                             if (indexValue > 0)
                             {
-                                // The skip of 16 is used here too, while "em:creator" is 10
-                                // characters long.
-                                indexValue = indexValue + 16;
+                                indexValue = indexValue + "em:creator".Length + 1;
                                 int indexValueFinish = rdfData.IndexOf(@"</em", indexValue + 1);
                                 if (indexValueFinish > indexValue)
                                 {
@@ -411,7 +402,7 @@ namespace CalnoVik
                                 indexValue = rdfData.IndexOf(@"em&#58;creator", StringComparison.CurrentCultureIgnoreCase);
                                 if (indexValue > 0)
                                 {
-                                    indexValue = indexValue + 16;
+                                    indexValue = indexValue + "em&#58;creator&#62;".Length;
                                     int indexValueFinish = rdfData.IndexOf(@"&#", indexValue + 1);
                                     if (indexValueFinish > indexValue)
                                     {
@@ -436,7 +427,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.DebugThis("Exception getting display name from Mozilla FireFox Extension: ", MethodBase.GetCurrentMethod().Name, @"Exception - FilePath = " + FilePath, ex);
+                Program.LogError("Exception getting display name from Mozilla FireFox Extension: ", MethodBase.GetCurrentMethod().Name, @"Exception - FilePath = " + FilePath, ex);
             }
         }
         #endregion
@@ -448,9 +439,9 @@ namespace CalnoVik
             string HandlerValue = "";
             try
             {
-                HandlerValue = RegistryUtils.getDefaultRegValue(Registry.ClassesRoot, @"CLSID\" + infoTip, @"");
+                HandlerValue = RegistryUtils.GetValue(Registry.ClassesRoot, @"CLSID\" + infoTip, @"");
                 if (HandlerValue.Length == 0)
-                    HandlerValue = RegistryUtils.getDefaultRegValue(Registry.ClassesRoot, @"Wow6432Node\CLSID\" + infoTip, @"");
+                    HandlerValue = RegistryUtils.GetValue(Registry.ClassesRoot, @"Wow6432Node\CLSID\" + infoTip, @"");
             }
             catch
             {

@@ -27,6 +27,19 @@ namespace CalnoVik
         [STAThread]
         public static void Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "--aseps")
+            {
+                // The ASEP scan on the console: every location, or the one named after --aseps.
+                System.Collections.Generic.List<ASEPObject> aseps = null;
+                if (args.Length > 1)
+                    ASEPs.GetASEPFilePaths(args[1], ref aseps);
+                else
+                    aseps = ASEPs.GetAllASEPs();
+                foreach (ASEPObject asep in aseps)
+                    Console.WriteLine(ASEPs.GetFriendlyName(asep.ASEP) + " | " + asep.DisplayName + " | " + asep.FilePath);
+                Console.WriteLine(aseps.Count + " entries");
+                return;
+            }
             AppCulture = new ResourceManager("CalnoVik.Properties.Strings", typeof(Program).Assembly);
             oResourceManager = new GUIResources();
             Application.EnableVisualStyles();

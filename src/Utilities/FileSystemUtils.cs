@@ -371,7 +371,7 @@ namespace CalnoVik.Utilities
 
                             if (dirserver.Length > 0)
                             {
-                                if (NetUtils.DoesLocalNetworkResponseExist(dirserver))
+                                if (NetUtils.ValidateHost(dirserver))
                                 {
                                     dirseed = dirseed.Trim();
                                 }
@@ -1500,6 +1500,17 @@ namespace CalnoVik.Utilities
             return GetMD5HashFromFile(fileName, true);
         }
 
+        /// <summary>
+        /// True when the file's MD5 equals the given hash, in either case. A missing file never
+        /// matches.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool iIw3RCu97B(string filePath, string fileHash, bool retry)
+        {
+            string hash = GetMD5HashFromFile(filePath, retry);
+            return hash.Length > 0 && string.Equals(hash, fileHash, StringComparison.OrdinalIgnoreCase);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetSHA1HashFromFile(string fileName)
         {
@@ -2301,6 +2312,30 @@ namespace CalnoVik.Utilities
             return FIL;
         }
 
+        /// <summary>
+        /// Full paths of the files directly in the folder, after its variables are expanded. A
+        /// missing folder gives an empty list.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetFilenamesInFolder(string folder)
+        {
+            List<string> files = new List<string>();
+
+            try
+            {
+                folder = ExpandEnvironmentVariables(folder);
+                if (Directory.Exists(folder))
+                {
+                    files.AddRange(Directory.GetFiles(folder));
+                }
+            }
+            catch
+            {
+            }
+
+            return files;
+        }
+
         // copies everything over and removes anything from the
         // destination that no longer exists in the source
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2756,6 +2791,15 @@ namespace CalnoVik.Utilities
         }
 
         /// <summary>
+        /// The Startup folder of all users ("" where the system has none).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String H7g7BjCLLx()
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
+        }
+
+        /// <summary>
         /// SfcIsFileProtected returns non-zero for files under Windows Resource Protection.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2805,6 +2849,15 @@ namespace CalnoVik.Utilities
             {
                 return pathstr;
             }
+        }
+
+        /// <summary>
+        /// Expands every %variable% in the string; "" for null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String ExpandEnvironmentVariables(String path)
+        {
+            return path == null ? "" : Environment.ExpandEnvironmentVariables(path);
         }
 
         /// <summary>
@@ -3099,7 +3152,7 @@ namespace CalnoVik.Utilities
                 getd = GetLastPathPart(xtn);
                 getd = getd.ToLower();
 
-                kreg = RegistryUtils.GetExistingSubKeysForKey(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
+                kreg = RegistryUtils.GetSubKeyNames(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
                 foreach (String s in kreg)
                 {
                     if (s.Length > 20)
@@ -3189,7 +3242,7 @@ namespace CalnoVik.Utilities
                 getd = GetLastPathPart(xtn);
                 getd = getd.ToLower();
 
-                kreg = RegistryUtils.GetExistingSubKeysForKey(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
+                kreg = RegistryUtils.GetSubKeyNames(Microsoft.Win32.Registry.ClassesRoot, @"CLSID");
                 foreach (String s in kreg)
                 {
                     if (s.Length > 20)
@@ -3228,6 +3281,42 @@ namespace CalnoVik.Utilities
             }
 
             return part;
+        }
+
+        /// <summary>
+        /// The part after the last \ or /; "" for null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String GetFileName(String path)
+        {
+            return path == null ? "" : path.Substring(path.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
+        }
+
+        /// <summary>
+        /// The absolute form of the path; a path that can't be made absolute is returned as it is
+        /// ("" for null).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String GetFullPathOrFileName(String path)
+        {
+            try
+            {
+                return Path.GetFullPath(path);
+            }
+            catch
+            {
+                return path ?? "";
+            }
+        }
+
+        /// <summary>
+        /// The name without its last extension: "a.b.job" gives "a.b".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String RemoveExtension(String name)
+        {
+            int dot = name.LastIndexOf('.');
+            return dot > 0 ? name.Substring(0, dot) : name;
         }
 
         /// <summary>
@@ -3782,7 +3871,7 @@ namespace CalnoVik.Utilities
 
             try
             {
-                String[] kreg = RegistryUtils.GetExistingSubKeysForKey(Microsoft.Win32.Registry.ClassesRoot, "");
+                String[] kreg = RegistryUtils.GetSubKeyNames(Microsoft.Win32.Registry.ClassesRoot, "");
                 foreach (String s in kreg)
                 {
                     if ((s != null) && (s.Length > 10) && RegistryUtils.KeyExists(Microsoft.Win32.Registry.ClassesRoot, "" + s + "" + subkey))
@@ -4050,6 +4139,95 @@ namespace CalnoVik.Utilities
             }
 
             return content;
+        }
+
+        /// <summary>
+        /// The target of a shortcut (.lnk), read from the file's own format: LinkInfo's local base
+        /// path plus its common path suffix, else the relative path from StringData taken from
+        /// the shortcut's folder. Any failure gives "". The shell is never asked, so the second
+        /// argument changes nothing.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String lCl3EcV5HS(String file, bool resolve)
+        {
+            try
+            {
+                byte[] b = File.ReadAllBytes(file);
+                if (BitConverter.ToInt32(b, 0) != 0x4C)
+                {
+                    return "";
+                }
+
+                int flags = BitConverter.ToInt32(b, 0x14);
+                int pos = 0x4C;
+
+                // HasLinkTargetIDList: a 2-byte size and the ID list, not needed for the path.
+                if ((flags & 0x1) != 0)
+                {
+                    pos += 2 + BitConverter.ToUInt16(b, pos);
+                }
+
+                // HasLinkInfo
+                if ((flags & 0x2) != 0)
+                {
+                    int info = pos;
+                    pos += BitConverter.ToInt32(b, info);
+
+                    // VolumeIDAndLocalBasePath
+                    if ((BitConverter.ToInt32(b, info + 8) & 0x1) != 0)
+                    {
+                        // The Unicode offsets are there when the header is 0x24 bytes or more.
+                        if (BitConverter.ToInt32(b, info + 4) >= 0x24)
+                        {
+                            return ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x1C), true) + ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x20), true);
+                        }
+
+                        return ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x10), false) + ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x18), false);
+                    }
+                }
+
+                // StringData: a 2-byte character count before each string present; NAME_STRING
+                // (HasName) comes before RELATIVE_PATH (HasRelativePath).
+                int charsize = ((flags & 0x80) != 0) ? 2 : 1;
+                if ((flags & 0x4) != 0)
+                {
+                    pos += 2 + BitConverter.ToUInt16(b, pos) * charsize;
+                }
+
+                if ((flags & 0x8) != 0)
+                {
+                    int count = BitConverter.ToUInt16(b, pos);
+                    String relative = (charsize == 2) ? Encoding.Unicode.GetString(b, pos + 2, count * 2) : Encoding.Default.GetString(b, pos + 2, count);
+                    return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(file)), relative));
+                }
+            }
+            catch
+            {
+            }
+
+            return "";
+        }
+
+        /// <summary>
+        /// A zero-terminated string of a .lnk file, UTF-16 or in the system code page.
+        /// </summary>
+        private static String ReadLinkString(byte[] b, int start, bool unicode)
+        {
+            int end = start;
+            if (unicode)
+            {
+                while (b[end] != 0 || b[end + 1] != 0)
+                {
+                    end += 2;
+                }
+                return Encoding.Unicode.GetString(b, start, end - start);
+            }
+
+            while (b[end] != 0)
+            {
+                end++;
+            }
+            return Encoding.Default.GetString(b, start, end - start);
         }
         #endregion
     }

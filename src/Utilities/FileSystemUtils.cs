@@ -101,16 +101,16 @@ namespace CalnoVik.Utilities
                 file2 = file2.Replace("/svc", "");
 
                 // The explicit replacements run before ExpandEnvironmentVariables, so the Windows
-                // folder read from the registry wins over the process environment for these three
-                // names.
+                // folder read from the registry, and the system's drive, win over the process
+                // environment for these three names.
                 file1 = file1.Replace("%systemroot%", GetWindowsInstallationDir() + "\\");
                 file2 = file2.Replace("%systemroot%", GetWindowsInstallationDir() + "\\");
 
                 file1 = file1.Replace("%windir%", GetWindowsInstallationDir());
                 file2 = file2.Replace("%windir%", GetWindowsInstallationDir());
 
-                file1 = file1.Replace("%systemdrive%", GetWindowsInstallationDir());
-                file2 = file2.Replace("%systemdrive%", GetWindowsInstallationDir());
+                file1 = file1.Replace("%systemdrive%", GetWindowsInstallationDrive().TrimEnd('\\'));
+                file2 = file2.Replace("%systemdrive%", GetWindowsInstallationDrive().TrimEnd('\\'));
 
                 file1 = Environment.ExpandEnvironmentVariables(file1);
                 file2 = Environment.ExpandEnvironmentVariables(file2);
@@ -260,13 +260,16 @@ namespace CalnoVik.Utilities
                     // %system% must be replaced before the generic expansion, because it is not a
                     // normal environment variable.
                     dirseed = dirseed.Replace(@"%system%", GetWindowsInstallationDir() + @"\System32");
-                    dirseed = dirseed.Replace(@"%systemroot%\", GetWindowsInstallationDir());
-                    dirseed = dirseed.Replace(@"%windir%\", GetWindowsInstallationDir());
+                    dirseed = dirseed.Replace(@"%systemroot%\", GetWindowsInstallationDir() + @"\");
+                    dirseed = dirseed.Replace(@"%windir%\", GetWindowsInstallationDir() + @"\");
                     // Expansion runs after the explicit replacements so the registry-based Windows
                     // folder takes priority. ResolveFilePathProcedure then handles a bare variable
                     // name without percent signs.
                     dirseed = Environment.ExpandEnvironmentVariables(dirseed);
                     dirseed = ResolveFilePathProcedure(dirseed);
+                    // A removed switch leaves its space behind; Windows ignores trailing spaces in
+                    // a path, other systems don't.
+                    dirseed = dirseed.Trim();
 
                     if (asIsFormat == false)
                     {
@@ -1171,9 +1174,9 @@ namespace CalnoVik.Utilities
         {
             if (buff[0x0000] == 0x52)
             {
-                if (buff[0x0001] == 0x41)
+                if (buff[0x0001] == 0x61)
                 {
-                    if (buff[0x0002] == 0x52)
+                    if (buff[0x0002] == 0x72)
                     {
                         if (buff[0x0003] == 0x21)
                         {
@@ -1238,14 +1241,14 @@ namespace CalnoVik.Utilities
                 br.ReadUInt16();    //size of optional header
                 br.ReadUInt16();    //charactierstics
 
-                //Optional Header
-                int ADD = 0x0060;
+                //Optional Header (the 2-byte magic is read below, so ADD is counted from after it)
+                int ADD = 0x005E;
 
                 // The magic value 0x20B marks a PE32+ (64-bit) image, whose data directories sit
                 // 16 bytes further into the optional header than in PE32.
                 if (br.ReadUInt16() == 0x20B)
                 {
-                    ADD = 0x0070;
+                    ADD = 0x006E;
                 }
 
                 //data directory
@@ -1375,7 +1378,7 @@ namespace CalnoVik.Utilities
         }
 
         /// <summary>
-        /// Opening for append with read-write access fails while another process holds a
+        /// Opening for append with write access fails while another process holds a
         /// conflicting lock. Any other failure, such as access denied, is also reported as locked.
         /// A missing file is reported as not locked.
         /// </summary>
@@ -1389,7 +1392,7 @@ namespace CalnoVik.Utilities
                     return false;
                 }
 
-                using (System.IO.FileStream fs = new FileStream(file, FileMode.Append, FileAccess.ReadWrite, FileShare.ReadWrite))
+                using (System.IO.FileStream fs = new FileStream(file, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
                 {
                     fs.Close();
                 }
@@ -1419,10 +1422,10 @@ namespace CalnoVik.Utilities
             }
             catch
             {
-                return true;
+                return false;
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -2438,6 +2441,8 @@ namespace CalnoVik.Utilities
                 List<FileInfo> FIL = new List<FileInfo>();
                 List<String> FIL_Paths = new List<String>();
 
+                DIL.Add(new DirectoryInfo(sour));
+
                 // grab all the files now, 3,2,1.... fkdt... GO!
                 int i;
                 for (i = 0; i < DIL.Count; i++)
@@ -2739,7 +2744,7 @@ namespace CalnoVik.Utilities
                         endx = subject.ToLower().IndexOf(",", indx + 3);
                         if (endx > indx)
                         {
-                            sorted = subject.Substring(indx + 2, endx - (indx + 2));
+                            sorted = subject.Substring(indx + 3, endx - (indx + 3));
 
                             sorted = sorted.Replace(@"""", "");
                             sorted = sorted.Replace("\"", "");
@@ -2753,6 +2758,10 @@ namespace CalnoVik.Utilities
                         if (indx < 0)
                         {
                             indx = subject.ToLower().IndexOf("ou=");
+                            if (indx > -1)
+                            {
+                                indx++;
+                            }
                         }
 
                         if (indx > -1)

@@ -1,0 +1,375 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using CalnoVik.Utilities;
+using Microsoft.Win32;
+using Xunit;
+
+namespace CalnoVik.Tests
+{
+    /// <summary>The jobs of src/Utilities, tried on files in a temp folder and on seeded registry keys.</summary>
+    [Collection("Utilities")]
+    public class UtilitiesTests : IDisposable
+    {
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "calnovik-util-" + Guid.NewGuid().ToString("n"));
+        private static readonly string Assembly = typeof(FileSystemUtils).Assembly.Location;
+
+        public UtilitiesTests() { Directory.CreateDirectory(dir); }
+
+        public void Dispose() { try { Directory.Delete(dir, true); } catch { } }
+
+        private string MakeFile(string name, byte[] bytes)
+        {
+            string path = Path.Combine(dir, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, bytes);
+            return path;
+        }
+
+        private string MakeFile(string name, string text) { return MakeFile(name, Encoding.ASCII.GetBytes(text)); }
+
+        private static byte[] RandomBytes(int n) { byte[] b = new byte[n]; new Random(7).NextBytes(b); return b; }
+
+        // Hashes of "abc" as md5sum, sha1sum, sha256sum and sha512sum print them.
+        [Theory]
+        [InlineData("md5", "900150983cd24fb0d6963f7d28e17f72")]
+        [InlineData("sha1", "a9993e364706816aba3e25717850c26c9cd0d89d")]
+        [InlineData("sha256", "ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad")]
+        [InlineData("sha512", "ddaf35a193617abacc417349ae20413112e6fa4e89a97ea20a9eeee64b55d39a2192992a274fc1a836ba3c23a3feebbd454d4423643ce80e2a9ac94fa54ca49f")]
+        public void FileHashesMatchTheCoreutilsToolsAndAMissingFileGivesEmpty(string algorithm, string expected)
+        {
+            Func<string, string> hash = algorithm == "md5" ? FileSystemUtils.GetQMD5HashFromFile
+                : algorithm == "sha1" ? FileSystemUtils.GetSHA1HashFromFile
+                : algorithm == "sha256" ? (Func<string, string>)FileSystemUtils.GetSHA256HashFromFile
+                : FileSystemUtils.GetSHA512HashFromFile;
+            string file = MakeFile("abc.txt", "abc");
+            Assert.Equal(expected, hash(file));
+            Assert.Equal("", hash(Path.Combine(dir, "missing.txt")));
+            if (algorithm == "md5")
+            {
+                Assert.True(FileSystemUtils.iIw3RCu97B(file, expected.ToUpper(), false));
+                Assert.False(FileSystemUtils.iIw3RCu97B(Path.Combine(dir, "missing.txt"), "", false));
+            }
+        }
+
+        [Fact]
+        public void PEAndDotNetDetection()
+        {
+            string text = MakeFile("a.txt", new string('x', 2048));
+            Assert.True(FileSystemUtils.IsPEFormat(Assembly));
+            Assert.True(FileSystemUtils.IsPE32(Assembly));
+            Assert.False(FileSystemUtils.IsPEFormat(text));
+            Assert.False(FileSystemUtils.IsPE32(text));
+        }
+
+        // IsPE32 tests the CLR header's address (data directory 14). The same assembly with that
+        // entry cleared, or with only its size left, is native code.
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(8, false)]
+        [InlineData(4, false)]
+        public void IsPE32ReadsTheClrDirectoryEntryItself(int bytesCleared, bool expected)
+        {
+            byte[] pe = File.ReadAllBytes(Assembly);
+            int optionalHeader = BitConverter.ToInt32(pe, 0x3C) + 24;
+            int clr = optionalHeader + (BitConverter.ToUInt16(pe, optionalHeader) == 0x20B ? 0x70 : 0x60) + 14 * 8;
+            Array.Clear(pe, clr, bytesCleared);
+            Assert.Equal(expected, FileSystemUtils.IsPE32(MakeFile("pe.dll", pe)));
+        }
+
+        [Theory]
+        [InlineData(new byte[] { 0x4D, 0x53, 0x43, 0x46, 0, 0 }, true)]             // cab
+        [InlineData(new byte[] { 0x50, 0x4B, 0x03, 0x04, 0x14, 0 }, true)]          // zip / OOXML
+        [InlineData(new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 }, true)] // OLE
+        [InlineData(new byte[] { 0x52, 0x61, 0x72, 0x21, 0x1A, 0x07, 0x00 }, true)] // rar
+        [InlineData(new byte[] { 0x68, 0x65, 0x6C, 0x6C, 0x6F, 0x0A }, false)]      // text
+        public void OfficeOleZipAndRarDetectionFromTheHeader(byte[] header, bool expected)
+        {
+            Assert.Equal(expected, FileSystemUtils.IsOfficeDoc(MakeFile("doc.bin", header)));
+        }
+
+        [Fact]
+        public void EntropyFlagsRandomBytesAsEncryptedButNotText()
+        {
+            string enctype;
+            double entropy;
+            Assert.True(FileSystemUtils.IsFileEncrypted(MakeFile("r.bin", RandomBytes(65536)), out enctype, out entropy));
+            Assert.True(entropy > 7.8 && enctype.StartsWith("encrypted"));
+            Assert.False(FileSystemUtils.IsFileEncrypted(MakeFile("t.txt", string.Concat(Enumerable.Repeat("plain text, ", 2000))), out enctype, out entropy));
+            Assert.True(entropy < 5 && enctype == "");
+        }
+
+        [Fact]
+        public void CommandLineWithQuotesArgumentsAndVariablesGivesTheExistingPath()
+        {
+            string variable = "calnovik_util_" + Guid.NewGuid().ToString("n");
+            Environment.SetEnvironmentVariable(variable, dir);
+            try
+            {
+                string exe = MakeFile("app.exe", "x");
+                string path, args;
+                FileSystemUtils.GetPathFromCommandString("\"%" + variable + "%\\App.exe\" /uninstall", out path, out args);
+                Assert.True(File.Exists(path), path);
+                Assert.Equal(exe.ToLower(), path.Replace('\\', Path.DirectorySeparatorChar));
+                Assert.Equal("/uninstall", args);
+                // Nothing that exists: the seed comes back as it was.
+                Assert.Equal("\"%" + variable + "%\\none.exe\" /s", FileSystemUtils.GetCanonicalDirectory("\"%" + variable + "%\\none.exe\" /s"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(variable, null);
+            }
+        }
+
+        // %systemdrive% is the drive, not the Windows folder.
+        [Fact]
+        public void DoPathsEqualPutsTheDriveForSystemDrive()
+        {
+            string drive = FileSystemUtils.GetWindowsInstallationDrive().TrimEnd('\\');
+            Assert.True(FileSystemUtils.DoPathsEqual(@"%systemdrive%\app\x.exe", drive + @"\app\x.exe", false));
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void CopyAndSyncOfAFolderTree(bool sync)
+        {
+            string source = Path.Combine(dir, "src"), dest = Path.Combine(dir, "dest");
+            MakeFile(@"src/a.txt", "a");
+            MakeFile(@"src/sub/b.txt", "b");
+            MakeFile(@"dest/stale.txt", "old");
+            if (sync)
+                FileSystemUtils.copyAllToAndSyncAlongTheWayBaby(source, dest, false);
+            else
+                FileSystemUtils.copyAllToAndSyncAlongTheWayBaby2(source, dest, false);
+            Assert.Equal("a", File.ReadAllText(Path.Combine(dest, "a.txt")));
+            Assert.Equal("b", File.ReadAllText(Path.Combine(dest, "sub", "b.txt")));
+            // Only the sync removes what the source no longer has.
+            Assert.Equal(!sync, File.Exists(Path.Combine(dest, "stale.txt")));
+        }
+
+        [Fact]
+        public void CompressThenDecompressGivesTheSameBytes()
+        {
+            byte[] data = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Repeat("compress me ", 5000)));
+            string gz = Path.Combine(dir, "f.gz"), back = Path.Combine(dir, "back.txt");
+            FileSystemUtils.CompressFile(MakeFile("f.txt", data), gz);
+            Assert.True(new FileInfo(gz).Length < data.Length / 10);
+            FileSystemUtils.DecompressFile(gz, back);
+            Assert.Equal(data, File.ReadAllBytes(back));
+        }
+
+        [Fact]
+        public void DeletesAFileAndAFolderTree()
+        {
+            string file = MakeFile("gone.txt", "x");
+            File.SetAttributes(file, FileAttributes.ReadOnly);
+            Assert.True(FileSystemUtils.deleteFileHard(file, false));
+            Assert.False(File.Exists(file));
+            Assert.True(FileSystemUtils.deleteFileHard(file, false));
+
+            string tree = Path.Combine(dir, "tree");
+            MakeFile(@"tree/a.txt", "a");
+            MakeFile(@"tree/sub/deeper/b.txt", "b");
+            FileSystemUtils.deleteFolderHard(tree, true);
+            Assert.False(Directory.Exists(tree));
+        }
+
+        [Fact]
+        public void FileVersionSizeAndTimes()
+        {
+            string missing = Path.Combine(dir, "missing.dll");
+            Assert.Equal(FileVersionInfo.GetVersionInfo(Assembly).FileVersion, FileSystemUtils.GetFileVersion(Assembly));
+            Assert.NotEqual("", FileSystemUtils.GetFileVersion(Assembly));
+            Assert.Equal("", FileSystemUtils.GetFileVersion(missing));
+            Assert.Equal(new FileInfo(Assembly).Length, FileSystemUtils.GetFileSize(Assembly));
+            Assert.Equal(0, FileSystemUtils.GetFileSize(missing));
+            Assert.Equal(File.GetCreationTime(Assembly), FileSystemUtils.GetFileCreationTime(Assembly));
+            Assert.Equal(DateTime.MinValue, FileSystemUtils.GetFileLastAccessTime(missing));
+            Assert.Equal(Directory.GetCreationTime(dir), FileSystemUtils.GetDirectoryCreationTime(dir));
+        }
+
+        private static void Run(string tool, string args, string folder)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(tool, args) { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true };
+            using (Process p = Process.Start(info)) { p.StandardOutput.ReadToEnd(); p.WaitForExit(); }
+        }
+
+        // A copy of the assembly signed with Mono's makecert/cert2spc/signcode: the name is the
+        // subject's CN, or its OU when there is no CN and no O. An unsigned file has none.
+        [Theory]
+        [InlineData("O=Acme Ltd, CN=Test Signer", "Test Signer")]
+        [InlineData("OU=Unit X, C=US", "Unit X")]
+        public void CertificateNameOfASignedFileAndNoneForAnUnsignedOne(string subject, string expected)
+        {
+            Assert.Equal("", FileSystemUtils.GetCertificateForFile(Assembly));
+            string signed = Path.Combine(dir, "signed.dll");
+            File.Copy(Assembly, signed);
+            Run("makecert", "-n \"" + subject + "\" -r -sv k.pvk c.cer", dir);
+            Run("cert2spc", "c.cer c.spc", dir);
+            Run("signcode", "-spc c.spc -v k.pvk -a sha1 signed.dll", dir);
+            Assert.Equal(expected, FileSystemUtils.GetCertificateForFile(signed));
+        }
+
+        [Fact]
+        public void FileLockAndAccessChecks()
+        {
+            string file = MakeFile("lock.txt", "x");
+            Assert.False(FileSystemUtils.IsFileLocked(file));
+            Assert.True(FileSystemUtils.DoesFileHaveAccess(file, FileAccess.Read));
+            Assert.False(FileSystemUtils.DoesFileHaveAccess(Path.Combine(dir, "missing.txt"), FileAccess.Read));
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.True(FileSystemUtils.IsFileLocked(file));
+            }
+        }
+
+        // A .lnk holding its target in LinkInfo's LocalBasePath (after a target ID list), or only
+        // as a relative path in StringData.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ShortcutTargetIsReadFromTheLnkFile(bool linkInfo)
+        {
+            string target = MakeFile("target.txt", "t");
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(ms);
+            w.Write(0x4C);
+            w.Write(new Guid("00021401-0000-0000-C000-000000000046").ToByteArray());
+            w.Write(linkInfo ? 0x1 | 0x2 : 0x8 | 0x80);
+            w.Write(new byte[0x4C - 0x18]);
+            if (linkInfo)
+            {
+                w.Write((ushort)4); w.Write(new byte[] { 2, 0, 0, 0 });           // ID list: one empty item
+                byte[] basePath = Encoding.Default.GetBytes(target + "\0");
+                int volumeId = 0x11;
+                w.Write(0x1C + volumeId + basePath.Length + 1);                  // LinkInfoSize
+                w.Write(0x1C); w.Write(1);                                       // header size, VolumeIDAndLocalBasePath
+                w.Write(0x1C); w.Write(0x1C + volumeId); w.Write(0); w.Write(0x1C + volumeId + basePath.Length);
+                w.Write(volumeId); w.Write(3); w.Write(0); w.Write(0x10); w.Write((byte)0);
+                w.Write(basePath); w.Write((byte)0);                             // common path suffix ""
+            }
+            else
+            {
+                w.Write((ushort)"target.txt".Length); w.Write(Encoding.Unicode.GetBytes("target.txt"));
+            }
+            w.Write(0);
+            Assert.Equal(target, FileSystemUtils.lCl3EcV5HS(MakeFile("t.lnk", ms.ToArray()), false));
+            Assert.Equal("", FileSystemUtils.lCl3EcV5HS(MakeFile("bad.lnk", "not a link"), false));
+        }
+
+        [Fact]
+        public void RegistryReadsOnSeededKeys()
+        {
+            string path = @"Software\CalnoVikUtilTests_" + Guid.NewGuid().ToString("n");
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(path))
+                {
+                    key.SetValue("", "default");
+                    key.SetValue("Plain", "text");
+                    key.SetValue("Expand", "%calnovik_reg%\\x", RegistryValueKind.ExpandString);
+                    key.CreateSubKey("Child").Close();
+                }
+                Environment.SetEnvironmentVariable("calnovik_reg", "folder");
+                Assert.Equal("text", RegistryUtils.GetValue(Registry.CurrentUser, path, "Plain"));
+                Assert.Equal("%calnovik_reg%\\x", RegistryUtils.GetValue(Registry.CurrentUser, path, "Expand"));
+                Assert.Equal("folder\\x", RegistryUtils.GetStringValueExpanded(Registry.CurrentUser, path, "Expand"));
+                Assert.Equal("child", RegistryUtils.GetSubKeyNames(Registry.CurrentUser, path).Single().ToLower());
+                Assert.Equal(new[] { "", "Expand", "Plain" }, RegistryUtils.GetValueNames(Registry.CurrentUser, path).OrderBy(n => n).ToArray());
+                Assert.True(RegistryUtils.KeyExists(Registry.CurrentUser, path + @"\Child"));
+                // Missing values and keys read as "" or as an empty list.
+                Assert.Equal("", RegistryUtils.GetValue(Registry.CurrentUser, path, "None"));
+                Assert.Equal("", RegistryUtils.GetStringValueExpanded(Registry.CurrentUser, path + @"\Nope", "Plain"));
+                Assert.Empty(RegistryUtils.GetSubKeyNames(Registry.CurrentUser, path + @"\Nope"));
+                Assert.Empty(RegistryUtils.GetValueNames(Registry.CurrentUser, path + @"\Nope"));
+                Assert.False(RegistryUtils.KeyExists(Registry.CurrentUser, path + @"\Nope"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("calnovik_reg", null);
+                Registry.CurrentUser.DeleteSubKeyTree(path, false);
+            }
+        }
+
+        // The Windows folder comes from HKLM's SystemRoot; %systemroot%\ and %windir%\ stand
+        // for that folder and its separator.
+        [Theory]
+        [InlineData(@"%systemroot%\system32\x.dll")]
+        [InlineData(@"%windir%\system32\x.dll")]
+        public void CanonicalDirectoryPutsTheWindowsFolderFromTheRegistry(string seed)
+        {
+            const string nt = @"Software\Microsoft\Windows NT\CurrentVersion";
+            bool existed = RegistryUtils.KeyExists(Registry.LocalMachine, nt);
+            string windows = Path.Combine(dir, "windows");
+            string dll = MakeFile(@"windows/system32/x.dll", "x");
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(nt))
+                    key.SetValue("SystemRoot", windows);
+                Assert.Equal(windows, FileSystemUtils.GetWindowsInstallationDir());
+                Assert.Equal(dll.ToLower(), FileSystemUtils.GetCanonicalDirectory(seed).Replace('\\', Path.DirectorySeparatorChar));
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(nt, true))
+                    key.DeleteValue("SystemRoot", false);
+                if (!existed)
+                    Registry.LocalMachine.DeleteSubKey(nt, false);
+            }
+        }
+
+        [Fact]
+        public void FirefoxProfileFromProfilesIni()
+        {
+            string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
+            try
+            {
+                string firefox = Path.Combine(dir, @"Mozilla\Firefox");
+                Assert.Equal("", WebBrowserUtils.pathMozillaFirefoxProfile());
+                string ini = "[General]\nStartWithLastProfile=1\n\n[Profile1]\nName=other\nIsRelative=1\nPath=Profiles/b.other\n\n[Profile0]\nName=default\nIsRelative=1\nPath=Profiles/a.default\nDefault=1\n";
+                MakeFile("Mozilla/Firefox/profiles.ini", ini);
+                Assert.Equal(Path.Combine(firefox, @"Profiles\a.default"), WebBrowserUtils.pathMozillaFirefoxProfile());
+                MakeFile("Mozilla/Firefox/profiles.ini", ini + "\n[Install308046B0AF4A39CB]\nDefault=Profiles/c.release\nLocked=1\n");
+                Assert.Equal(Path.Combine(firefox, @"Profiles\c.release"), WebBrowserUtils.pathMozillaFirefoxProfile());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
+            }
+        }
+
+        [Fact]
+        public void WebClientExAppliesItsTimeout()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                listener.BeginAcceptTcpClient(null, null);                      // accepts, never answers
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                Task<string> download = Task.Run(() => new WebClientEx { Timeout = 300 }.DownloadString("http://127.0.0.1:" + port + "/"));
+                Assert.True(((IAsyncResult)download).AsyncWaitHandle.WaitOne(10000), "the request outlived its timeout");
+                WebException error = Assert.IsType<WebException>(download.Exception.InnerException);
+                Assert.Equal(WebExceptionStatus.Timeout, error.Status);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void InstallerUtilsReturnsWhatItHasWhenWmiFails()
+        {
+            Assert.Empty(InstallerUtils.GetProductsLocalPackagesWMI());
+        }
+    }
+}

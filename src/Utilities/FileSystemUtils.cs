@@ -101,16 +101,16 @@ namespace CalnoVik.Utilities
                 file2 = file2.Replace("/svc", "");
 
                 // The explicit replacements run before ExpandEnvironmentVariables, so the Windows
-                // folder read from the registry wins over the process environment for these three
-                // names.
+                // folder read from the registry, and the system's drive, win over the process
+                // environment for these three names.
                 file1 = file1.Replace("%systemroot%", GetWindowsInstallationDir() + "\\");
                 file2 = file2.Replace("%systemroot%", GetWindowsInstallationDir() + "\\");
 
                 file1 = file1.Replace("%windir%", GetWindowsInstallationDir());
                 file2 = file2.Replace("%windir%", GetWindowsInstallationDir());
 
-                file1 = file1.Replace("%systemdrive%", GetWindowsInstallationDir());
-                file2 = file2.Replace("%systemdrive%", GetWindowsInstallationDir());
+                file1 = file1.Replace("%systemdrive%", GetWindowsInstallationDrive().TrimEnd('\\'));
+                file2 = file2.Replace("%systemdrive%", GetWindowsInstallationDrive().TrimEnd('\\'));
 
                 file1 = Environment.ExpandEnvironmentVariables(file1);
                 file2 = Environment.ExpandEnvironmentVariables(file2);
@@ -260,13 +260,16 @@ namespace CalnoVik.Utilities
                     // %system% must be replaced before the generic expansion, because it is not a
                     // normal environment variable.
                     dirseed = dirseed.Replace(@"%system%", GetWindowsInstallationDir() + @"\System32");
-                    dirseed = dirseed.Replace(@"%systemroot%\", GetWindowsInstallationDir());
-                    dirseed = dirseed.Replace(@"%windir%\", GetWindowsInstallationDir());
+                    dirseed = dirseed.Replace(@"%systemroot%\", GetWindowsInstallationDir() + @"\");
+                    dirseed = dirseed.Replace(@"%windir%\", GetWindowsInstallationDir() + @"\");
                     // Expansion runs after the explicit replacements so the registry-based Windows
                     // folder takes priority. ResolveFilePathProcedure then handles a bare variable
                     // name without percent signs.
                     dirseed = Environment.ExpandEnvironmentVariables(dirseed);
                     dirseed = ResolveFilePathProcedure(dirseed);
+                    // A removed switch leaves its space behind; Windows ignores trailing spaces in
+                    // a path, other systems don't.
+                    dirseed = dirseed.Trim();
 
                     if (asIsFormat == false)
                     {
@@ -1171,9 +1174,9 @@ namespace CalnoVik.Utilities
         {
             if (buff[0x0000] == 0x52)
             {
-                if (buff[0x0001] == 0x41)
+                if (buff[0x0001] == 0x61)
                 {
-                    if (buff[0x0002] == 0x52)
+                    if (buff[0x0002] == 0x72)
                     {
                         if (buff[0x0003] == 0x21)
                         {
@@ -1238,14 +1241,14 @@ namespace CalnoVik.Utilities
                 br.ReadUInt16();    //size of optional header
                 br.ReadUInt16();    //charactierstics
 
-                //Optional Header
-                int ADD = 0x0060;
+                //Optional Header (the 2-byte magic is read below, so ADD is counted from after it)
+                int ADD = 0x005E;
 
                 // The magic value 0x20B marks a PE32+ (64-bit) image, whose data directories sit
                 // 16 bytes further into the optional header than in PE32.
                 if (br.ReadUInt16() == 0x20B)
                 {
-                    ADD = 0x0070;
+                    ADD = 0x006E;
                 }
 
                 //data directory
@@ -1375,7 +1378,7 @@ namespace CalnoVik.Utilities
         }
 
         /// <summary>
-        /// Opening for append with read-write access fails while another process holds a
+        /// Opening for append with write access fails while another process holds a
         /// conflicting lock. Any other failure, such as access denied, is also reported as locked.
         /// A missing file is reported as not locked.
         /// </summary>
@@ -1389,7 +1392,7 @@ namespace CalnoVik.Utilities
                     return false;
                 }
 
-                using (System.IO.FileStream fs = new FileStream(file, FileMode.Append, FileAccess.ReadWrite, FileShare.ReadWrite))
+                using (System.IO.FileStream fs = new FileStream(file, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
                 {
                     fs.Close();
                 }
@@ -1419,10 +1422,10 @@ namespace CalnoVik.Utilities
             }
             catch
             {
-                return true;
+                return false;
             }
 
-            return false;
+            return true;
         }
 
         /// <summary>
@@ -1498,6 +1501,17 @@ namespace CalnoVik.Utilities
         public static string GetQMD5HashFromFile(string fileName)
         {
             return GetMD5HashFromFile(fileName, true);
+        }
+
+        /// <summary>
+        /// True when the file's MD5 equals the given hash, in either case. A missing file never
+        /// matches.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool iIw3RCu97B(string filePath, string fileHash, bool retry)
+        {
+            string hash = GetMD5HashFromFile(filePath, retry);
+            return hash.Length > 0 && string.Equals(hash, fileHash, StringComparison.OrdinalIgnoreCase);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2301,6 +2315,30 @@ namespace CalnoVik.Utilities
             return FIL;
         }
 
+        /// <summary>
+        /// Full paths of the files directly in the folder, after its variables are expanded. A
+        /// missing folder gives an empty list.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static List<string> GetFilenamesInFolder(string folder)
+        {
+            List<string> files = new List<string>();
+
+            try
+            {
+                folder = ExpandEnvironmentVariables(folder);
+                if (Directory.Exists(folder))
+                {
+                    files.AddRange(Directory.GetFiles(folder));
+                }
+            }
+            catch
+            {
+            }
+
+            return files;
+        }
+
         // copies everything over and removes anything from the
         // destination that no longer exists in the source
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2402,6 +2440,8 @@ namespace CalnoVik.Utilities
                 List<DirectoryInfo> DIL = new List<DirectoryInfo>();
                 List<FileInfo> FIL = new List<FileInfo>();
                 List<String> FIL_Paths = new List<String>();
+
+                DIL.Add(new DirectoryInfo(sour));
 
                 // grab all the files now, 3,2,1.... fkdt... GO!
                 int i;
@@ -2704,7 +2744,7 @@ namespace CalnoVik.Utilities
                         endx = subject.ToLower().IndexOf(",", indx + 3);
                         if (endx > indx)
                         {
-                            sorted = subject.Substring(indx + 2, endx - (indx + 2));
+                            sorted = subject.Substring(indx + 3, endx - (indx + 3));
 
                             sorted = sorted.Replace(@"""", "");
                             sorted = sorted.Replace("\"", "");
@@ -2718,6 +2758,10 @@ namespace CalnoVik.Utilities
                         if (indx < 0)
                         {
                             indx = subject.ToLower().IndexOf("ou=");
+                            if (indx > -1)
+                            {
+                                indx++;
+                            }
                         }
 
                         if (indx > -1)
@@ -2753,6 +2797,15 @@ namespace CalnoVik.Utilities
         public static String GetSystemDriveString()
         {
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), @"..");
+        }
+
+        /// <summary>
+        /// The Startup folder of all users ("" where the system has none).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String H7g7BjCLLx()
+        {
+            return Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
         }
 
         /// <summary>
@@ -2805,6 +2858,15 @@ namespace CalnoVik.Utilities
             {
                 return pathstr;
             }
+        }
+
+        /// <summary>
+        /// Expands every %variable% in the string; "" for null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String ExpandEnvironmentVariables(String path)
+        {
+            return path == null ? "" : Environment.ExpandEnvironmentVariables(path);
         }
 
         /// <summary>
@@ -3228,6 +3290,42 @@ namespace CalnoVik.Utilities
             }
 
             return part;
+        }
+
+        /// <summary>
+        /// The part after the last \ or /; "" for null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String GetFileName(String path)
+        {
+            return path == null ? "" : path.Substring(path.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
+        }
+
+        /// <summary>
+        /// The absolute form of the path; a path that can't be made absolute is returned as it is
+        /// ("" for null).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String GetFullPathOrFileName(String path)
+        {
+            try
+            {
+                return Path.GetFullPath(path);
+            }
+            catch
+            {
+                return path ?? "";
+            }
+        }
+
+        /// <summary>
+        /// The name without its last extension: "a.b.job" gives "a.b".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String RemoveExtension(String name)
+        {
+            int dot = name.LastIndexOf('.');
+            return dot > 0 ? name.Substring(0, dot) : name;
         }
 
         /// <summary>
@@ -4050,6 +4148,95 @@ namespace CalnoVik.Utilities
             }
 
             return content;
+        }
+
+        /// <summary>
+        /// The target of a shortcut (.lnk), read from the file's own format: LinkInfo's local base
+        /// path plus its common path suffix, else the relative path from StringData taken from
+        /// the shortcut's folder. Any failure gives "". The shell is never asked, so the second
+        /// argument changes nothing.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static String lCl3EcV5HS(String file, bool resolve)
+        {
+            try
+            {
+                byte[] b = File.ReadAllBytes(file);
+                if (BitConverter.ToInt32(b, 0) != 0x4C)
+                {
+                    return "";
+                }
+
+                int flags = BitConverter.ToInt32(b, 0x14);
+                int pos = 0x4C;
+
+                // HasLinkTargetIDList: a 2-byte size and the ID list, not needed for the path.
+                if ((flags & 0x1) != 0)
+                {
+                    pos += 2 + BitConverter.ToUInt16(b, pos);
+                }
+
+                // HasLinkInfo
+                if ((flags & 0x2) != 0)
+                {
+                    int info = pos;
+                    pos += BitConverter.ToInt32(b, info);
+
+                    // VolumeIDAndLocalBasePath
+                    if ((BitConverter.ToInt32(b, info + 8) & 0x1) != 0)
+                    {
+                        // The Unicode offsets are there when the header is 0x24 bytes or more.
+                        if (BitConverter.ToInt32(b, info + 4) >= 0x24)
+                        {
+                            return ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x1C), true) + ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x20), true);
+                        }
+
+                        return ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x10), false) + ReadLinkString(b, info + BitConverter.ToInt32(b, info + 0x18), false);
+                    }
+                }
+
+                // StringData: a 2-byte character count before each string present; NAME_STRING
+                // (HasName) comes before RELATIVE_PATH (HasRelativePath).
+                int charsize = ((flags & 0x80) != 0) ? 2 : 1;
+                if ((flags & 0x4) != 0)
+                {
+                    pos += 2 + BitConverter.ToUInt16(b, pos) * charsize;
+                }
+
+                if ((flags & 0x8) != 0)
+                {
+                    int count = BitConverter.ToUInt16(b, pos);
+                    String relative = (charsize == 2) ? Encoding.Unicode.GetString(b, pos + 2, count * 2) : Encoding.Default.GetString(b, pos + 2, count);
+                    return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(file)), relative));
+                }
+            }
+            catch
+            {
+            }
+
+            return "";
+        }
+
+        /// <summary>
+        /// A zero-terminated string of a .lnk file, UTF-16 or in the system code page.
+        /// </summary>
+        private static String ReadLinkString(byte[] b, int start, bool unicode)
+        {
+            int end = start;
+            if (unicode)
+            {
+                while (b[end] != 0 || b[end + 1] != 0)
+                {
+                    end += 2;
+                }
+                return Encoding.Unicode.GetString(b, start, end - start);
+            }
+
+            while (b[end] != 0)
+            {
+                end++;
+            }
+            return Encoding.Default.GetString(b, start, end - start);
         }
         #endregion
     }

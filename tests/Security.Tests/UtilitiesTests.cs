@@ -320,8 +320,9 @@ namespace CalnoVik.Tests
             {
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(nt, true))
                     key.DeleteValue("SystemRoot", false);
-                if (!existed)
-                    Registry.LocalMachine.DeleteSubKey(nt, false);
+                // Kept when another test has put subkeys there meanwhile.
+                if (!existed && RegistryUtils.GetSubKeyNames(Registry.LocalMachine, nt).Length == 0)
+                    try { Registry.LocalMachine.DeleteSubKey(nt, false); } catch (InvalidOperationException) { }
             }
         }
 

@@ -73,7 +73,8 @@ namespace Security.Tests
                 + trigger + "</Triggers><Settings><Enabled>" + (enabled ? "true" : "false") + "</Enabled></Settings><Actions><Exec><Command>" + Bin(program) + "</Command></Exec></Actions></Task>", Encoding.Unicode);
         }
 
-        /// <summary>Sets a value; the undo removes the first key it had to create, else the value.</summary>
+        /// <summary>Sets a value; the undo removes it and then the keys it had to create, deepest
+        /// first, while nothing else is in them.</summary>
         private void Set(RegistryKey hive, string path, string name, string value)
         {
             string[] parts = path.Split('\\');
@@ -86,11 +87,15 @@ namespace Security.Tests
                 k.SetValue(name, value);
             undo.Add(() =>
             {
-                if (top != null)
-                    hive.DeleteSubKeyTree(top, false);
-                else
-                    using (RegistryKey k = hive.OpenSubKey(path, true))
-                        k.DeleteValue(name, false);
+                using (RegistryKey k = hive.OpenSubKey(path, true))
+                    k.DeleteValue(name, false);
+                for (string p = path; top != null && p.Length >= top.Length; p = p == top ? "" : p.Substring(0, p.LastIndexOf('\\')))
+                {
+                    using (RegistryKey k = hive.OpenSubKey(p))
+                        if (k.SubKeyCount + k.ValueCount > 0)
+                            break;
+                    hive.DeleteSubKey(p, false);
+                }
             });
         }
 

@@ -449,9 +449,9 @@ namespace CalnoVik.Utilities
         }
 
         /// <summary>
-        /// Splits a command line into the executable path and its argument text. foundpath always
-        /// goes through GetCanonicalDirectory first. foundcommandstring stays "" when no ".exe" is
-        /// found after index 0.
+        /// Splits a command line into the executable path and its argument text. foundpath is the
+        /// text up to the first ".exe" (all of it when there is none), through GetCanonicalDirectory.
+        /// foundcommandstring stays "" when no ".exe" is found after index 0.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GetPathFromCommandString(String fullcommandstring, out string foundpath, out string foundcommandstring)
@@ -481,6 +481,7 @@ namespace CalnoVik.Utilities
                     if (indpos > 0)
                     {
                         indpos += 4;
+                        foundpath = GetCanonicalDirectory(fullcommandstring.Substring(0, indpos), true, true);
                         String ColonDetection = fullcommandstring.Substring(indpos, fullcommandstring.Length - indpos);
                         if (ColonDetection.Length > 0)
                         {

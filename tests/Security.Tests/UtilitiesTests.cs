@@ -114,10 +114,10 @@ namespace CalnoVik.Tests
             {
                 string exe = MakeFile("app.exe", "x");
                 string path, args;
-                FileSystemUtils.GetPathFromCommandString("\"%" + variable + "%\\App.exe\" /uninstall", out path, out args);
+                FileSystemUtils.GetPathFromCommandString("\"%" + variable + "%\\App.exe\" /S --quiet", out path, out args);
                 Assert.True(File.Exists(path), path);
                 Assert.Equal(exe.ToLower(), path.Replace('\\', Path.DirectorySeparatorChar));
-                Assert.Equal("/uninstall", args);
+                Assert.Equal("/S --quiet", args);
                 // Nothing that exists: the seed comes back as it was.
                 Assert.Equal("\"%" + variable + "%\\none.exe\" /s", FileSystemUtils.GetCanonicalDirectory("\"%" + variable + "%\\none.exe\" /s"));
             }

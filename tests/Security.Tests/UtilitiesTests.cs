@@ -354,7 +354,7 @@ namespace CalnoVik.Tests
             listener.Start();
             try
             {
-                listener.BeginAcceptTcpClient(null, null);                      // accepts, never answers
+                // The connection waits in the listener's backlog and is never answered.
                 int port = ((IPEndPoint)listener.LocalEndpoint).Port;
                 Task<string> download = Task.Run(() => new WebClientEx { Timeout = 300 }.DownloadString("http://127.0.0.1:" + port + "/"));
                 Assert.True(((IAsyncResult)download).AsyncWaitHandle.WaitOne(10000), "the request outlived its timeout");

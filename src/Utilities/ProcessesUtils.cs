@@ -11,7 +11,12 @@ namespace CalnoVik.Utilities
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void StartProcess(string fileOrUrl, bool useShellExecute)
         {
-            using (Process.Start(new ProcessStartInfo(fileOrUrl) { UseShellExecute = useShellExecute })) { }
+            // Mono's shell execute finds no opener off Windows, so there the desktop's opener
+            // (xdg-open) is handed the file or address.
+            ProcessStartInfo info = useShellExecute && Environment.OSVersion.Platform == PlatformID.Unix
+                ? new ProcessStartInfo("xdg-open", "\"" + fileOrUrl + "\"") { UseShellExecute = false }
+                : new ProcessStartInfo(fileOrUrl) { UseShellExecute = useShellExecute };
+            using (Process.Start(info)) { }
         }
 
         /// <summary>Starts a program; a program that can't start throws to the caller.</summary>

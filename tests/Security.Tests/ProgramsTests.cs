@@ -209,8 +209,8 @@ public class ProgramsTests : IDisposable
     [Fact]
     public void Uninstall_asks_then_animates_the_row_away_and_runs_the_command()
     {
-        string command = Script("remove.exe", "echo ran > " + dir + "/ran");
-        string key = Seed(Registry.LocalMachine, Uninstall, "DisplayName", "Paint Tool", "UninstallString", "\"" + command + "\"");
+        string command = Script("remove.exe", "echo \"$@\" > " + dir + "/ran");
+        string key = Seed(Registry.LocalMachine, Uninstall, "DisplayName", "Paint Tool", "UninstallString", "\"" + command + "\" /S --all");
         var row = Row(Window(), key);
         Program.ofrmMain.Show();
         Click(row);
@@ -230,9 +230,31 @@ public class ProgramsTests : IDisposable
         Pump(() => !row.Visible && File.Exists(dir + "/ran"));
         Assert.False(row.Visible);
         Assert.True(row.Height < 40);
-        Assert.True(File.Exists(dir + "/ran"));
+        Assert.Equal("/S --all", File.ReadAllText(dir + "/ran").Trim());
         // The removal is reported only when this says the internet is there; under Mono it can't.
         Assert.False(NetUtils.IsConnectedToNetwork());
+    }
+
+    [Fact]
+    public void Details_opens_the_product_page()
+    {
+        // The desktop's opener is a recorder here, so nothing leaves the machine.
+        Script("xdg-open", "echo \"$@\" > " + dir + "/opened");
+        string path = Environment.GetEnvironmentVariable("PATH");
+        Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
+        try
+        {
+            string key = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Paint Tool");
+            var row = Row(Window(), key);
+            Click(row);
+            Raise(row.Controls["cmdDetails"], "OnClick", EventArgs.Empty);
+            Pump(() => File.Exists(dir + "/opened"));
+            Assert.StartsWith("http://calnovik.com/" + key + "-" + Program.GetCultureName() + ".aspx", File.ReadAllText(dir + "/opened"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("PATH", path);
+        }
     }
 
     [Fact]

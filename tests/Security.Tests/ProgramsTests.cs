@@ -149,6 +149,14 @@ public class ProgramsTests : IDisposable
         return bitmap;
     }
 
+    static Bitmap Solid(Color color)
+    {
+        var bitmap = new Bitmap(12, 12);
+        using (Graphics g = Graphics.FromImage(bitmap))
+            g.Clear(color);
+        return bitmap;
+    }
+
     /// <summary>The right end of the text drawn in the box (dark pixels), or -1 when there is none.</summary>
     static int InkEnd(Bitmap bitmap, int x0, int x1, int y0, int y1)
     {
@@ -167,6 +175,10 @@ public class ProgramsTests : IDisposable
         string tools = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Workstation Helper Tools", "Publisher", "VMware, Inc.");
         string nameless = Seed(Registry.LocalMachine, Uninstall, "Publisher", "Nobody");
 
+        // The star images are blank placeholders, so lit and unlit stars are told apart by images
+        // of the test's own.
+        typeof(GUIResources).GetField("Bitmap_star_on").SetValue(Program.oResourceManager, Solid(Color.FromArgb(255, 200, 0)));
+        typeof(GUIResources).GetField("Bitmap_star_off").SetValue(Program.oResourceManager, Solid(Color.FromArgb(221, 221, 221)));
         var list = Window();
 
         Assert.DoesNotContain(list.Rows, r => r.Key == nameless);

@@ -13,21 +13,12 @@ namespace CalnoVik.Utilities
         [Flags]
         public enum MoveFileFlags : uint
         {
-            MOVEFILE_REPLACE_EXISTING = 0x1,
-            MOVEFILE_COPY_ALLOWED = 0x2,
-            MOVEFILE_DELAY_UNTIL_REBOOT = 0x4,
-            MOVEFILE_WRITE_THROUGH = 0x8
+            MOVEFILE_DELAY_UNTIL_REBOOT = 0x4
         }
 
         [Flags]
         public enum InternetConnectionState : int
         {
-            INTERNET_CONNECTION_MODEM = 0x1,
-            INTERNET_CONNECTION_LAN = 0x2,
-            INTERNET_CONNECTION_PROXY = 0x4,
-            INTERNET_RAS_INSTALLED = 0x10,
-            INTERNET_CONNECTION_OFFLINE = 0x20,
-            INTERNET_CONNECTION_CONFIGURED = 0x40
         }
 
         [DllImport("kernel32.dll", SetLastError = true)]

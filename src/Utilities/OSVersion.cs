@@ -5,11 +5,7 @@ namespace CalnoVik.Utilities
     /// <summary>Windows releases by their kernel version.</summary>
     internal enum WindowsVersion
     {
-        WindowsXP = 0x0501,
-        WindowsVista = 0x0600,
-        Windows7 = 0x0601,
-        Windows8 = 0x0602,
-        Windows10 = 0x0A00
+        WindowsVista = 0x0600
     }
 
     internal static class OSVersion

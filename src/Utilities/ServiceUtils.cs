@@ -8,11 +8,6 @@ namespace CalnoVik.Utilities
         /// <summary>The Start value of a service's registry key.</summary>
         public enum ServiceStartupModes
         {
-            Boot = 0,
-            System = 1,
-            Automatic = 2,
-            Manual = 3,
-            Disabled = 4
         }
 
         /// <summary>The service's Description value, "" when it has none.</summary>

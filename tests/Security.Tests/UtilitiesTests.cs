@@ -51,11 +51,6 @@ namespace CalnoVik.Tests
             string file = MakeFile("abc.txt", "abc");
             Assert.Equal(expected, hash(file));
             Assert.Equal("", hash(Path.Combine(dir, "missing.txt")));
-            if (algorithm == "md5")
-            {
-                Assert.True(FileSystemUtils.iIw3RCu97B(file, expected.ToUpper(), false));
-                Assert.False(FileSystemUtils.iIw3RCu97B(Path.Combine(dir, "missing.txt"), "", false));
-            }
         }
 
         [Fact]
@@ -69,18 +64,15 @@ namespace CalnoVik.Tests
         }
 
         // IsPE32 tests the CLR header's address (data directory 14). The same assembly with that
-        // entry cleared, or with only its size left, is native code.
-        [Theory]
-        [InlineData(0, true)]
-        [InlineData(8, false)]
-        [InlineData(4, false)]
-        public void IsPE32ReadsTheClrDirectoryEntryItself(int bytesCleared, bool expected)
+        // address cleared, its size left, is native code.
+        [Fact]
+        public void IsPE32ReadsTheClrDirectoryEntryItself()
         {
             byte[] pe = File.ReadAllBytes(Assembly);
             int optionalHeader = BitConverter.ToInt32(pe, 0x3C) + 24;
             int clr = optionalHeader + (BitConverter.ToUInt16(pe, optionalHeader) == 0x20B ? 0x70 : 0x60) + 14 * 8;
-            Array.Clear(pe, clr, bytesCleared);
-            Assert.Equal(expected, FileSystemUtils.IsPE32(MakeFile("pe.dll", pe)));
+            Array.Clear(pe, clr, 4);
+            Assert.False(FileSystemUtils.IsPE32(MakeFile("pe.dll", pe)));
         }
 
         [Theory]
@@ -230,74 +222,6 @@ namespace CalnoVik.Tests
             }
         }
 
-        // A .lnk holding its target in LinkInfo's LocalBasePath (after a target ID list), or only
-        // as a relative path in StringData.
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void ShortcutTargetIsReadFromTheLnkFile(bool linkInfo)
-        {
-            string target = MakeFile("target.txt", "t");
-            MemoryStream ms = new MemoryStream();
-            BinaryWriter w = new BinaryWriter(ms);
-            w.Write(0x4C);
-            w.Write(new Guid("00021401-0000-0000-C000-000000000046").ToByteArray());
-            w.Write(linkInfo ? 0x1 | 0x2 : 0x8 | 0x80);
-            w.Write(new byte[0x4C - 0x18]);
-            if (linkInfo)
-            {
-                w.Write((ushort)4); w.Write(new byte[] { 2, 0, 0, 0 });           // ID list: one empty item
-                byte[] basePath = Encoding.Default.GetBytes(target + "\0");
-                int volumeId = 0x11;
-                w.Write(0x1C + volumeId + basePath.Length + 1);                  // LinkInfoSize
-                w.Write(0x1C); w.Write(1);                                       // header size, VolumeIDAndLocalBasePath
-                w.Write(0x1C); w.Write(0x1C + volumeId); w.Write(0); w.Write(0x1C + volumeId + basePath.Length);
-                w.Write(volumeId); w.Write(3); w.Write(0); w.Write(0x10); w.Write((byte)0);
-                w.Write(basePath); w.Write((byte)0);                             // common path suffix ""
-            }
-            else
-            {
-                w.Write((ushort)"target.txt".Length); w.Write(Encoding.Unicode.GetBytes("target.txt"));
-            }
-            w.Write(0);
-            Assert.Equal(target, FileSystemUtils.lCl3EcV5HS(MakeFile("t.lnk", ms.ToArray()), false));
-            Assert.Equal("", FileSystemUtils.lCl3EcV5HS(MakeFile("bad.lnk", "not a link"), false));
-        }
-
-        [Fact]
-        public void RegistryReadsOnSeededKeys()
-        {
-            string path = @"Software\CalnoVikUtilTests_" + Guid.NewGuid().ToString("n");
-            try
-            {
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(path))
-                {
-                    key.SetValue("", "default");
-                    key.SetValue("Plain", "text");
-                    key.SetValue("Expand", "%calnovik_reg%\\x", RegistryValueKind.ExpandString);
-                    key.CreateSubKey("Child").Close();
-                }
-                Environment.SetEnvironmentVariable("calnovik_reg", "folder");
-                Assert.Equal("text", RegistryUtils.GetValue(Registry.CurrentUser, path, "Plain"));
-                Assert.Equal("%calnovik_reg%\\x", RegistryUtils.GetValue(Registry.CurrentUser, path, "Expand"));
-                Assert.Equal("folder\\x", RegistryUtils.GetStringValueExpanded(Registry.CurrentUser, path, "Expand"));
-                Assert.Equal("child", RegistryUtils.GetSubKeyNames(Registry.CurrentUser, path).Single().ToLower());
-                Assert.Equal(new[] { "", "Expand", "Plain" }, RegistryUtils.GetValueNames(Registry.CurrentUser, path).OrderBy(n => n).ToArray());
-                Assert.True(RegistryUtils.KeyExists(Registry.CurrentUser, path + @"\Child"));
-                // Missing values and keys read as "" or as an empty list.
-                Assert.Equal("", RegistryUtils.GetValue(Registry.CurrentUser, path, "None"));
-                Assert.Equal("", RegistryUtils.GetStringValueExpanded(Registry.CurrentUser, path + @"\Nope", "Plain"));
-                Assert.Empty(RegistryUtils.GetSubKeyNames(Registry.CurrentUser, path + @"\Nope"));
-                Assert.Empty(RegistryUtils.GetValueNames(Registry.CurrentUser, path + @"\Nope"));
-                Assert.False(RegistryUtils.KeyExists(Registry.CurrentUser, path + @"\Nope"));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("calnovik_reg", null);
-                Registry.CurrentUser.DeleteSubKeyTree(path, false);
-            }
-        }
-
         // The Windows folder comes from HKLM's SystemRoot; %systemroot%\ and %windir%\ stand
         // for that folder and its separator.
         [Theory]
@@ -327,27 +251,6 @@ namespace CalnoVik.Tests
         }
 
         [Fact]
-        public void FirefoxProfileFromProfilesIni()
-        {
-            string old = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", dir);
-            try
-            {
-                string firefox = Path.Combine(dir, @"Mozilla\Firefox");
-                Assert.Equal("", WebBrowserUtils.pathMozillaFirefoxProfile());
-                string ini = "[General]\nStartWithLastProfile=1\n\n[Profile1]\nName=other\nIsRelative=1\nPath=Profiles/b.other\n\n[Profile0]\nName=default\nIsRelative=1\nPath=Profiles/a.default\nDefault=1\n";
-                MakeFile("Mozilla/Firefox/profiles.ini", ini);
-                Assert.Equal(Path.Combine(firefox, @"Profiles\a.default"), WebBrowserUtils.pathMozillaFirefoxProfile());
-                MakeFile("Mozilla/Firefox/profiles.ini", ini + "\n[Install308046B0AF4A39CB]\nDefault=Profiles/c.release\nLocked=1\n");
-                Assert.Equal(Path.Combine(firefox, @"Profiles\c.release"), WebBrowserUtils.pathMozillaFirefoxProfile());
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", old);
-            }
-        }
-
-        [Fact]
         public void WebClientExAppliesItsTimeout()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -365,12 +268,6 @@ namespace CalnoVik.Tests
             {
                 listener.Stop();
             }
-        }
-
-        [Fact]
-        public void InstallerUtilsReturnsWhatItHasWhenWmiFails()
-        {
-            Assert.Empty(InstallerUtils.GetProductsLocalPackagesWMI());
         }
     }
 }

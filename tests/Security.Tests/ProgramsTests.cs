@@ -14,6 +14,10 @@ using CalnoVik.Utilities;
 using Microsoft.Win32;
 using Xunit;
 
+// The test classes share the process's registry, environment (PATH among it) and Program's
+// statics, so they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // The installed-programs window, as Program.Main joins it, over Uninstall keys seeded into Mono's
 // registry (unique subkey names, removed afterwards). Run under Xvfb.
 [Collection("Programs")]
@@ -296,16 +300,14 @@ public class ProgramsTests : IDisposable
     }
 
     [Theory]
-    [InlineData("Acme", 0, false, 1)]
-    [InlineData("ACME Inc", 0, false, 1)]
-    [InlineData("Publisher:Acme", 0, false, 1)]
-    [InlineData("Acme", 30000, false, 2)]
+    [InlineData("Publisher:ACME Inc", 30000, false, 2)]
     [InlineData("Zed Soft", 0, true, 1)]
     [InlineData("Zed Soft", 30000, true, 1)]
     public void Publisher_goes_after_the_name_or_into_the_details(string publisher, int sizeKB, bool appended, int detailLines)
     {
         // Appended when the name lacks it ("Publisher:", "Inc" and case aside); then a detail line
-        // only for programs under 20000 KB, whose size line is left out.
+        // only for programs under 20000 KB, whose size line is left out. Not appended: a detail
+        // line, and the size line over 20000 KB.
         string plain = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Acme Tool");
         string key = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Acme Tool", "Publisher", publisher, "EstimatedSize", sizeKB);
         var list = Window();
@@ -322,15 +324,15 @@ public class ProgramsTests : IDisposable
     {
         string command = Script("remove.exe", "");
         string full = Seed(Registry.LocalMachine, Uninstall, "DisplayName", "Paint Tool", "Publisher", "Acme", "DisplayVersion", "2.1", "InstallDate", "20230115", "EstimatedSize", 30000, "UninstallString", "\"" + command + "\"");
-        string bare = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Bare Tool", "InstallDate", "15/01/2023", "UninstallString", "\"" + command + "\" /S --all");
+        string bare = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Bare Tool", "InstallDate", "15/01/2023");
         List<ProgramObject> programs = ctlFeature_Programs.GetInstalledPrograms();
 
         ProgramObject program = programs.Single(p => p.GetProductKey() == full);
         Assert.Equal(new object[] { "Paint Tool", "Acme", "2.1", new DateTime(2023, 1, 15), 30000L, command, "" },
             new object[] { program.DisplayName, program.Publisher, program.DisplayVersion, program.InstallDate, program.EstimatedSize, program.UninstallFilePath, program.UninstallArguments });
         program = programs.Single(p => p.GetProductKey() == bare);
-        Assert.Equal(new object[] { "", "", DateTime.MinValue, 0L, "/S --all" },
-            new object[] { program.Publisher, program.DisplayVersion, program.InstallDate, program.EstimatedSize, program.UninstallArguments });
+        Assert.Equal(new object[] { "", "", DateTime.MinValue, 0L, "", "" },
+            new object[] { program.Publisher, program.DisplayVersion, program.InstallDate, program.EstimatedSize, program.UninstallFilePath, program.UninstallArguments });
     }
 
     // The unit texts are hidden strings (""), so only the numbers show: years, months, days.

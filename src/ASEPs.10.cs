@@ -341,17 +341,17 @@ namespace CalnoVik
 			return aseps;
 		}
 
-		public static List<string> GetWinlogonPoliciesVmAppletFilePaths()
+		public static List<string> ASEP_Tasks_Windows_System32_Tasks()
 		{
 			List<ASEPObject> resourceObjectList = null;
-			return GetWinlogonPoliciesVmAppletFilePaths("", ref resourceObjectList);
+			return ASEP_Tasks_Windows_System32_Tasks("", ref resourceObjectList);
 		}
 
 		/// <summary>
 		/// Lists task files under System32\Tasks; the file names themselves become the entries, not
 		/// the programs the tasks run.
 		/// </summary>
-		public static List<string> GetWinlogonPoliciesVmAppletFilePaths(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
+		public static List<string> ASEP_Tasks_Windows_System32_Tasks(string restrictToProgramFullPath, ref List<ASEPObject> resourceObjectList)
 		{
 			List<string> aseps = new List<string>();
 

@@ -534,11 +534,11 @@ namespace CalnoVik
 
         // Gathers logon and logoff script Objects.
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> irvroVpKix()
+        public static List<String> GetWinlogonPoliciesVmAppletFilePaths()
         {
             // Path-only wrapper with an empty filter.
             List<ASEPObject> asepObjects = null;
-            return l6crZ5VhQ0("", ref asepObjects);
+            return GetWinlogonPoliciesVmAppletFilePaths("", ref asepObjects);
         }
 
 
@@ -548,7 +548,7 @@ namespace CalnoVik
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Gathers logon and logoff script Objects.
-        public static List<String> l6crZ5VhQ0(String filter, ref List<ASEPObject> asepObjects)
+        public static List<String> GetWinlogonPoliciesVmAppletFilePaths(String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();

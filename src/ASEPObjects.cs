@@ -54,11 +54,6 @@ namespace CalnoVik
         public string ValueData;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ResourceObjectRegistryValue()
-		{
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ResourceObjectRegistryValue(RegistryKey Hive, string KeyPath, string ValueName, string ValueData)
 		{
 			this.Hive = Hive.Name;
@@ -74,11 +69,6 @@ namespace CalnoVik
     {
         public string Hive;
         public string KeyPath;
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ResourceObjectRegistryKey()
-		{
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ResourceObjectRegistryKey(RegistryKey Hive, string KeyPath)
@@ -102,11 +92,6 @@ namespace CalnoVik
         public string TriggerDisplay;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ResourceObjectTaskScheduler()
-		{
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ResourceObjectTaskScheduler(string Path, string Name, string Actions, DateTime LastRunTime, DateTime NextRunTime, string Trigger)
 		{
 			this.Path = Path;
@@ -126,11 +111,6 @@ namespace CalnoVik
         public string Path;
         public string Name;
         public string FilePath;
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ResourceObjectChromeExtension()
-		{
-		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ResourceObjectChromeExtension(string Path, string Name, string FilePath)

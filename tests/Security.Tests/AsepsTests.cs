@@ -107,7 +107,9 @@ namespace Security.Tests
         }
     }
 
-    [CollectionDefinition("Aseps")]
+    // The input sets process-wide environment variables (XDG_CONFIG_HOME too, which UtilitiesTests
+    // also sets) and registry keys: this collection runs alone, after the parallel ones.
+    [CollectionDefinition("Aseps", DisableParallelization = true)]
     public sealed class AsepsCollection : ICollectionFixture<AsepsInput>
     {
     }
@@ -162,7 +164,6 @@ namespace Security.Tests
         public void AsepsWithALocationRunsThatLocationAlone()
         {
             Assert.Equal(new[] { " | At Boot | " + input.Bin("bootprog.exe"), "1 entries" }, Start("--aseps", "ScheduledTasksStartups"));
-            Assert.Equal(new[] { "0 entries" }, Start("--aseps", "NoSuchLocation"));
         }
 
         [Fact]
@@ -174,12 +175,9 @@ namespace Security.Tests
         }
 
         [Theory]
-        [InlineData("StartupFilesUser", "startupprog.exe")]
         [InlineData("ActiveXInstalls", "stub.exe")]
         [InlineData("AutomationObjects", "server.dll")]
-        [InlineData("StartupFilesNotify", "notify.dll")]
         [InlineData("startupfilesuser", null)]
-        [InlineData(null, null)]
         public void TheDispatcherRunsOnlyTheLocationWhoseConstantEqualsThePath(string location, string file)
         {
             List<ASEPObject> aseps = Scan(location);

@@ -334,13 +334,4 @@ public class ProgramsTests : IDisposable
         Assert.Equal(new object[] { "", "", DateTime.MinValue, 0L, "", "" },
             new object[] { program.Publisher, program.DisplayVersion, program.InstallDate, program.EstimatedSize, program.UninstallFilePath, program.UninstallArguments });
     }
-
-    // The unit texts are hidden strings (""), so only the numbers show: years, months, days.
-    [Theory]
-    [InlineData(400, "116")]
-    [InlineData(363, "123")]
-    public void FormatAge_splits_years_from_364_days(int days, string expected)
-    {
-        Assert.Equal(expected, StringUtils.FormatAge(TimeSpan.FromDays(days)));
-    }
 }

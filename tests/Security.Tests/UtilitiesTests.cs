@@ -230,7 +230,10 @@ namespace CalnoVik.Tests
         public void CanonicalDirectoryPutsTheWindowsFolderFromTheRegistry(string seed)
         {
             const string nt = @"Software\Microsoft\Windows NT\CurrentVersion";
-            bool existed = RegistryUtils.KeyExists(Registry.LocalMachine, nt);
+            // The first key of the path that is missing now goes again afterwards, while nothing
+            // else has been put in it; a SystemRoot there before is put back.
+            string made = new[] { @"Software\Microsoft", @"Software\Microsoft\Windows NT", nt }.FirstOrDefault(k => { using (RegistryKey key = Registry.LocalMachine.OpenSubKey(k)) return key == null; });
+            object old = Registry.GetValue(Registry.LocalMachine.Name + @"\" + nt, "SystemRoot", null);
             string windows = Path.Combine(dir, "windows");
             string dll = MakeFile(@"windows/system32/x.dll", "x");
             try
@@ -243,11 +246,25 @@ namespace CalnoVik.Tests
             finally
             {
                 using (RegistryKey key = Registry.LocalMachine.OpenSubKey(nt, true))
-                    key.DeleteValue("SystemRoot", false);
-                // Kept when another test has put subkeys there meanwhile.
-                if (!existed && RegistryUtils.GetSubKeyNames(Registry.LocalMachine, nt).Length == 0)
-                    try { Registry.LocalMachine.DeleteSubKey(nt, false); } catch (InvalidOperationException) { }
+                    if (old != null) key.SetValue("SystemRoot", old); else key.DeleteValue("SystemRoot", false);
+                if (made != null && Empty(made))
+                    Registry.LocalMachine.DeleteSubKeyTree(made, false);
             }
+        }
+
+        private static bool Empty(string path)
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(path))
+                return key.ValueCount == 0 && key.GetSubKeyNames().All(name => Empty(path + @"\" + name));
+        }
+
+        // The unit texts are hidden strings (""), so only the numbers show: years, months, days.
+        [Theory]
+        [InlineData(400, "116")]
+        [InlineData(363, "123")]
+        public void FormatAgeSplitsYearsFrom364Days(int days, string expected)
+        {
+            Assert.Equal(expected, StringUtils.FormatAge(TimeSpan.FromDays(days)));
         }
 
         [Fact]

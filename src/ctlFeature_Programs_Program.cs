@@ -464,8 +464,11 @@ namespace CalnoVik
                         {
                             Program.LogError(Program.GetCultureName(), System.Reflection.MethodBase.GetCurrentMethod().Name, Program.AppCulture.GetString("Exception"), ex);
                             MessageBox.Show(this.ParentForm, "The uninstaller cannot currently be launched. The most likely cause is because it requires administrator permissions. Please launch YourUninstaller, locate the uninstaller for '" + oProgramObject.DisplayName + "' and press the 'Remove' button.", Program.AppCulture.GetString("Alert"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            // If the uninstaller fails to launch, the row that was hidden or
-                            // animated away is shown again.
+                            // If the uninstaller fails to launch, the row's removal animation is
+                            // stopped and the row that was hidden or animated away is shown again,
+                            // expanded as it was before the click.
+                            animationManager1?.Clear();
+                            ExpandProgram();
                             this.Show();
                         }
 

@@ -278,10 +278,15 @@ public class ProgramsTests : IDisposable
     {
         string key = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Paint Tool", "UninstallString", dir + "/missing.exe /S");
         var row = Row(Window(), key);
+        Program.ofrmMain.Show();
         Click(row);
         List<string> boxes = Answer(DialogResult.Yes, DialogResult.OK);
         Raise(row.Controls["cmdUninstall"], "OnClick", EventArgs.Empty);
         Assert.Equal(new[] { "Confirm", "Alert" }, boxes);
+        // The row is back as it was before the click, and stays once the removal animation's time is over.
+        Pump(() => !row.Visible, 0.5);
+        Assert.True(row.Visible);
+        Assert.Equal(100, row.Height);
     }
 
     [Theory]

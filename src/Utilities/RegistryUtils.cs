@@ -27,35 +27,13 @@ namespace CalnoVik.Utilities
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string[] GetSubKeyNames(RegistryKey hive, string keyPath)
         {
-            try
-            {
-                using (RegistryKey key = hive.OpenSubKey(keyPath))
-                {
-                    if (key != null)
-                        return key.GetSubKeyNames();
-                }
-            }
-            catch
-            {
-            }
-            return new string[0];
+            return ReadNames(hive, keyPath, key => key.GetSubKeyNames());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string[] GetValueNames(RegistryKey hive, string keyPath)
         {
-            try
-            {
-                using (RegistryKey key = hive.OpenSubKey(keyPath))
-                {
-                    if (key != null)
-                        return key.GetValueNames();
-                }
-            }
-            catch
-            {
-            }
-            return new string[0];
+            return ReadNames(hive, keyPath, key => key.GetValueNames());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,6 +50,22 @@ namespace CalnoVik.Utilities
             {
                 return false;
             }
+        }
+
+        private static string[] ReadNames(RegistryKey hive, string keyPath, Func<RegistryKey, string[]> read)
+        {
+            try
+            {
+                using (RegistryKey key = hive.OpenSubKey(keyPath))
+                {
+                    if (key != null)
+                        return read(key);
+                }
+            }
+            catch
+            {
+            }
+            return new string[0];
         }
 
         private static string ReadValue(RegistryKey hive, string keyPath, string valueName, RegistryValueOptions options)

@@ -605,7 +605,7 @@ namespace CalnoVik
 
 						if (startIdx > 0)
 						{
-							startIdx += 16;
+							startIdx += 13;
 							int enabledEndIdx = jsonFileContents.IndexOf(",", startIdx + 1);
 							if (enabledEndIdx > startIdx)
 							{
@@ -617,7 +617,7 @@ namespace CalnoVik
 
 						if (startIdx > 0)
 						{
-							startIdx += 20;
+							startIdx += 18;
 							int runtimeEndIdx = jsonFileContents.IndexOf(",", startIdx + 1);
 							if (runtimeEndIdx > startIdx)
 							{
@@ -629,8 +629,8 @@ namespace CalnoVik
 
 						if (startIdx > 0)
 						{
-							startIdx += 12;
-							int permissionsEndIdx = jsonFileContents.IndexOf("]", startIdx + 1);
+							startIdx += 7;
+							int permissionsEndIdx = jsonFileContents.IndexOf("]", startIdx);
 							if (permissionsEndIdx > startIdx)
 							{
 								permissionsString = jsonFileContents.Substring(startIdx, permissionsEndIdx - startIdx);

@@ -43,7 +43,7 @@ namespace CalnoVik
                                 e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101470),
                                 ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
-                            if (!shortcuts.Contains(file))
+                            if (!allFiles.Contains(file))
                             {
                                 allFiles.Add(file);
                             }
@@ -65,7 +65,7 @@ namespace CalnoVik
                                 e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101672),
                                 ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
-                            if (!shortcuts.Contains(file))
+                            if (!allFiles.Contains(file))
                             {
                                 allFiles.Add(file);
                             }
@@ -89,7 +89,7 @@ namespace CalnoVik
                         {
                             if (!allFiles.Contains(file))
                             {
-                                shortcuts.Add(file);
+                                allFiles.Add(file);
                             }
                         }
                     }
@@ -110,7 +110,7 @@ namespace CalnoVik
                         {
                             if (!allFiles.Contains(file))
                             {
-                                shortcuts.Add(file);
+                                allFiles.Add(file);
                             }
                         }
                     }
@@ -132,7 +132,7 @@ namespace CalnoVik
                         {
                             if (!allFiles.Contains(file))
                             {
-                                shortcuts.Add(file);
+                                allFiles.Add(file);
                             }
                         }
                     }
@@ -154,7 +154,7 @@ namespace CalnoVik
                         {
                             if (!allFiles.Contains(file))
                             {
-                                shortcuts.Add(file);
+                                allFiles.Add(file);
                             }
                         }
                     }

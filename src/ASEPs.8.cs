@@ -411,6 +411,10 @@ internal sealed partial class ASEPs
 							asepObjects.Add(asepObject);
 						}
 					}
+					else if (!File.Exists(filePath))
+					{
+						missingKeys?.Add(new ResourceObjectRegistryKey(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119090) + subKeyName));
+					}
 				}
 			}
 		}

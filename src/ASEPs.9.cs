@@ -90,9 +90,9 @@ namespace CalnoVik
                             }
                             else
                             {
-                                // With no token after index 4, the value name itself is used as
-                                // the candidate path, not the command.
-                                filePath = run;
+                                // With no token after index 4, the whole command is the
+                                // candidate path.
+                                filePath = command;
                             }
 
                             // Clean it up via cleanPath() and add it to the ArrayList

@@ -35,7 +35,7 @@ namespace Security.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", local);
             Environment.SetEnvironmentVariable("TASKSCHEDULER_FOLDER", Path.Combine(Root, "tasks"));
-            foreach (string f in new[] { "runprog.exe", "notepad.exe", "notify.dll", "mozext.xpi", "chrome.crx", "taskprog.exe", "bootprog.exe", "offprog.exe", "stub.exe", "server.dll" })
+            foreach (string f in new[] { "runprog.exe", "notepad.exe", "notify.dll", "mozext.xpi", "chrome.crx", "taskprog.exe", "bootprog.exe", "offprog.exe", "stub.exe", "server.dll", "cmdopen.exe" })
                 Write("bin/" + f, "x");
             Write("appdata/Microsoft/Windows/Start Menu/Programs/Startup/startupprog.exe", "x");
             Write("appdata/Mozilla/Firefox/profiles.ini", "[Profile0]\nName=default\nIsRelative=1\nPath=Profiles/t.default\nDefault=1\n");
@@ -43,7 +43,7 @@ namespace Security.Tests
             Write(ext + "addon@example.org/install.rdf", AsepsTests.Rdf("<em:id>addon@example.org</em:id><em:name>Example Add-on</em:name>"));
             Write(ext + "noname@example.org/install.rdf", AsepsTests.Rdf("<em:id>noname@example.org</em:id>"));
             Write(chrome + "Preferences", "{\"extensions\": {\"settings\": {\"a\": {\"path\": \"good/1.0\", \"state\": 1}, \"b\": {\"path\": \"off/2.0\", \"state\": 0}}}}");
-            Write(chrome + "Extensions/good/1.0/_metadata/verified_contents.json", "[{\"name\": \"Good Extension\", \"x\": 1}]");
+            Write(chrome + "Extensions/good/1.0/_metadata/verified_contents.json", "[{\"name\": \"Good Extension\", \"api\":[\"storage\",\"tabs\"], \"x\": 1}]");
             Write(chrome + "Extensions/off/2.0/_metadata/verified_contents.json", "[{\"name\": \"Off Extension\", \"x\": 1}]");
             Task("Daily Job", "taskprog.exe", "<CalendarTrigger/>", true);
             Task("Sub/At Boot", "bootprog.exe", "<BootTrigger/>", true);
@@ -53,6 +53,7 @@ namespace Security.Tests
             Set(Registry.LocalMachine, @"SOFTWARE\Mozilla\Firefox\Extensions\cnvasep@moz.org", "", Bin("mozext.xpi"));
             Set(Registry.LocalMachine, @"SOFTWARE\Google\Chrome\Extensions\cnvasepchrome", "path", Bin("chrome.crx"));
             Set(Registry.ClassesRoot, @"cnvasepfile\shell\open\command", "", Bin("notepad.exe"));
+            Set(Registry.ClassesRoot, @"cmdfile\shell\open\command", "", Bin("cmdopen.exe"));
             Set(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows NT\CurrentVersion\Winlogon\Notify", Bin("notify.dll"), "x");
             Set(Registry.LocalMachine, @"SOFTWARE\Microsoft\Active Setup\Installed Components\{cnvasep}", "StubPath", Bin("stub.exe"));
             Set(Registry.ClassesRoot, @"CLSID\{cnvasep-clsid}", "", Bin("server.dll"));
@@ -193,6 +194,7 @@ namespace Security.Tests
             Assert.EndsWith("/loose.xpi", ASEPs.GetMozillaExtensionsFilePaths(FileSystemUtils.GetQMD5HashFromFile(loose), ref aseps).Single());
             Assert.Equal(new[] { input.Bin("runprog.exe") }, ASEPs.GetStartupRegistryHLMRunFilePaths("runprog.exe", ref aseps));
             Assert.Empty(ASEPs.GetStartupRegistryHLMRunFilePaths("RUNPROG.EXE", ref aseps));
+            Assert.Equal(new[] { input.Bin("cmdopen.exe") }, ASEPs.GetEnumerationShellOpenCommandFile("cmdopen.exe", ref aseps));
             string startup = FileSystemUtils.GetFilenamesInFolder(Path.Combine(input.AppData, @"Microsoft\Windows\Start Menu\Programs\Startup")).Single();
             Assert.Single(ASEPs.GetStartupUserFilePaths(FileSystemUtils.GetFullPathOrFileName(startup), ref aseps));
             Assert.Empty(ASEPs.GetStartupUserFilePaths(input.Bin("startupprog.exe"), ref aseps));
@@ -204,6 +206,7 @@ namespace Security.Tests
             List<ASEPObject> aseps = Scan(ASEPs.ASEP_GoogleChromeExtensions);
             Assert.Equal(new[] { "cnvasepchrome", "Good Extension", "Off Extension" }, aseps.Select(a => a.DisplayName));
             Assert.Equal("Enabled Enabled Disabled", string.Join(" ", aseps.Select(a => a.State)));
+            Assert.Equal("\"storage\",\"tabs\"", aseps[1].ExtraData2);
         }
 
         [Theory]

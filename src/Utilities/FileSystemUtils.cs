@@ -461,17 +461,16 @@ namespace CalnoVik.Utilities
 
             try
             {
-                // The cut positions 12 and 9 are fixed character counts. A shorter string throws,
-                // the error is logged, and foundcommandstring stays "".
+                // The command is what follows the switch prefix.
                 if (fullcommandstring.ToLower().StartsWith("/d /c"))
                 {
                     foundpath = GetCanonicalDirectory(@"cmd.exe", true, true);
-                    foundcommandstring = fullcommandstring.Substring(12, fullcommandstring.Length - 12).Trim();
+                    foundcommandstring = fullcommandstring.Substring(5, fullcommandstring.Length - 5).Trim();
                 }
                 else if (fullcommandstring.ToLower().StartsWith("/c "))
                 {
                     foundpath = GetCanonicalDirectory(@"cmd.exe", true, true);
-                    foundcommandstring = fullcommandstring.Substring(9, fullcommandstring.Length - 9).Trim();
+                    foundcommandstring = fullcommandstring.Substring(3, fullcommandstring.Length - 3).Trim();
                 }
                 else
                 {
@@ -842,7 +841,7 @@ namespace CalnoVik.Utilities
                         {
                             // Singleline lets the location span several lines. The lazy quantifier
                             // stops at the first closing tag.
-                            Match matchsvr = Regex.Match(sscan, "<RegistryLocation>(?<loc>(.*)+?)</RegistryLocation>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                            Match matchsvr = Regex.Match(sscan, "<RegistryLocation>(?<loc>.*?)</RegistryLocation>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
                             if ((matchsvr.Success) && (matchsvr.Groups["loc"] != null))
                             {
@@ -1223,9 +1222,10 @@ namespace CalnoVik.Utilities
             UInt16 w;
             uint[] dataDir = new uint[16];
             uint[] sizeOfData = new uint[16];
+            Stream str = null;
             try
             {
-                Stream str = new FileStream(detect, FileMode.Open, FileAccess.Read);
+                str = new FileStream(detect, FileMode.Open, FileAccess.Read);
                 BinaryReader br = new BinaryReader(str);
 
                 str.Position = 0x003c;  // seek 0x003c
@@ -1284,6 +1284,7 @@ namespace CalnoVik.Utilities
             }
             catch
             {
+                str?.Dispose();
             }
 
             return bcode;
@@ -1754,8 +1755,8 @@ namespace CalnoVik.Utilities
                         long NextByte = stream.ReadByte();
                         if (NextByte == -1)
                         {
-                            // This early return skips the trim and the stream.Close below. The
-                            // array is exactly full here, so no trimming is needed.
+                            // The array is exactly full here, so no trimming is needed.
+                            stream.Close();
                             return retval;
                         }
 
@@ -2094,8 +2095,8 @@ namespace CalnoVik.Utilities
 
         /// <summary>
         /// Renames files and folders whose names contain the odd characters, or that look like URLs
-        /// or domains. Each odd character becomes "#" followed by its two-digit hex code, for
-        /// example char 160 becomes "#a0". All errors are swallowed.
+        /// or domains, when that changes the name. Each odd character becomes "#" followed by its
+        /// two-digit hex code, for example char 160 becomes "#a0". All errors are swallowed.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ResetMicroSoftDirectoryOddities(string folder, bool recurse)
@@ -2127,6 +2128,8 @@ namespace CalnoVik.Utilities
                         }
 
                         changed = changed.Trim();
+                        // A name with nothing to replace keeps its place; only a changed name moves.
+                        if (changed == dirs) { continue; }
                         String test = changed;
 
                         int iter = 0;

@@ -11,13 +11,16 @@ public sealed class InstallerUtils
 	public static Dictionary<string, string> GetProductsLocalPackagesWMI()
 	{
 		Dictionary<string, string> dictionary = new Dictionary<string, string>();
+		ManagementObjectSearcher managementObjectSearcher = null;
+		ManagementObjectCollection products = null;
 		try
 		{
 			// Only products with a cached local installer package are queried, and the query is
 			// limited to 30 seconds.
-			ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Product WHERE LocalPackage <> NULL");
+			managementObjectSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_Product WHERE LocalPackage <> NULL");
 			managementObjectSearcher.Options.Timeout = new TimeSpan(0, 0, 30);
-			foreach (ManagementObject managementObject in managementObjectSearcher.Get())
+			products = managementObjectSearcher.Get();
+			foreach (ManagementObject managementObject in products)
 			{
 				// Keys are package paths, and a null value becomes "". Duplicates are skipped and
 				// values stay empty, so the dictionary acts as a set.
@@ -26,6 +29,7 @@ public sealed class InstallerUtils
 				{
 					dictionary.Add(key, "");
 				}
+				managementObject.Dispose();
 			}
 			managementObjectSearcher.Dispose();
 			managementObjectSearcher = null;
@@ -35,6 +39,12 @@ public sealed class InstallerUtils
 		{
 			// On failure the packages gathered so far are returned.
 			return dictionary;
+		}
+		finally
+		{
+			// The results and the searcher are released on success and on failure alike.
+			products?.Dispose();
+			managementObjectSearcher?.Dispose();
 		}
 	}
 }

@@ -116,9 +116,9 @@ internal sealed class NetUtils
 				while (enumerator.MoveNext())
 				{
 					KeyValuePair<string, string> keyValuePair = enumerator.Current;
-					// Pairs are appended as given, e.g. {a:1, b:2} gives "a=1&b=2&" before
-					// trimming.
-					stringBuilder.Append(keyValuePair.Key + "=" + keyValuePair.Value + "&");
+					// Pairs are URL-encoded and appended, e.g. {a:1, b:"x y"} gives "a=1&b=x+y&"
+					// before trimming.
+					stringBuilder.Append(WebUtility.UrlEncode(keyValuePair.Key) + "=" + WebUtility.UrlEncode(keyValuePair.Value) + "&");
 				}
 			}
 			// Drops the trailing separator; an empty dictionary yields an empty body.
@@ -279,8 +279,8 @@ internal sealed class NetUtils
 			NetworkInterface[] allNetworkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
 			foreach (NetworkInterface networkInterface in allNetworkInterfaces)
 			{
-				bytesSent = networkInterface.GetIPv4Statistics().BytesSent;
-				bytesReceived = networkInterface.GetIPv4Statistics().BytesReceived;
+				bytesSent += networkInterface.GetIPv4Statistics().BytesSent;
+				bytesReceived += networkInterface.GetIPv4Statistics().BytesReceived;
 			}
 		}
 		catch

@@ -31,9 +31,9 @@ namespace CalnoVik.Utilities
         {
             try
             {
-                // Only constructs and closes a reader without reading any nodes, so the result is
-                // true for any non-null string.
+                // Reads every node, so text that is not well-formed XML throws and gives false.
                 XmlTextReader tr = new XmlTextReader(new StringReader(input));
+                while (tr.Read()) { }
                 tr.Close();
                 return true;
             }

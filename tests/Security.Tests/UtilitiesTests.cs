@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
@@ -110,6 +111,8 @@ namespace CalnoVik.Tests
                 Assert.True(File.Exists(path), path);
                 Assert.Equal(exe.ToLower(), path.Replace('\\', Path.DirectorySeparatorChar));
                 Assert.Equal("/S --quiet", args);
+                FileSystemUtils.GetPathFromCommandString("/c del x.txt", out path, out args);
+                Assert.Equal("del x.txt", args);
                 // Nothing that exists: the seed comes back as it was.
                 Assert.Equal("\"%" + variable + "%\\none.exe\" /s", FileSystemUtils.GetCanonicalDirectory("\"%" + variable + "%\\none.exe\" /s"));
             }
@@ -220,6 +223,11 @@ namespace CalnoVik.Tests
             {
                 Assert.True(FileSystemUtils.IsFileLocked(file));
             }
+            // A whole read and a failed PE read both let go of their file.
+            Assert.Equal(new byte[] { (byte)'x' }, FileSystemUtils.ReadAllBytesFromFile(file));
+            Assert.False(FileSystemUtils.IsFileLocked(file));
+            Assert.False(FileSystemUtils.IsPE32(MakeFile("short.exe", "MZ")));
+            Assert.False(FileSystemUtils.IsFileLocked(Path.Combine(dir, "short.exe")));
         }
 
         // The Windows folder comes from HKLM's SystemRoot; %systemroot%\ and %windir%\ stand
@@ -265,6 +273,48 @@ namespace CalnoVik.Tests
         public void FormatAgeSplitsYearsFrom364Days(int days, string expected)
         {
             Assert.Equal(expected, StringUtils.FormatAge(TimeSpan.FromDays(days)));
+        }
+
+        [Fact]
+        public void XmlCheckReadsTheText()
+        {
+            Assert.True(StringUtils.IsXmlString("<a><b/></a>"));
+            Assert.False(StringUtils.IsXmlString("plain text"));
+        }
+
+        [Fact]
+        public void PostSendsEncodedFieldsAndTheCountersAddUpEveryInterface()
+        {
+            // The native connection query is missing here, which counts as not connected.
+            Assert.False(NetUtils.IsConnectedToNetwork());
+            Func<long> received = () => NetworkInterface.GetAllNetworkInterfaces().Sum(n => n.GetIPv4Statistics().BytesReceived);
+            long before = received();
+            NetUtils.GetNetIORegValues(out long sent, out long got);
+            Assert.InRange(got, before, received());
+
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add(url);
+            server.Start();
+            try
+            {
+                Task<string> body = Task.Run(() =>
+                {
+                    HttpListenerContext context = server.GetContext();
+                    string text = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    context.Response.Close();
+                    return text;
+                });
+                NetUtils.GetPOST(new Uri(url), new Dictionary<string, string> { { "q", "a&b=c d" }, { "n", "\u00e9" } }, 5000);
+                Assert.Equal("q=a%26b%3Dc+d&n=%C3%A9", body.Result);
+            }
+            finally
+            {
+                server.Close();
+            }
         }
 
         [Fact]

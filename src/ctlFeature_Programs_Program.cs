@@ -364,7 +364,7 @@ namespace CalnoVik
             {
                 try
                 {
-                    ProcessesUtils.StartProcess("http://calnovik.com/" + oProgramObject.GetProductKey() + "-" + Program.GetCultureName() + ".aspx" + oProgramObject.DisplayName + "" + oProgramObject.Publisher + (AlertMode ? "" : ""), true);
+                    ProcessesUtils.StartProcess("http://calnovik.com/" + oProgramObject.GetProductKey() + "-" + Program.GetCultureName() + ".aspx" + Uri.EscapeDataString(oProgramObject.DisplayName) + "" + Uri.EscapeDataString(oProgramObject.Publisher) + (AlertMode ? "" : ""), true);
                 }
                 catch (Exception ex)
                 {
@@ -451,7 +451,7 @@ namespace CalnoVik
 
                             if (oProgramObject.UninstallArguments.ToLower().Contains("/norestart"))
                             {
-                                oProgramObject.UninstallArguments = oProgramObject.UninstallArguments.Replace("/NOREBOOT", "").Replace("/NoRestart", "");
+                                oProgramObject.UninstallArguments = System.Text.RegularExpressions.Regex.Replace(oProgramObject.UninstallArguments.Replace("/NOREBOOT", ""), "/norestart", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                             }
                         }
 
@@ -466,10 +466,17 @@ namespace CalnoVik
                             MessageBox.Show(this.ParentForm, "The uninstaller cannot currently be launched. The most likely cause is because it requires administrator permissions. Please launch YourUninstaller, locate the uninstaller for '" + oProgramObject.DisplayName + "' and press the 'Remove' button.", Program.AppCulture.GetString("Alert"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             // If the uninstaller fails to launch, the row's removal animation is
                             // stopped and the row that was hidden or animated away is shown again,
-                            // expanded as it was before the click.
+                            // expanded as it was before the click. In alert mode the parent form
+                            // comes back too. Nothing was removed, so nothing is reported and the
+                            // alert form is not closed.
                             animationManager1?.Clear();
                             ExpandProgram();
                             this.Show();
+                            if (AlertMode)
+                            {
+                                this.ParentForm.Show();
+                            }
+                            return;
                         }
 
                         // Check for the internet

@@ -260,12 +260,13 @@ public class ProgramsTests : IDisposable
         Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
         try
         {
-            string key = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Paint Tool");
+            string key = Seed(Registry.CurrentUser, Uninstall, "DisplayName", "Paint Tool", "Publisher", "Acme & Co");
             var row = Row(Window(), key);
             Click(row);
             Raise(row.Controls["cmdDetails"], "OnClick", EventArgs.Empty);
             Pump(() => File.Exists(dir + "/opened"));
-            Assert.StartsWith("http://calnovik.com/" + key + "-" + Program.GetCultureName() + ".aspx", File.ReadAllText(dir + "/opened"));
+            // Name and publisher go in encoded; the separators before them are hidden strings, blank here.
+            Assert.Equal("http://calnovik.com/" + key + "-" + Program.GetCultureName() + ".aspxPaint%20ToolAcme%20%26%20Co", File.ReadAllText(dir + "/opened").Trim());
         }
         finally
         {

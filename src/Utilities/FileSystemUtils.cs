@@ -103,8 +103,8 @@ namespace CalnoVik.Utilities
                 // The explicit replacements run before ExpandEnvironmentVariables, so the Windows
                 // folder read from the registry, and the system's drive, win over the process
                 // environment for these three names.
-                file1 = file1.Replace("%systemroot%", GetWindowsInstallationDir() + "\\");
-                file2 = file2.Replace("%systemroot%", GetWindowsInstallationDir() + "\\");
+                file1 = file1.Replace("%systemroot%", GetWindowsInstallationDir());
+                file2 = file2.Replace("%systemroot%", GetWindowsInstallationDir());
 
                 file1 = file1.Replace("%windir%", GetWindowsInstallationDir());
                 file2 = file2.Replace("%windir%", GetWindowsInstallationDir());
@@ -322,12 +322,12 @@ namespace CalnoVik.Utilities
                             dirseed = dirseed.Replace(@"system32\", @"system32\dllcache\");
                         }
 
-                        // Cuts a path inside an archive back to its first two segments. Example:
-                        // "c:\dl\pkg.zip\a.txt" gives indpos 3 and indpos2 5, so the result is
-                        // "c:\dl".
+                        // Cuts a path inside an archive back to the archive. Example:
+                        // "c:\dl\pkg.zip\a.txt" gives indpos 10 and indpos2 13, so the result is
+                        // "c:\dl\pkg.zip".
                         if (dirseed.IndexOf(".zip") > 0)
                         {
-                            indpos = dirseed.IndexOf(@"\") + 1;
+                            indpos = dirseed.IndexOf(".zip") + 1;
                             if (indpos > 1)
                             {
                                 indpos2 = dirseed.IndexOf(@"\", indpos + 1);
@@ -338,7 +338,7 @@ namespace CalnoVik.Utilities
 
                                     if (File.Exists(dirseed) == false)
                                     {
-                                        indpos = dirseed.IndexOf(@"\") + 1;
+                                        indpos = dirseed.IndexOf(".zip") + 1;
                                         if (indpos > 1)
                                         {
                                             dirseed = dirseed.Substring(0, indpos + 3);
@@ -396,7 +396,7 @@ namespace CalnoVik.Utilities
                                 {
                                     if (!File.Exists(RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\App Paths\" + dirseed, "")))
                                     {
-                                        if (!File.Exists(RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\App Paths\" + dirseed, "")))
+                                        if (!File.Exists(RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.CurrentUser, @"Software\Microsoft\Windows\CurrentVersion\App Paths\" + dirseed, "")))
                                         {
                                             if (dirseed.IndexOf(".exe") < 0)
                                             {
@@ -405,7 +405,7 @@ namespace CalnoVik.Utilities
                                         }
                                         else
                                         {
-                                            dirseed = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\App Paths\" + dirseed, "");
+                                            dirseed = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.CurrentUser, @"Software\Microsoft\Windows\CurrentVersion\App Paths\" + dirseed, "");
                                         }
                                     }
                                     else
@@ -1104,9 +1104,9 @@ namespace CalnoVik.Utilities
             {
                 if (buff[0x0001] == 0x4B)
                 {
-                    if (buff[0x0003] == 0x30)
+                    if (buff[0x0002] == 0x30)
                     {
-                        if (buff[0x0004] == 0x30)
+                        if (buff[0x0003] == 0x30)
                         {
                             return true;
                         }
@@ -2746,6 +2746,10 @@ namespace CalnoVik.Utilities
                     if (indx > -1)
                     {
                         endx = subject.ToLower().IndexOf(",", indx + 3);
+                        if (endx <= 0)
+                        {
+                            endx = subject.Length;
+                        }
                         if (endx > indx)
                         {
                             sorted = subject.Substring(indx + 3, endx - (indx + 3));

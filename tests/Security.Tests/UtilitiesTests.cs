@@ -81,6 +81,7 @@ namespace CalnoVik.Tests
         [InlineData(new byte[] { 0x50, 0x4B, 0x03, 0x04, 0x14, 0 }, true)]          // zip / OOXML
         [InlineData(new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 }, true)] // OLE
         [InlineData(new byte[] { 0x52, 0x61, 0x72, 0x21, 0x1A, 0x07, 0x00 }, true)] // rar
+        [InlineData(new byte[] { 0x50, 0x4B, 0x30, 0x30, 0x50, 0x4B, 0x03, 0x04 }, true)] // spanned zip
         [InlineData(new byte[] { 0x68, 0x65, 0x6C, 0x6C, 0x6F, 0x0A }, false)]      // text
         public void OfficeOleZipAndRarDetectionFromTheHeader(byte[] header, bool expected)
         {
@@ -122,12 +123,38 @@ namespace CalnoVik.Tests
             }
         }
 
-        // %systemdrive% is the drive, not the Windows folder.
+        // %systemdrive% is the drive, not the Windows folder; %systemroot% and %windir% are the
+        // Windows folder alike.
         [Fact]
-        public void DoPathsEqualPutsTheDriveForSystemDrive()
+        public void DoPathsEqualPutsTheDriveForSystemDriveAndTheWindowsFolderForSystemRoot()
         {
             string drive = FileSystemUtils.GetWindowsInstallationDrive().TrimEnd('\\');
             Assert.True(FileSystemUtils.DoPathsEqual(@"%systemdrive%\app\x.exe", drive + @"\app\x.exe", false));
+            Assert.True(FileSystemUtils.DoPathsEqual(@"%systemroot%\system32\x.dll", @"%windir%\system32\x.dll", false));
+        }
+
+        // A path inside an archive comes back as the archive; a bare program name is looked up in
+        // the user's App Paths too.
+        [Fact]
+        public void CanonicalDirectoryCutsBackToTheArchiveAndReadsTheUsersAppPaths()
+        {
+            string zip = MakeFile("sub/pkg.zip", "x");
+            Assert.Equal(zip.ToLower(), FileSystemUtils.GetCanonicalDirectory(dir + @"\sub\pkg.zip\a.txt").Replace('\\', '/'));
+
+            const string appPaths = @"Software\Microsoft\Windows\CurrentVersion\App Paths";
+            string name = "cnvtool" + Guid.NewGuid().ToString("n") + ".exe";
+            string made = new[] { @"Software\Microsoft", @"Software\Microsoft\Windows", @"Software\Microsoft\Windows\CurrentVersion", appPaths }.FirstOrDefault(k => { using (RegistryKey key = Registry.CurrentUser.OpenSubKey(k)) return key == null; });
+            string exe = MakeFile("tool.exe", "x");
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(appPaths + @"\" + name))
+                    key.SetValue("", exe);
+                Assert.Equal(exe, FileSystemUtils.GetCanonicalDirectory(name));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(made ?? appPaths + @"\" + name, false);
+            }
         }
 
         [Theory]
@@ -201,6 +228,7 @@ namespace CalnoVik.Tests
         [Theory]
         [InlineData("O=Acme Ltd, CN=Test Signer", "Test Signer")]
         [InlineData("OU=Unit X, C=US", "Unit X")]
+        [InlineData("CN=Solo Signer", "Solo Signer")]
         public void CertificateNameOfASignedFileAndNoneForAnUnsignedOne(string subject, string expected)
         {
             Assert.Equal("", FileSystemUtils.GetCertificateForFile(Assembly));

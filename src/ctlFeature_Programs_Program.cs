@@ -364,7 +364,7 @@ namespace CalnoVik
             {
                 try
                 {
-                    ProcessesUtils.StartProcess("http://calnovik.com/" + oProgramObject.GetProductKey() + "-" + Program.GetCultureName() + ".aspx" + Uri.EscapeDataString(oProgramObject.DisplayName) + "" + Uri.EscapeDataString(oProgramObject.Publisher) + (AlertMode ? "" : ""), true);
+                    ProcessesUtils.StartProcess("http://calnovik.com/" + Uri.EscapeDataString(oProgramObject.GetProductKey()) + "-" + Program.GetCultureName() + ".aspx" + Uri.EscapeDataString(oProgramObject.DisplayName) + "" + Uri.EscapeDataString(oProgramObject.Publisher) + (AlertMode ? "" : ""), true);
                 }
                 catch (Exception ex)
                 {
@@ -483,7 +483,7 @@ namespace CalnoVik
                         if (NetUtils.IsConnectedToNetwork())
                         {
                             // Format and send the remove product submit request
-                            NetUtils.AsyncGetHTTP(new Uri("http://calnovik.com/CalnoVik_ajax.aspx?cmd=RemoveProduct&productkey=" + oProgramObject.GetProductKey() + "&culture=" + Program.GetCultureName()));
+                            NetUtils.AsyncGetHTTP(new Uri("http://calnovik.com/CalnoVik_ajax.aspx?cmd=RemoveProduct&productkey=" + Uri.EscapeDataString(oProgramObject.GetProductKey()) + "&culture=" + Program.GetCultureName()));
                         }
 
                         // Close the alert form after everything...

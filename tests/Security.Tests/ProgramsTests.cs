@@ -61,7 +61,7 @@ public class ProgramsTests : IDisposable
     /// <summary>Seeds an Uninstall subkey with the given name/value pairs; returns its name.</summary>
     string Seed(RegistryKey hive, string keyPath, params object[] values)
     {
-        string name = "cnvtest-" + Guid.NewGuid().ToString("N");
+        string name = "cnvtest " + Guid.NewGuid().ToString("N");
         string parent = "";
         foreach (string part in keyPath.Split('\\'))
         {
@@ -265,8 +265,8 @@ public class ProgramsTests : IDisposable
             Click(row);
             Raise(row.Controls["cmdDetails"], "OnClick", EventArgs.Empty);
             Pump(() => File.Exists(dir + "/opened"));
-            // Name and publisher go in encoded; the separators before them are hidden strings, blank here.
-            Assert.Equal("http://calnovik.com/" + key + "-" + Program.GetCultureName() + ".aspxPaint%20ToolAcme%20%26%20Co", File.ReadAllText(dir + "/opened").Trim());
+            // Key, name and publisher go in encoded; the separators before them are hidden strings, blank here.
+            Assert.Equal("http://calnovik.com/" + key.Replace(" ", "%20") + "-" + Program.GetCultureName() + ".aspxPaint%20ToolAcme%20%26%20Co", File.ReadAllText(dir + "/opened").Trim());
         }
         finally
         {

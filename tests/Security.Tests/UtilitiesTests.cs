@@ -337,6 +337,7 @@ namespace CalnoVik.Tests
                     return text;
                 });
                 NetUtils.GetPOST(new Uri(url), new Dictionary<string, string> { { "q", "a&b=c d" }, { "n", "\u00e9" } }, 5000);
+                Assert.True(((IAsyncResult)body).AsyncWaitHandle.WaitOne(10000), "no request came");
                 Assert.Equal("q=a%26b%3Dc+d&n=%C3%A9", body.Result);
             }
             finally

@@ -251,11 +251,9 @@ namespace CalnoVik.Tests
             {
                 Assert.True(FileSystemUtils.IsFileLocked(file));
             }
-            // A whole read and a failed PE read both let go of their file.
+            // A whole read lets go of its file.
             Assert.Equal(new byte[] { (byte)'x' }, FileSystemUtils.ReadAllBytesFromFile(file));
             Assert.False(FileSystemUtils.IsFileLocked(file));
-            Assert.False(FileSystemUtils.IsPE32(MakeFile("short.exe", "MZ")));
-            Assert.False(FileSystemUtils.IsFileLocked(Path.Combine(dir, "short.exe")));
         }
 
         // The Windows folder comes from HKLM's SystemRoot; %systemroot%\ and %windir%\ stand

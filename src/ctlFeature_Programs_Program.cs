@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using CalnoVik.Base;
 using CalnoVik.Utilities;
@@ -451,7 +452,7 @@ namespace CalnoVik
 
                             if (oProgramObject.UninstallArguments.ToLower().Contains("/norestart"))
                             {
-                                oProgramObject.UninstallArguments = System.Text.RegularExpressions.Regex.Replace(oProgramObject.UninstallArguments.Replace("/NOREBOOT", ""), "/norestart", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                                oProgramObject.UninstallArguments = Regex.Replace(oProgramObject.UninstallArguments.Replace("/NOREBOOT", ""), "/norestart", "", RegexOptions.IgnoreCase);
                             }
                         }
 

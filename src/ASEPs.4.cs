@@ -26,7 +26,7 @@ namespace CalnoVik
                     Directory.GetFiles(
                         Environment.GetFolderPath(
                             Environment.SpecialFolder.StartMenu),
-                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101280),
+                        StringProtection.StringTable.Get(101280),
                         ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                 {
                     allFiles.Add(file);
@@ -35,12 +35,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101290)))
+                            StringProtection.StringTable.Get(101290)))
                     {
                         foreach (string file in
                             Directory.GetFiles(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101380),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101470),
+                                StringProtection.StringTable.Get(101380),
+                                StringProtection.StringTable.Get(101470),
                                 ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
                             if (!allFiles.Contains(file))
@@ -57,12 +57,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101480)))
+                            StringProtection.StringTable.Get(101480)))
                     {
                         foreach (string file in
                             Directory.GetFiles(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101576),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101672),
+                                StringProtection.StringTable.Get(101576),
+                                StringProtection.StringTable.Get(101672),
                                 ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
                             if (!allFiles.Contains(file))
@@ -79,12 +79,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101682) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101738)))
+                            StringProtection.StringTable.Get(101682) + Environment.UserName + StringProtection.StringTable.Get(101738)))
                     {
                         foreach (string file in
                             Directory.GetFiles(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101764) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101820),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101846),
+                                StringProtection.StringTable.Get(101764) + Environment.UserName + StringProtection.StringTable.Get(101820),
+                                StringProtection.StringTable.Get(101846),
                                 ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
                             if (!allFiles.Contains(file))
@@ -101,11 +101,11 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101856)))
+                            StringProtection.StringTable.Get(101856)))
                     {
                         foreach (string file in
-                            Directory.GetFiles(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(101964),
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102072),
+                            Directory.GetFiles(StringProtection.StringTable.Get(101964),
+                            StringProtection.StringTable.Get(102072),
                             ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
                             if (!allFiles.Contains(file))
@@ -122,12 +122,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102082) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102104)))
+                            StringProtection.StringTable.Get(102082) + Environment.UserName + StringProtection.StringTable.Get(102104)))
                     {
                         foreach (string file in
                             Directory.GetFiles(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102222) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102244),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102362),
+                                StringProtection.StringTable.Get(102222) + Environment.UserName + StringProtection.StringTable.Get(102244),
+                                StringProtection.StringTable.Get(102362),
                                 ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
                             if (!allFiles.Contains(file))
@@ -144,12 +144,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102372) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102394)))
+                            StringProtection.StringTable.Get(102372) + Environment.UserName + StringProtection.StringTable.Get(102394)))
                     {
                         foreach (string file in
                             Directory.GetFiles(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102556) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102578),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102740),
+                                StringProtection.StringTable.Get(102556) + Environment.UserName + StringProtection.StringTable.Get(102578),
+                                StringProtection.StringTable.Get(102740),
                                 ((topDirectoryOnly == true) ? SearchOption.TopDirectoryOnly : SearchOption.AllDirectories)))
                         {
                             if (!allFiles.Contains(file))
@@ -167,9 +167,9 @@ namespace CalnoVik
                 // returned as shortcuts. ToLower makes the suffix test case-insensitive.
                 foreach (string file in allFiles)
                 {
-                    if (file.ToLower().EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102750))
-                        || file.ToLower().EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102762))
-                        || file.ToLower().EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102774)))
+                    if (file.ToLower().EndsWith(StringProtection.StringTable.Get(102750))
+                        || file.ToLower().EndsWith(StringProtection.StringTable.Get(102762))
+                        || file.ToLower().EndsWith(StringProtection.StringTable.Get(102774)))
                     {
                         shortcuts.Add(file);
                     }
@@ -180,9 +180,9 @@ namespace CalnoVik
                 // On any failure outside the per-folder guards the error is logged and the list
                 // built so far is returned, so callers always get a list and never null.
                 Program.LogError(
-                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102786),
-                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102800),
-                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102854),
+                StringProtection.StringTable.Get(102786),
+                StringProtection.StringTable.Get(102800),
+                StringProtection.StringTable.Get(102854),
                 ex);
             }
 
@@ -212,12 +212,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102872)))
+                            StringProtection.StringTable.Get(102872)))
                     {
                         foreach (string directory in
                             Directory.GetDirectories(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(102962),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103052),
+                                StringProtection.StringTable.Get(102962),
+                                StringProtection.StringTable.Get(103052),
                                 SearchOption.AllDirectories))
                         {
                             // Each path is added only once, even if several locations return the
@@ -236,12 +236,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103062)))
+                            StringProtection.StringTable.Get(103062)))
                     {
                         foreach (string directory in
                             Directory.GetDirectories(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103158),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103254),
+                                StringProtection.StringTable.Get(103158),
+                                StringProtection.StringTable.Get(103254),
                                 SearchOption.AllDirectories))
                         {
                             if (!entries.Contains(directory))
@@ -258,12 +258,12 @@ namespace CalnoVik
                 try
                 {
                     if (Directory.Exists(
-                            e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103264) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103320)))
+                            StringProtection.StringTable.Get(103264) + Environment.UserName + StringProtection.StringTable.Get(103320)))
                     {
                         foreach (string directory in
                             Directory.GetDirectories(
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103346) + Environment.UserName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103400),
-                                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103426),
+                                StringProtection.StringTable.Get(103346) + Environment.UserName + StringProtection.StringTable.Get(103400),
+                                StringProtection.StringTable.Get(103426),
                                 SearchOption.AllDirectories))
                         {
                             if (!entries.Contains(directory))
@@ -280,9 +280,9 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 Program.LogError(
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103436),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103450),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103500),
+                    StringProtection.StringTable.Get(103436),
+                    StringProtection.StringTable.Get(103450),
+                    StringProtection.StringTable.Get(103500),
                     ex);
             }
 
@@ -308,9 +308,9 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 Program.LogError(
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103518),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103532),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103560),
+                    StringProtection.StringTable.Get(103518),
+                    StringProtection.StringTable.Get(103532),
+                    StringProtection.StringTable.Get(103560),
                     ex);
             }
 
@@ -342,8 +342,8 @@ namespace CalnoVik
                     string imagePath =
                         RegistryUtils.GetValue(
                         Registry.LocalMachine,
-                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103578) + service.ServiceName,
-                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103650));
+                        StringProtection.StringTable.Get(103578) + service.ServiceName,
+                        StringProtection.StringTable.Get(103650));
                     // The raw registry value may not be a usable path, so it is normalised here
                     // before File.Exists is asked about it.
                     imagePath = FileSystemUtils.GetCanonicalDirectory(imagePath);
@@ -365,7 +365,7 @@ namespace CalnoVik
                             if (aseps != null)
                             {
                                 ASEPObject asep = new ASEPObject();
-                                asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103672);
+                                asep.ASEP = StringProtection.StringTable.Get(103672);
                                 asep.FilePath = imagePath.ToLower();
                                 asep.DisplayName = service.DisplayName;
                                 asep.ASEPID = service.ServiceName;
@@ -392,9 +392,9 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 Program.LogError(
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103692),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103706),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103732),
+                    StringProtection.StringTable.Get(103692),
+                    StringProtection.StringTable.Get(103706),
+                    StringProtection.StringTable.Get(103732),
                     ex);
             }
 
@@ -422,8 +422,8 @@ namespace CalnoVik
                     string imagePath =
                         RegistryUtils.GetValue(
                         Registry.LocalMachine,
-                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103750) + device.ServiceName,
-                        e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103822));
+                        StringProtection.StringTable.Get(103750) + device.ServiceName,
+                        StringProtection.StringTable.Get(103822));
                     imagePath = FileSystemUtils.GetCanonicalDirectory(imagePath);
 
                     // If the registered image path does not resolve to a file, a second path is
@@ -433,9 +433,9 @@ namespace CalnoVik
                     {
                         imagePath =
                             Environment.GetFolderPath(Environment.SpecialFolder.System)
-                            + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103844)
+                            + StringProtection.StringTable.Get(103844)
                             + device.ServiceName
-                            + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103866);
+                            + StringProtection.StringTable.Get(103866);
                         imagePath = FileSystemUtils.GetCanonicalDirectory(imagePath);
                     }
 
@@ -450,7 +450,7 @@ namespace CalnoVik
                             if (aseps != null)
                             {
                                 ASEPObject asep = new ASEPObject();
-                                asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103878);
+                                asep.ASEP = StringProtection.StringTable.Get(103878);
                                 asep.FilePath = imagePath.ToLower();
                                 asep.DisplayName = device.DisplayName;
                                 asep.ASEPID = device.ServiceName;
@@ -473,9 +473,9 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 Program.LogError(
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103896),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103910),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103934),
+                    StringProtection.StringTable.Get(103896),
+                    StringProtection.StringTable.Get(103910),
+                    StringProtection.StringTable.Get(103934),
                     ex);
             }
 
@@ -531,7 +531,7 @@ namespace CalnoVik
                 string localFolder =
                 Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(103952));
+                    StringProtection.StringTable.Get(103952));
                 if (!folders.Contains(localFolder))
                 {
                     folders.Add(localFolder);
@@ -540,7 +540,7 @@ namespace CalnoVik
                 string roamingFolder =
                     Path.Combine(
                     Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104046));
+                    StringProtection.StringTable.Get(104046));
                 if (!folders.Contains(roamingFolder))
                 {
                     folders.Add(roamingFolder);
@@ -559,7 +559,7 @@ namespace CalnoVik
                             // folder counts as an entry.
                             if ((file != null) &&
                                 (!file.ToLower()
-                                .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104140))))
+                                .EndsWith(StringProtection.StringTable.Get(104140))))
                             {
                                 if (File.Exists(file))
                                 {
@@ -568,7 +568,7 @@ namespace CalnoVik
                                     // Only files with this suffix are treated as links and
                                     // resolved. Any other file is its own target.
                                     if (file.ToLower()
-                                        .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104166)))
+                                        .EndsWith(StringProtection.StringTable.Get(104166)))
                                     {
                                         targetPath = FileSystemUtils.lCl3EcV5HS(file, false);
 
@@ -604,7 +604,7 @@ namespace CalnoVik
                                             {
                                                 ASEPObject asep = new ASEPObject();
                                                 asep.ASEP =
-                                                  e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104178);
+                                                  StringProtection.StringTable.Get(104178);
                                                 asep.FilePath = targetPath.ToLower();
                                                 asep.DisplayName =
                                                     FileSystemUtils.GetFileName(targetPath);
@@ -629,9 +629,9 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 Program.LogError(
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104214),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104228),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104270),
+                    StringProtection.StringTable.Get(104214),
+                    StringProtection.StringTable.Get(104228),
+                    StringProtection.StringTable.Get(104270),
                     ex);
             }
 
@@ -674,7 +674,7 @@ namespace CalnoVik
                     folders.Add(commonStartupFolder);
                 }
 
-                string otherFolder = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104288);
+                string otherFolder = StringProtection.StringTable.Get(104288);
                 if (!folders.Contains(otherFolder))
                 {
                     folders.Add(otherFolder);
@@ -689,14 +689,14 @@ namespace CalnoVik
                         {
                             if ((file != null)
                                 && (!file.ToLower()
-                                .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104412))))
+                                .EndsWith(StringProtection.StringTable.Get(104412))))
                             {
                                 if (File.Exists(file))
                                 {
                                     string targetPath = "";
 
                                     if (file.ToLower()
-                                        .EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104438)))
+                                        .EndsWith(StringProtection.StringTable.Get(104438)))
                                     {
                                         targetPath = FileSystemUtils.lCl3EcV5HS(file, false);
 
@@ -726,7 +726,7 @@ namespace CalnoVik
                                             {
                                                 ASEPObject asep = new ASEPObject();
                                                 asep.ASEP =
-                                                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104450);
+                                                    StringProtection.StringTable.Get(104450);
                                                 asep.FilePath = targetPath.ToLower();
                                                 asep.DisplayName =
                                                     FileSystemUtils.GetFileName(targetPath);
@@ -748,9 +748,9 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 Program.LogError(
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104486),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104500),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104550),
+                    StringProtection.StringTable.Get(104486),
+                    StringProtection.StringTable.Get(104500),
+                    StringProtection.StringTable.Get(104550),
                     ex);
             }
 
@@ -861,9 +861,9 @@ namespace CalnoVik
                 // The log message includes keyName so a failure can be traced to the key that was
                 // being read. The paths collected before the failure are still returned.
                 Program.LogError(
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104568),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104582),
-                    e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104644) + keyName,
+                    StringProtection.StringTable.Get(104568),
+                    StringProtection.StringTable.Get(104582),
+                    StringProtection.StringTable.Get(104644) + keyName,
                     ex);
             }
 
@@ -897,14 +897,14 @@ namespace CalnoVik
             // HKLM
             List<string> currentASEPs =
                 ASEPs.GetRegistryASEPs(
-                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104672),
+                StringProtection.StringTable.Get(104672),
                 Registry.LocalMachine,
-                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104728),
+                StringProtection.StringTable.Get(104728),
                 checkHash, ref aseps, ref resources);
             currentASEPs.AddRange(ASEPs.GetRegistryASEPs(
-                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104822),
+                StringProtection.StringTable.Get(104822),
                 Registry.LocalMachine,
-                e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104878),
+                StringProtection.StringTable.Get(104878),
                 checkHash, ref aseps, ref resources));
             return currentASEPs;
         }

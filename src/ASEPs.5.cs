@@ -21,8 +21,8 @@ namespace CalnoVik
         {
             // Each call appends into the same ref lists, so records from both locations accumulate
             // in scan order.
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(104996), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105060), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105162), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105226), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(104996), Registry.LocalMachine, StringProtection.StringTable.Get(105060), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105162), Registry.LocalMachine, StringProtection.StringTable.Get(105226), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>
@@ -47,8 +47,8 @@ namespace CalnoVik
         /// </summary>
         public static List<string> GetStartupRegistryHLMRunOnceSetupFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105352), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105426), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105540), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105614), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(105352), Registry.LocalMachine, StringProtection.StringTable.Get(105426), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105540), Registry.LocalMachine, StringProtection.StringTable.Get(105614), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>
@@ -69,8 +69,8 @@ namespace CalnoVik
         /// </summary>
         public static List<string> GetStartupRegistryHLMRunOnceExFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105752), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105820), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105926), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(105994), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(105752), Registry.LocalMachine, StringProtection.StringTable.Get(105820), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105926), Registry.LocalMachine, StringProtection.StringTable.Get(105994), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHLMRunServicesOnceFilePaths()
@@ -88,8 +88,8 @@ namespace CalnoVik
         /// </summary>
         public static List<string> GetStartupRegistryHLMRunServicesOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106124), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106196), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106306), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106378), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106124), Registry.LocalMachine, StringProtection.StringTable.Get(106196), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(106306), Registry.LocalMachine, StringProtection.StringTable.Get(106378), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetApprovedShellExtensionsFilePaths()
@@ -107,8 +107,8 @@ namespace CalnoVik
         /// </summary>
         public static List<string> GetApprovedShellExtensionsFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106512), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106592), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106710), Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106790), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106512), Registry.LocalMachine, StringProtection.StringTable.Get(106592), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(106710), Registry.LocalMachine, StringProtection.StringTable.Get(106790), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>
@@ -130,8 +130,8 @@ namespace CalnoVik
         /// </summary>
         public static List<string> GetStartupRegistryHCURunFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106932), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(106988), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107082), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107138), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106932), Registry.CurrentUser, StringProtection.StringTable.Get(106988), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107082), Registry.CurrentUser, StringProtection.StringTable.Get(107138), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunOnceFilePaths()
@@ -146,8 +146,8 @@ namespace CalnoVik
         }
         public static List<string> GetStartupRegistryHCURunOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107256), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107320), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107422), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107486), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(107256), Registry.CurrentUser, StringProtection.StringTable.Get(107320), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107422), Registry.CurrentUser, StringProtection.StringTable.Get(107486), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunOnceSetupFilePaths()
@@ -162,8 +162,8 @@ namespace CalnoVik
         }
         public static List<string> GetStartupRegistryHCURunOnceSetupFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107612), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107686), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107800), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(107874), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(107612), Registry.CurrentUser, StringProtection.StringTable.Get(107686), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107800), Registry.CurrentUser, StringProtection.StringTable.Get(107874), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunOnceExFilePaths()
@@ -178,8 +178,8 @@ namespace CalnoVik
         }
         public static List<string> GetStartupRegistryHCURunOnceExFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108012), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108080), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108186), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108254), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(108012), Registry.CurrentUser, StringProtection.StringTable.Get(108080), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(108186), Registry.CurrentUser, StringProtection.StringTable.Get(108254), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunServicesFilePaths()
@@ -194,8 +194,8 @@ namespace CalnoVik
         }
         public static List<string> GetStartupRegistryHCURunServicesFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108384), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108452), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108562), Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108630), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(108384), Registry.CurrentUser, StringProtection.StringTable.Get(108452), fileNameFilter, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(108562), Registry.CurrentUser, StringProtection.StringTable.Get(108630), fileNameFilter, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>
@@ -226,10 +226,10 @@ namespace CalnoVik
                 // Order matters for the returned list. LocalMachine locations are scanned before
                 // CurrentUser ones.
                 List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
-                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108764)));
-                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(108914)));
-                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109088)));
-                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109238)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(108764)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(108914)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(109088)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(109238)));
                 RegistryKey hive;
                 string keyPath;
                 String[] entries;
@@ -269,7 +269,7 @@ namespace CalnoVik
                                     if (asepObjects != null)
                                     {
                                         asepObject = new ASEPObject();
-                                        asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109412);
+                                        asepObject.ASEP = StringProtection.StringTable.Get(109412);
                                         asepObject.FilePath = filePath.ToLower();
                                         asepObject.DisplayName = entry;
                                         // The ID is derived from the subkey name, not the resolved
@@ -279,7 +279,7 @@ namespace CalnoVik
                                         // Reads the default-named value of the entry's own subkey,
                                         // so the lookup path is the location path, a separator and
                                         // the entry name.
-                                        asepObject.ExtraData1 = RegistryUtils.GetValue(hive, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109428) + entry, "");
+                                        asepObject.ExtraData1 = RegistryUtils.GetValue(hive, keyPath + StringProtection.StringTable.Get(109428) + entry, "");
                                         // Records which hive the entry came from, since the same
                                         // scan covers both LocalMachine and CurrentUser.
                                         asepObject.ExtraData2 = hive.Name.ToString();
@@ -291,7 +291,7 @@ namespace CalnoVik
                             {
                                 // The orphan is identified by the full subkey path under the same
                                 // hive, so it can later be addressed as a key.
-                                orphanedEntries.Add(new ResourceObjectRegistryKey(hive, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109434) + entry));
+                                orphanedEntries.Add(new ResourceObjectRegistryKey(hive, keyPath + StringProtection.StringTable.Get(109434) + entry));
                             }
                         }
                     }
@@ -299,7 +299,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109440), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109454), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109476), ex);
+                Program.LogError(StringProtection.StringTable.Get(109440), StringProtection.StringTable.Get(109454), StringProtection.StringTable.Get(109476), ex);
             }
             return files;
         }
@@ -328,8 +328,8 @@ namespace CalnoVik
             {
                 // Both locations scanned here sit under LocalMachine.
                 List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
-                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109494)));
-                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109586)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(109494)));
+                locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(109586)));
                 RegistryKey hive;
                 string keyPath;
                 String[] entries;
@@ -360,7 +360,7 @@ namespace CalnoVik
                                     if (asepObjects != null)
                                     {
                                         asepObject = new ASEPObject();
-                                        asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109702);
+                                        asepObject.ASEP = StringProtection.StringTable.Get(109702);
                                         asepObject.FilePath = filePath.ToLower();
                                         asepObject.DisplayName = entry;
                                         // The ID comes from the value name, as in the subkey scan.
@@ -377,7 +377,7 @@ namespace CalnoVik
                             {
                                 // Orphans from this scan are recorded as registry values, holding
                                 // the value name and its current data.
-                                orphanedEntries.Add(new ResourceObjectRegistryValue(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109726), entry, RegistryUtils.GetValue(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109818), entry)));
+                                orphanedEntries.Add(new ResourceObjectRegistryValue(Registry.LocalMachine, StringProtection.StringTable.Get(109726), entry, RegistryUtils.GetValue(Registry.LocalMachine, StringProtection.StringTable.Get(109818), entry)));
                             }
                         }
                     }
@@ -385,7 +385,7 @@ namespace CalnoVik
             }
             catch (Exception ex)
             {
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109910), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109924), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109954), ex);
+                Program.LogError(StringProtection.StringTable.Get(109910), StringProtection.StringTable.Get(109924), StringProtection.StringTable.Get(109954), ex);
             }
             return files;
         }

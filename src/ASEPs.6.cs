@@ -21,8 +21,8 @@ namespace CalnoVik
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(109972)),
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110070)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(109972)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(110070)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -52,11 +52,11 @@ namespace CalnoVik
                     // Each fallback level writes its own ASEP and ExtraData1 labels. This lets the
                     // caller tell which registry source produced the path, so the labels must stay
                     // paired with their lookup level.
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110492);
+                    asepObject.ASEP = StringProtection.StringTable.Get(110492);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
-                    asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110520);
+                    asepObject.ExtraData1 = StringProtection.StringTable.Get(110520);
                     // ExtraData2 records which root hive the entry came from.
                     asepObject.ExtraData2 = rootKey.Name.ToString();
                     asepObjects.Add(asepObject);
@@ -67,7 +67,7 @@ namespace CalnoVik
               {
                 // First fallback: read a value under this subkey. A missing value leads on to the
                 // next level, because File.Exists returns false for a null or empty path.
-                var firstValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110192) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110198));
+                var firstValue = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(110192) + subKeyName, StringProtection.StringTable.Get(110198));
                 filePath = FileSystemUtils.GetCanonicalDirectory(firstValue);
                 if (File.Exists(filePath) == true)
                 {
@@ -77,11 +77,11 @@ namespace CalnoVik
                     if (asepObjects != null)
                     {
                       var asepObject = new ASEPObject();
-                      asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110432);
+                      asepObject.ASEP = StringProtection.StringTable.Get(110432);
                       asepObject.FilePath = filePath.ToLower();
                       asepObject.DisplayName = subKeyName;
                       asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
-                      asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110460);
+                      asepObject.ExtraData1 = StringProtection.StringTable.Get(110460);
                       asepObject.ExtraData2 = rootKey.Name.ToString();
                       asepObjects.Add(asepObject);
                     }
@@ -91,7 +91,7 @@ namespace CalnoVik
                 {
                   // Second fallback: the same path shape, with a different separator and value
                   // name taken from the string table.
-                  var secondValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110230) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110236));
+                  var secondValue = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(110230) + subKeyName, StringProtection.StringTable.Get(110236));
                   filePath = FileSystemUtils.GetCanonicalDirectory(secondValue);
                   if (File.Exists(filePath) == true)
                   {
@@ -101,11 +101,11 @@ namespace CalnoVik
                       if (asepObjects != null)
                       {
                         var asepObject = new ASEPObject();
-                        asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110382);
+                        asepObject.ASEP = StringProtection.StringTable.Get(110382);
                         asepObject.FilePath = filePath.ToLower();
                         asepObject.DisplayName = subKeyName;
                         asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
-                        asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110410);
+                        asepObject.ExtraData1 = StringProtection.StringTable.Get(110410);
                         asepObject.ExtraData2 = rootKey.Name.ToString();
                         asepObjects.Add(asepObject);
                       }
@@ -115,7 +115,7 @@ namespace CalnoVik
                   {
                     // The last two levels go through ExpandFilePath instead of GetFilePath, so
                     // their values are expanded before the existence check.
-                    var thirdValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110258) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110264));
+                    var thirdValue = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(110258) + subKeyName, StringProtection.StringTable.Get(110264));
                     filePath = FileSystemUtils.ExpandEnvironmentVariables(thirdValue);
                     if (File.Exists(filePath) == true)
                     {
@@ -125,11 +125,11 @@ namespace CalnoVik
                         if (asepObjects != null)
                         {
                           var asepObject = new ASEPObject();
-                          asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110338);
+                          asepObject.ASEP = StringProtection.StringTable.Get(110338);
                           asepObject.FilePath = filePath.ToLower();
                           asepObject.DisplayName = subKeyName;
                           asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
-                          asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110366);
+                          asepObject.ExtraData1 = StringProtection.StringTable.Get(110366);
                           asepObject.ExtraData2 = rootKey.Name.ToString();
                           asepObjects.Add(asepObject);
                         }
@@ -139,7 +139,7 @@ namespace CalnoVik
                     {
                       // Reuses thirdValue for the fourth and final lookup. If this also fails, the
                       // subkey is skipped silently and nothing is recorded as orphaned.
-                      thirdValue = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110280) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110286));
+                      thirdValue = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(110280) + subKeyName, StringProtection.StringTable.Get(110286));
                       filePath = FileSystemUtils.ExpandEnvironmentVariables(thirdValue);
                       if (File.Exists(filePath) == true)
                       {
@@ -149,11 +149,11 @@ namespace CalnoVik
                           if (asepObjects != null)
                           {
                             var asepObject = new ASEPObject();
-                            asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110298);
+                            asepObject.ASEP = StringProtection.StringTable.Get(110298);
                             asepObject.FilePath = filePath.ToLower();
                             asepObject.DisplayName = subKeyName;
                             asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
-                            asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110326);
+                            asepObject.ExtraData1 = StringProtection.StringTable.Get(110326);
                             asepObject.ExtraData2 = rootKey.Name.ToString();
                             asepObjects.Add(asepObject);
                           }
@@ -169,8 +169,8 @@ namespace CalnoVik
         // HKCU
         keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110534)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110654)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(110534)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(110654)),
         };
         // Under HKCU the value names, not subkeys, are treated as paths, and there is no fallback
         // chain.
@@ -192,11 +192,11 @@ namespace CalnoVik
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110798);
+                    asepObject.ASEP = StringProtection.StringTable.Get(110798);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = valueName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
-                    asepObject.ExtraData1 = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110826);
+                    asepObject.ExtraData1 = StringProtection.StringTable.Get(110826);
                     asepObject.ExtraData2 = rootKey.Name.ToString();
                     asepObjects.Add(asepObject);
                   }
@@ -210,7 +210,7 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110840), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110854), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110888), ex);
+        Program.LogError(StringProtection.StringTable.Get(110840), StringProtection.StringTable.Get(110854), StringProtection.StringTable.Get(110888), ex);
         // Any exception ends the scan, but the files gathered before it are still returned, so
         // callers can receive a partial list.
         return files;
@@ -243,8 +243,8 @@ namespace CalnoVik
         // HKLM
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(110906)),
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111010)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(110906)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(111010)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -266,7 +266,7 @@ namespace CalnoVik
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111370);
+                    asepObject.ASEP = StringProtection.StringTable.Get(111370);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
@@ -284,7 +284,7 @@ namespace CalnoVik
                 {
                   // The full path of the orphaned subkey is stored, relative to rootKey, so the
                   // whole subkey can be addressed on its own.
-                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111402) + subKeyName));
+                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + StringProtection.StringTable.Get(111402) + subKeyName));
                 }
               }
             }
@@ -293,8 +293,8 @@ namespace CalnoVik
         // HKCU
         keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111138)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111242)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(111138)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(111242)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -314,7 +314,7 @@ namespace CalnoVik
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111370);
+                    asepObject.ASEP = StringProtection.StringTable.Get(111370);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
@@ -328,7 +328,7 @@ namespace CalnoVik
               {
                 if (orphanedKeys != null)
                 {
-                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111402) + subKeyName));
+                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + StringProtection.StringTable.Get(111402) + subKeyName));
                 }
               }
             }
@@ -338,7 +338,7 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111408), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111422), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111460), ex);
+        Program.LogError(StringProtection.StringTable.Get(111408), StringProtection.StringTable.Get(111422), StringProtection.StringTable.Get(111460), ex);
         return files;
       }
     }
@@ -365,8 +365,8 @@ namespace CalnoVik
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111478)),
-          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111590)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(111478)),
+          new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(111590)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -377,7 +377,7 @@ namespace CalnoVik
           {
             if (subKeyName != null)
             {
-              var filePath = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111726) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111732));
+              var filePath = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(111726) + subKeyName, StringProtection.StringTable.Get(111732));
               // The stored value may need expanding. A null value from GetValue leads to
               // File.Exists returning false, which sends the subkey down the orphan branch.
               filePath = FileSystemUtils.ExpandEnvironmentVariables(filePath);
@@ -389,7 +389,7 @@ namespace CalnoVik
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111752);
+                    asepObject.ASEP = StringProtection.StringTable.Get(111752);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = subKeyName;
                     // Entries from this source carry no id or extra data, so all three fields are
@@ -405,7 +405,7 @@ namespace CalnoVik
               {
                 if (orphanedKeys != null)
                 {
-                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111792) + subKeyName));
+                  orphanedKeys.Add(new ResourceObjectRegistryKey(rootKey, keyPath + StringProtection.StringTable.Get(111792) + subKeyName));
                 }
               }
             }
@@ -415,7 +415,7 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111798), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111812), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111858), ex);
+        Program.LogError(StringProtection.StringTable.Get(111798), StringProtection.StringTable.Get(111812), StringProtection.StringTable.Get(111858), ex);
         return files;
       }
     }
@@ -434,12 +434,12 @@ namespace CalnoVik
       try
       {
         var folders = new List<string>();
-        var folder = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111876);
+        var folder = StringProtection.StringTable.Get(111876);
         if (Directory.Exists(folder))
         {
           folders.Add(folder);
         }
-        folder = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(111964);
+        folder = StringProtection.StringTable.Get(111964);
         if (Directory.Exists(folder))
         {
           folders.Add(folder);
@@ -448,7 +448,7 @@ namespace CalnoVik
         {
           // Only the top folder is searched, not subfolders. The file list is fetched before
           // filtering, so an unreadable folder ends the whole scan through the catch block.
-          foreach (var file in Directory.GetFiles(folderPath, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112064)))
+          foreach (var file in Directory.GetFiles(folderPath, StringProtection.StringTable.Get(112064)))
           {
             if (file != null)
             {
@@ -463,7 +463,7 @@ namespace CalnoVik
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112074);
+                    asepObject.ASEP = StringProtection.StringTable.Get(112074);
                     asepObject.FilePath = file.ToLower();
                     // The display name comes from the file, because no registry name exists for
                     // this source.
@@ -482,7 +482,7 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112114), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112128), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112156), ex);
+        Program.LogError(StringProtection.StringTable.Get(112114), StringProtection.StringTable.Get(112128), StringProtection.StringTable.Get(112156), ex);
         return files;
       }
     }
@@ -509,8 +509,8 @@ namespace CalnoVik
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112174)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112292)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(112174)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(112292)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -520,7 +520,7 @@ namespace CalnoVik
           foreach (var valueName in valueNames)
           {
             // Names without the prefix are neither returned nor reported as orphaned.
-            if (valueName != null && valueName.StartsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112434)))
+            if (valueName != null && valueName.StartsWith(StringProtection.StringTable.Get(112434)))
             {
               var filePath = FileSystemUtils.GetCanonicalDirectory(valueName);
               if (File.Exists(filePath) == true)
@@ -531,7 +531,7 @@ namespace CalnoVik
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112440);
+                    asepObject.ASEP = StringProtection.StringTable.Get(112440);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = valueName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
@@ -560,7 +560,7 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112474), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112488), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112528), ex);
+        Program.LogError(StringProtection.StringTable.Get(112474), StringProtection.StringTable.Get(112488), StringProtection.StringTable.Get(112528), ex);
         return files;
       }
     }
@@ -587,8 +587,8 @@ namespace CalnoVik
       {
         var keys = new List<KeyValuePair<RegistryKey, string>>
         {
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112546)),
-          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112660)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(112546)),
+          new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(112660)),
         };
         foreach (KeyValuePair<RegistryKey, string> entry in keys)
         {
@@ -597,7 +597,7 @@ namespace CalnoVik
           var valueNames = RegistryUtils.GetValueNames(rootKey, keyPath);
           foreach (var valueName in valueNames)
           {
-            if (valueName != null && valueName.StartsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112798)))
+            if (valueName != null && valueName.StartsWith(StringProtection.StringTable.Get(112798)))
             {
               var filePath = FileSystemUtils.GetCanonicalDirectory(valueName);
               if (File.Exists(filePath))
@@ -608,7 +608,7 @@ namespace CalnoVik
                   if (asepObjects != null)
                   {
                     var asepObject = new ASEPObject();
-                    asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112804);
+                    asepObject.ASEP = StringProtection.StringTable.Get(112804);
                     asepObject.FilePath = filePath.ToLower();
                     asepObject.DisplayName = valueName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
@@ -632,7 +632,7 @@ namespace CalnoVik
       }
       catch (Exception ex)
       {
-        Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112834), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112848), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(112884), ex);
+        Program.LogError(StringProtection.StringTable.Get(112834), StringProtection.StringTable.Get(112848), StringProtection.StringTable.Get(112884), ex);
         return files;
       }
     }

@@ -17,7 +17,7 @@ internal sealed partial class ASEPs
 		List<string> result;
 		try
 		{
-			string[] subKeyNames = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117362));
+			string[] subKeyNames = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, StringProtection.StringTable.Get(117362));
 			string[] array = subKeyNames;
 			foreach (string entryName in array)
 			{
@@ -25,7 +25,7 @@ internal sealed partial class ASEPs
 				{
 					continue;
 				}
-				string serverPath = RegistryUtils.GetValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117422) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117484), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117492));
+				string serverPath = RegistryUtils.GetValue(Registry.ClassesRoot, StringProtection.StringTable.Get(117422) + entryName + StringProtection.StringTable.Get(117484), StringProtection.StringTable.Get(117492));
 				// Values of 10 characters or fewer are skipped as too short to be a usable server
 				// path. A missing value comes back as an empty string of length 0 and is dropped
 				// here too.
@@ -46,10 +46,10 @@ internal sealed partial class ASEPs
 					if (asepObjects != null)
 					{
 						ASEPObject asepObject = new ASEPObject();
-						asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117506);
+						asepObject.ASEP = StringProtection.StringTable.Get(117506);
 						asepObject.FilePath = filePath.ToLower();
 						asepObject.DisplayName = entryName;
-						asepObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117562) + entryName + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117624), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117632));
+						asepObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, StringProtection.StringTable.Get(117562) + entryName + StringProtection.StringTable.Get(117624), StringProtection.StringTable.Get(117632));
 						asepObject.ExtraData1 = StringUtils.GetMd5Hash(asepObject.ASEPID);
 						asepObject.ExtraData2 = "";
 						asepObjects.Add(asepObject);
@@ -61,7 +61,7 @@ internal sealed partial class ASEPs
 		{
 			// Any exception ends the whole scan. The paths gathered so far are still returned, so
 			// the result can be partial.
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117646), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117660), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117722), ex);
+			Program.LogError(StringProtection.StringTable.Get(117646), StringProtection.StringTable.Get(117660), StringProtection.StringTable.Get(117722), ex);
 		}
 		result = paths;
 		return result;
@@ -92,8 +92,8 @@ internal sealed partial class ASEPs
 		try
 		{
 			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117740)));
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(117884)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(117740)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(117884)));
 			foreach (KeyValuePair<RegistryKey, string> item in locations)
 			{
 				RegistryKey key = item.Key;
@@ -116,7 +116,7 @@ internal sealed partial class ASEPs
 							if (asepObjects != null)
 							{
 								ASEPObject asepObject = new ASEPObject();
-								asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118052);
+								asepObject.ASEP = StringProtection.StringTable.Get(118052);
 								asepObject.FilePath = filePath.ToLower();
 								asepObject.DisplayName = valueName;
 								asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
@@ -138,7 +138,7 @@ internal sealed partial class ASEPs
 		}
 		catch (Exception ex)
 		{
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118094), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118108), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118156), ex);
+			Program.LogError(StringProtection.StringTable.Get(118094), StringProtection.StringTable.Get(118108), StringProtection.StringTable.Get(118156), ex);
 		}
 		result = paths;
 		return result;
@@ -175,7 +175,7 @@ internal sealed partial class ASEPs
 		}
 		catch (Exception ex)
 		{
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118174), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118188), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118226), ex);
+			Program.LogError(StringProtection.StringTable.Get(118174), StringProtection.StringTable.Get(118188), StringProtection.StringTable.Get(118226), ex);
 		}
 		return result;
 	}
@@ -198,7 +198,7 @@ internal sealed partial class ASEPs
 				{
 					include = false;
 				}
-				else if (task.Name == e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118244))
+				else if (task.Name == StringProtection.StringTable.Get(118244))
 				{
 					include = false;
 				}
@@ -225,7 +225,7 @@ internal sealed partial class ASEPs
 				{
 					// If reading the triggers fails, the error is logged and the task keeps
 					// whatever include value it had at that point.
-					Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118290), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118304), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118354), ex);
+					Program.LogError(StringProtection.StringTable.Get(118290), StringProtection.StringTable.Get(118304), StringProtection.StringTable.Get(118354), ex);
 				}
 				// Tasks without an action collection are skipped, because the file path is taken
 				// from the actions' text.
@@ -261,18 +261,18 @@ internal sealed partial class ASEPs
 						{
 							// A failure here only loses the trigger text. The task is still
 							// recorded.
-							Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118380), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118394), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118444), ex2);
+							Program.LogError(StringProtection.StringTable.Get(118380), StringProtection.StringTable.Get(118394), StringProtection.StringTable.Get(118444), ex2);
 						}
 						// The trigger and trigger display text are read from this object so the
 						// ASEPObject gets the same formatting as other task views.
 						ResourceObjectTaskScheduler resourceObjectTaskScheduler = new ResourceObjectTaskScheduler(task.Path, task.Name, actions, task.LastRunTime, task.NextRunTime, triggerType);
 						ASEPObject asepObject = new ASEPObject();
-						asepObject.ASEP = (startupTriggeredOnly ? e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118496) : e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118464));
+						asepObject.ASEP = (startupTriggeredOnly ? StringProtection.StringTable.Get(118496) : StringProtection.StringTable.Get(118464));
 						asepObject.FilePath = filePath.ToLower();
 						asepObject.DisplayName = task.Name;
 						// A matching suffix is removed from the display name so tasks show without
 						// it.
-						if (asepObject.DisplayName.EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118544), StringComparison.OrdinalIgnoreCase))
+						if (asepObject.DisplayName.EndsWith(StringProtection.StringTable.Get(118544), StringComparison.OrdinalIgnoreCase))
 						{
 							asepObject.DisplayName = FileSystemUtils.RemoveExtension(asepObject.DisplayName);
 						}
@@ -298,7 +298,7 @@ internal sealed partial class ASEPs
 		}
 		catch (Exception ex3)
 		{
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118556), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118570), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118620), ex3);
+			Program.LogError(StringProtection.StringTable.Get(118556), StringProtection.StringTable.Get(118570), StringProtection.StringTable.Get(118620), ex3);
 		}
 		result = paths;
 		return result;
@@ -333,7 +333,7 @@ internal sealed partial class ASEPs
 		}
 		catch (Exception ex)
 		{
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118638), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118652), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118706), ex);
+			Program.LogError(StringProtection.StringTable.Get(118638), StringProtection.StringTable.Get(118652), StringProtection.StringTable.Get(118706), ex);
 		}
 		return result;
 	}
@@ -360,9 +360,9 @@ internal sealed partial class ASEPs
 		try
 		{
 			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118724)));
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118786)));
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(118920)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, StringProtection.StringTable.Get(118724)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(118786)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(118920)));
 			foreach (KeyValuePair<RegistryKey, string> item in locations)
 			{
 				RegistryKey key = item.Key;
@@ -377,13 +377,13 @@ internal sealed partial class ASEPs
 					string path = "";
 					// A subkey name that starts and ends with the given markers is itself used as
 					// the path. Otherwise the subkey's default (unnamed) value is read.
-					if (subKeyName.StartsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119078)) && subKeyName.EndsWith(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119084)))
+					if (subKeyName.StartsWith(StringProtection.StringTable.Get(119078)) && subKeyName.EndsWith(StringProtection.StringTable.Get(119084)))
 					{
 						path = subKeyName;
 					}
 					else
 					{
-						path = RegistryUtils.GetValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119090) + subKeyName, "");
+						path = RegistryUtils.GetValue(key, value + StringProtection.StringTable.Get(119090) + subKeyName, "");
 					}
 					// As with the class-server entries, paths of 10 characters or fewer are
 					// ignored.
@@ -402,7 +402,7 @@ internal sealed partial class ASEPs
 						if (asepObjects != null)
 						{
 							ASEPObject asepObject = new ASEPObject();
-							asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119096);
+							asepObject.ASEP = StringProtection.StringTable.Get(119096);
 							asepObject.FilePath = filePath.ToLower();
 							asepObject.DisplayName = subKeyName;
 							asepObject.ASEPID = path;
@@ -413,14 +413,14 @@ internal sealed partial class ASEPs
 					}
 					else if (!File.Exists(filePath))
 					{
-						missingKeys?.Add(new ResourceObjectRegistryKey(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119090) + subKeyName));
+						missingKeys?.Add(new ResourceObjectRegistryKey(key, value + StringProtection.StringTable.Get(119090) + subKeyName));
 					}
 				}
 			}
 		}
 		catch (Exception ex)
 		{
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119138), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119152), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119200), ex);
+			Program.LogError(StringProtection.StringTable.Get(119138), StringProtection.StringTable.Get(119152), StringProtection.StringTable.Get(119200), ex);
 		}
 		return result;
 	}
@@ -448,10 +448,10 @@ internal sealed partial class ASEPs
 		try
 		{
 			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119218)));
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119348)));
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119502)));
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119632)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(119218)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(119348)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(119502)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(119632)));
 			foreach (KeyValuePair<RegistryKey, string> item in locations)
 			{
 				RegistryKey key = item.Key;
@@ -481,7 +481,7 @@ internal sealed partial class ASEPs
 							if (asepObjects != null)
 							{
 								ASEPObject asepObject = new ASEPObject();
-								asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119786);
+								asepObject.ASEP = StringProtection.StringTable.Get(119786);
 								asepObject.FilePath = filePath.ToLower();
 								asepObject.DisplayName = valueName;
 								asepObject.ASEPID = "";
@@ -504,7 +504,7 @@ internal sealed partial class ASEPs
 		}
 		catch (Exception ex)
 		{
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119828), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119842), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119890), ex);
+			Program.LogError(StringProtection.StringTable.Get(119828), StringProtection.StringTable.Get(119842), StringProtection.StringTable.Get(119890), ex);
 		}
 		result = paths;
 		return result;
@@ -533,8 +533,8 @@ internal sealed partial class ASEPs
 		try
 		{
 			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(119908)));
-			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120032)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(119908)));
+			locations.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(120032)));
 			foreach (KeyValuePair<RegistryKey, string> item in locations)
 			{
 				RegistryKey key = item.Key;
@@ -548,7 +548,7 @@ internal sealed partial class ASEPs
 					}
 					// Each subkey is read for its named value. Missing data gives an empty string,
 					// which the length check below drops.
-					string registeredPath = RegistryUtils.GetValue(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120180) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120186));
+					string registeredPath = RegistryUtils.GetValue(key, value + StringProtection.StringTable.Get(120180) + subKeyName, StringProtection.StringTable.Get(120186));
 					if (registeredPath.Length <= 1)
 					{
 						continue;
@@ -562,7 +562,7 @@ internal sealed partial class ASEPs
 							if (asepObjects != null)
 							{
 								ASEPObject asepObject = new ASEPObject();
-								asepObject.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120204);
+								asepObject.ASEP = StringProtection.StringTable.Get(120204);
 								asepObject.FilePath = filePath.ToLower();
 								asepObject.DisplayName = subKeyName;
 								asepObject.ASEPID = "";
@@ -576,14 +576,14 @@ internal sealed partial class ASEPs
 					{
 						// The full subkey path is recorded, not just the name, so the whole key
 						// can be located later.
-						missingKeys?.Add(new ResourceObjectRegistryKey(key, value + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120244) + subKeyName));
+						missingKeys?.Add(new ResourceObjectRegistryKey(key, value + StringProtection.StringTable.Get(120244) + subKeyName));
 					}
 				}
 			}
 		}
 		catch (Exception ex)
 		{
-			Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120250), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120264), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120308), ex);
+			Program.LogError(StringProtection.StringTable.Get(120250), StringProtection.StringTable.Get(120264), StringProtection.StringTable.Get(120308), ex);
 		}
 		result = paths;
 		return result;

@@ -29,20 +29,20 @@ namespace CalnoVik
             try
             {
                 // Add keys from different locations:
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120326), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120326), filter, ref asepObjects));
                 // Each key is scanned on its own and the results are appended in this order. The
                 // same file found under two keys appears twice, because no duplicates are removed.
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120558), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120794), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(120968), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121146), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121320), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120558), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120794), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120968), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, StringProtection.StringTable.Get(121146), filter, ref asepObjects));
+                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, StringProtection.StringTable.Get(121320), filter, ref asepObjects));
             }
             catch (Exception ex)
             {
                 // An exception not handled inside vuWrBuFVD5 skips every key after the one that
                 // failed. The paths gathered up to that point are still returned.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121498), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121512), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121562), ex);
+                Program.LogError(StringProtection.StringTable.Get(121498), StringProtection.StringTable.Get(121512), StringProtection.StringTable.Get(121562), ex);
             }
 
             // Return the result
@@ -76,17 +76,17 @@ namespace CalnoVik
                         String command = RegistryUtils.GetValue(rootKey, keyPath, run).ToLower();
                         // The command is lowercased first, so this test and the searches below
                         // only match the lowercase forms of the tokens.
-                        if (command.IndexOf(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121580)) > -1)
+                        if (command.IndexOf(StringProtection.StringTable.Get(121580)) > -1)
                         {
                             // The search starts at index 4, so a token in the first four
                             // characters is ignored. This can skip a leading quote or drive
                             // prefix.
-                            if (command.IndexOf(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121598), 4) > -1)
+                            if (command.IndexOf(StringProtection.StringTable.Get(121598), 4) > -1)
                             {
                                 // Keeps everything before the token found from index 4 onward. For
                                 // example, if the token is first found at index 20, characters 0
                                 // to 19 are kept.
-                                filePath = command.Substring(0, command.IndexOf(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121604), 4));
+                                filePath = command.Substring(0, command.IndexOf(StringProtection.StringTable.Get(121604), 4));
                             }
                             else
                             {
@@ -115,7 +115,7 @@ namespace CalnoVik
                                         ASEPObject asep = new ASEPObject();
                                         // Every entry from these run keys is tagged with the same
                                         // ASEP label.
-                                        asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121610);
+                                        asep.ASEP = StringProtection.StringTable.Get(121610);
                                         asep.FilePath = filePath.ToLower();
                                         asep.DisplayName = run;
                                         asep.ASEPID = "";
@@ -136,7 +136,7 @@ namespace CalnoVik
             {
                 // A failure here only abandons this one key. The caller goes on to the next key,
                 // because this method returns a list instead of throwing.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121654), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121668), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121730), ex);
+                Program.LogError(StringProtection.StringTable.Get(121654), StringProtection.StringTable.Get(121668), StringProtection.StringTable.Get(121730), ex);
             }
 
             // Return the result
@@ -172,10 +172,10 @@ namespace CalnoVik
             {
                 // Add keys from different locations:
                 List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121748)));
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(121896)));
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122068)));
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122202)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(121748)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(121896)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(122068)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(122202)));
 
                 // An exception in any key ends the whole loop, and the keys after it are not read.
                 foreach (KeyValuePair<RegistryKey, string> entry in keys)
@@ -195,7 +195,7 @@ namespace CalnoVik
                         if (subKeyName != null)
                         {
                             // Retrieve the CLSID to the file
-                            string rawPath = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122360) + subKeyName, "");
+                            string rawPath = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(122360) + subKeyName, "");
                             // If the path is empty or less than 10 characters then it is very unlikely to be an exploit
                             if (rawPath.Length > 10)
                             {
@@ -215,7 +215,7 @@ namespace CalnoVik
                                         if (asepObjects != null)
                                         {
                                             ASEPObject asep = new ASEPObject();
-                                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122366);
+                                            asep.ASEP = StringProtection.StringTable.Get(122366);
                                             asep.FilePath = path.ToLower();
                                             asep.DisplayName = subKeyName;
                                             asep.ASEPID = "";
@@ -234,7 +234,7 @@ namespace CalnoVik
             {
                 // Logged once for the whole scan. The paths found before the failure are still
                 // returned.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122398), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122412), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122450), ex);
+                Program.LogError(StringProtection.StringTable.Get(122398), StringProtection.StringTable.Get(122412), StringProtection.StringTable.Get(122450), ex);
             }
 
             // Return the result
@@ -270,8 +270,8 @@ namespace CalnoVik
             {
                 // Add keys from different locations:
                 List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122468)));
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122624)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(122468)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.LocalMachine, StringProtection.StringTable.Get(122624)));
 
                 // All the CLSID lookups below read ClassesRoot, whichever hive the subkey was
                 // listed under.
@@ -293,24 +293,24 @@ namespace CalnoVik
                             // Get a few different kinds of keys to account for various reasons for compatability
 
                             // first try: get the default value
-                            string clsid = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122804) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122810));
+                            string clsid = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(122804) + subKeyName, StringProtection.StringTable.Get(122810));
 
                             // second try: get the "ProgID" subvalue
-                            string ProgID = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122838) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122844));
+                            string ProgID = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(122838) + subKeyName, StringProtection.StringTable.Get(122844));
 
                             // third try: see if the search is already CLSID based? or else the default value doesn't exist. Then this is an odd one
                             if (clsid.Length == 0)
                             {
                                 // Used only when the first read returns an empty string. Subkeys
                                 // that still have no CLSID after this are skipped.
-                                clsid = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122868) + subKeyName, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122874));
+                                clsid = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(122868) + subKeyName, StringProtection.StringTable.Get(122874));
                             }
 
                             // Continue only when a CLSID was found
                             if (clsid.Length > 0)
                             {
                                 // Take the CLSID from the ProgID query result
-                                string cFilepath = RegistryUtils.GetValue(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122890) + ProgID + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122908), "");
+                                string cFilepath = RegistryUtils.GetValue(Registry.ClassesRoot, clsid + StringProtection.StringTable.Get(122890) + ProgID + StringProtection.StringTable.Get(122908), "");
 
                                 //This condition is a result of how BHO's were originally stored in Windows.
                                 String inprocServer = "";
@@ -321,7 +321,7 @@ namespace CalnoVik
                                 {
                                     // With no ProgID, the text in the ProgID lookup is empty, so
                                     // this read uses a separate fixed suffix.
-                                    inprocServer = RegistryUtils.GetValue(Registry.ClassesRoot, clsid + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122928), "");
+                                    inprocServer = RegistryUtils.GetValue(Registry.ClassesRoot, clsid + StringProtection.StringTable.Get(122928), "");
                                 }
                                 // Only the in-process server value is expanded with Lq77Gd42IS. A
                                 // ProgID-based path goes straight to gXO3BE2kj8.
@@ -348,7 +348,7 @@ namespace CalnoVik
                                         if (asepObjects != null)
                                         {
                                             ASEPObject asep = new ASEPObject();
-                                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122944);
+                                            asep.ASEP = StringProtection.StringTable.Get(122944);
                                             asep.FilePath = path.ToLower();
                                             asep.DisplayName = subKeyName;
                                             // The resolved CLSID is kept as ASEPID. ExtraData1
@@ -370,7 +370,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // One failing subkey ends the scan of all keys. Earlier results are kept.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122980), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(122994), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123036), ex);
+                Program.LogError(StringProtection.StringTable.Get(122980), StringProtection.StringTable.Get(122994), StringProtection.StringTable.Get(123036), ex);
             }
 
             // Return the result
@@ -404,8 +404,8 @@ namespace CalnoVik
                 List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
                 // Both keys are read from CurrentUser, so only the current user's components are
                 // found.
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123054)));
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123146)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(123054)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.CurrentUser, StringProtection.StringTable.Get(123146)));
 
                 foreach (KeyValuePair<RegistryKey, string> entry in keys)
                 {
@@ -423,7 +423,7 @@ namespace CalnoVik
                         if (subKeyName != null)
                         {
                             // Retrieve the CLSID to the file
-                            string rawPath = RegistryUtils.GetValue(rootKey, keyPath + e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123262) + subKeyName, "");
+                            string rawPath = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(123262) + subKeyName, "");
                             // Unlike the BHO scan, any non-empty value is accepted here; there is
                             // no length threshold of 10.
                             if (rawPath.Length > 0)
@@ -441,7 +441,7 @@ namespace CalnoVik
                                         if (asepObjects != null)
                                         {
                                             ASEPObject asep = new ASEPObject();
-                                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123268);
+                                            asep.ASEP = StringProtection.StringTable.Get(123268);
                                             asep.FilePath = path.ToLower();
                                             asep.DisplayName = subKeyName;
                                             asep.ASEPID = "";
@@ -462,7 +462,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // Logged once. Paths found before the failure are still returned.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123292), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123306), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123336), ex);
+                Program.LogError(StringProtection.StringTable.Get(123292), StringProtection.StringTable.Get(123306), StringProtection.StringTable.Get(123336), ex);
             }
 
             // Return the result
@@ -492,7 +492,7 @@ namespace CalnoVik
             try
             {
                 // Retrieve the Wallpaper Value
-                String path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123354), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123400));
+                String path = RegistryUtils.GetValue(Registry.CurrentUser, StringProtection.StringTable.Get(123354), StringProtection.StringTable.Get(123400));
 
                 // Parse through any special environment Variables
                 path = FileSystemUtils.GetCanonicalDirectory(path);
@@ -509,7 +509,7 @@ namespace CalnoVik
                         if (asepObjects != null)
                         {
                             ASEPObject asep = new ASEPObject();
-                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123428);
+                            asep.ASEP = StringProtection.StringTable.Get(123428);
                             asep.FilePath = path.ToLower();
                             // No registry name is available here, so the display name comes from
                             // the file path.
@@ -525,7 +525,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // Any failure returns an empty list, because only one item is read.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123450), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123464), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123492), ex);
+                Program.LogError(StringProtection.StringTable.Get(123450), StringProtection.StringTable.Get(123464), StringProtection.StringTable.Get(123492), ex);
             }
 
             // Return the result
@@ -557,7 +557,7 @@ namespace CalnoVik
             try
             {
                 // Retrieve the LogonScripts
-                String path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123510), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123556));
+                String path = RegistryUtils.GetValue(Registry.CurrentUser, StringProtection.StringTable.Get(123510), StringProtection.StringTable.Get(123556));
 
                 // Parse through any special environment Variables
                 path = FileSystemUtils.GetCanonicalDirectory(path);
@@ -574,7 +574,7 @@ namespace CalnoVik
                         if (asepObjects != null)
                         {
                             ASEPObject asep = new ASEPObject();
-                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123578);
+                            asep.ASEP = StringProtection.StringTable.Get(123578);
                             asep.FilePath = path.ToLower();
                             asep.DisplayName = FileSystemUtils.GetFileName(path);
                             asep.ASEPID = "";
@@ -586,7 +586,7 @@ namespace CalnoVik
                 }
 
                 // Retrieve the LogoffScripts
-                path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123602), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123710));
+                path = RegistryUtils.GetValue(Registry.CurrentUser, StringProtection.StringTable.Get(123602), StringProtection.StringTable.Get(123710));
 
                 // Parse through any special environment Variables
                 path = FileSystemUtils.GetCanonicalDirectory(path);
@@ -602,7 +602,7 @@ namespace CalnoVik
                         if (asepObjects != null)
                         {
                             ASEPObject asep = new ASEPObject();
-                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123732);
+                            asep.ASEP = StringProtection.StringTable.Get(123732);
                             asep.FilePath = path.ToLower();
                             asep.DisplayName = FileSystemUtils.GetFileName(path);
                             asep.ASEPID = "";
@@ -614,7 +614,7 @@ namespace CalnoVik
                 }
 
                 // Retrieve the LogonScripts
-                path = RegistryUtils.GetValue(Registry.CurrentUser, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123756), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123864));
+                path = RegistryUtils.GetValue(Registry.CurrentUser, StringProtection.StringTable.Get(123756), StringProtection.StringTable.Get(123864));
 
                 // Parse through any special environment Variables
                 path = FileSystemUtils.GetCanonicalDirectory(path);
@@ -631,7 +631,7 @@ namespace CalnoVik
                         if (asepObjects != null)
                         {
                             ASEPObject asep = new ASEPObject();
-                            asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123898);
+                            asep.ASEP = StringProtection.StringTable.Get(123898);
                             asep.FilePath = path.ToLower();
                             asep.DisplayName = FileSystemUtils.GetFileName(path);
                             asep.ASEPID = "";
@@ -645,7 +645,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // Paths added by the blocks that completed before the failure are still returned.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123922), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123936), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123966), ex);
+                Program.LogError(StringProtection.StringTable.Get(123922), StringProtection.StringTable.Get(123936), StringProtection.StringTable.Get(123966), ex);
             }
 
             // Return the result
@@ -676,9 +676,9 @@ namespace CalnoVik
                 List<KeyValuePair<RegistryKey, string>> keys = new List<KeyValuePair<RegistryKey, string>>();
                 // Each ClassesRoot key has only its own default value read as a command; no
                 // subkeys are walked.
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(123984)));
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124050)));
-                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124114)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, StringProtection.StringTable.Get(123984)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, StringProtection.StringTable.Get(124050)));
+                keys.Add(new KeyValuePair<RegistryKey, string>(Registry.ClassesRoot, StringProtection.StringTable.Get(124114)));
 
                 foreach (KeyValuePair<RegistryKey, string> entry in keys)
                 {
@@ -703,11 +703,11 @@ namespace CalnoVik
                             if (asepObjects != null)
                             {
                                 ASEPObject asep = new ASEPObject();
-                                asep.ASEP = e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124172);
+                                asep.ASEP = StringProtection.StringTable.Get(124172);
                                 asep.FilePath = path.ToLower();
                                 // The display name is the key path with a fixed fragment removed.
                                 // A key path without that fragment is shown unchanged.
-                                asep.DisplayName = keyPath.Replace(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124200), "");
+                                asep.DisplayName = keyPath.Replace(StringProtection.StringTable.Get(124200), "");
                                 asep.ASEPID = "";
                                 asep.ExtraData1 = keyPath;
                                 // The registry is read a second time here, so ExtraData2 holds the
@@ -722,7 +722,7 @@ namespace CalnoVik
             catch (Exception ex)
             {
                 // One failing key stops the remaining keys. Earlier results are kept.
-                Program.LogError(e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124244), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124258), e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(124292), ex);
+                Program.LogError(StringProtection.StringTable.Get(124244), StringProtection.StringTable.Get(124258), StringProtection.StringTable.Get(124292), ex);
             }
 
             // Return the result

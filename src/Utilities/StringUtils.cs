@@ -47,7 +47,7 @@ namespace CalnoVik.Utilities
         {
             try
             {
-                string[] suf = { CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53186), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53194), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53202), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53210) };
+                string[] suf = { CalnoVik.StringProtection.StringTable.Get(53186), CalnoVik.StringProtection.StringTable.Get(53194), CalnoVik.StringProtection.StringTable.Get(53202), CalnoVik.StringProtection.StringTable.Get(53210) };
                 // Starts at the largest unit, 1024 cubed, and steps down by 1024 each pass so the
                 // first unit the value exceeds is used.
                 long bytes = (long)Math.Pow(1024, suf.Length - 1);
@@ -57,12 +57,12 @@ namespace CalnoVik.Utilities
                     // unit; values of 1 or less, zero and negatives fall through to the fixed text
                     // below.
                     if (byteCount > bytes)
-                        return String.Format(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53224), (decimal)byteCount / (decimal)bytes, size);
+                        return String.Format(CalnoVik.StringProtection.StringTable.Get(53224), (decimal)byteCount / (decimal)bytes, size);
                     bytes = bytes / 1024;
                 }
             }
             catch { }
-            return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53250);
+            return CalnoVik.StringProtection.StringTable.Get(53250);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string FormatBytesFromString(string input)
@@ -84,7 +84,7 @@ namespace CalnoVik.Utilities
         {
             try
             {
-                string[] suf = { CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53268), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53276) };
+                string[] suf = { CalnoVik.StringProtection.StringTable.Get(53268), CalnoVik.StringProtection.StringTable.Get(53276) };
                 // Only two units here: 1024 and 1. For 2048 bytes the value shown is 2048 divided
                 // by 1024, which is 2.
                 long bytes = (long)Math.Pow(1024, suf.Length - 1);
@@ -92,19 +92,19 @@ namespace CalnoVik.Utilities
                 {
 
                     if (byteCount > bytes)
-                        return String.Format(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53290), (decimal)byteCount / (decimal)bytes, size);
+                        return String.Format(CalnoVik.StringProtection.StringTable.Get(53290), (decimal)byteCount / (decimal)bytes, size);
                     bytes = bytes / 1024;
                 }
             }
             catch { }
-            return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53338);
+            return CalnoVik.StringProtection.StringTable.Get(53338);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string FormatMemorySize(long nBytesUint)
         {
             try
             {
-                string[] suf = { CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53356), CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53366) };
+                string[] suf = { CalnoVik.StringProtection.StringTable.Get(53356), CalnoVik.StringProtection.StringTable.Get(53366) };
                 // Two units, 1024 and 1, as in FormatCompactSize, but with its own format and unit
                 // strings.
                 long bytes = (long)Math.Pow(1024, suf.Length - 1);
@@ -112,12 +112,12 @@ namespace CalnoVik.Utilities
                 {
 
                     if (nBytesUint > bytes)
-                        return String.Format(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53376), (decimal)nBytesUint / (decimal)bytes, size);
+                        return String.Format(CalnoVik.StringProtection.StringTable.Get(53376), (decimal)nBytesUint / (decimal)bytes, size);
                     bytes = bytes / 1024;
                 }
             }
             catch { }
-            return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53406);
+            return CalnoVik.StringProtection.StringTable.Get(53406);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string FormatDuration(TimeSpan i)
@@ -127,10 +127,10 @@ namespace CalnoVik.Utilities
             {
                 // Uses the TimeSpan components, not totals, so each part stays within its range,
                 // such as hours 0 to 23; a zero or negative span gives an empty string.
-                result += (i.Days > 0 ? i.Days + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53420) + (i.Days == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53432)) : "");
-                result += (i.Hours > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53438) + i.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53446) + (i.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53460)) : "");
-                result += (i.Minutes > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53466) + i.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53474) + (i.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53486)) : "");
-                result += (i.Seconds > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53492) + i.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53500) + (i.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53512)) : "");
+                result += (i.Days > 0 ? i.Days + CalnoVik.StringProtection.StringTable.Get(53420) + (i.Days == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53432)) : "");
+                result += (i.Hours > 0 ? CalnoVik.StringProtection.StringTable.Get(53438) + i.Hours.ToString() + CalnoVik.StringProtection.StringTable.Get(53446) + (i.Hours == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53460)) : "");
+                result += (i.Minutes > 0 ? CalnoVik.StringProtection.StringTable.Get(53466) + i.Minutes.ToString() + CalnoVik.StringProtection.StringTable.Get(53474) + (i.Minutes == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53486)) : "");
+                result += (i.Seconds > 0 ? CalnoVik.StringProtection.StringTable.Get(53492) + i.Seconds.ToString() + CalnoVik.StringProtection.StringTable.Get(53500) + (i.Seconds == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53512)) : "");
             }
             catch
             {
@@ -146,13 +146,13 @@ namespace CalnoVik.Utilities
                 // Under one minute only seconds are shown; otherwise seconds are left out.
                 if (i.TotalMinutes < 1)
                 {
-                    return i.Seconds > 0 ? i.Seconds + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53534) : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53518);
+                    return i.Seconds > 0 ? i.Seconds + CalnoVik.StringProtection.StringTable.Get(53534) : CalnoVik.StringProtection.StringTable.Get(53518);
                 }
                 else
                 {
-                    return (i.Days > 0 ? i.Days + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53548) + (i.Days == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53560)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53566) : "")
-                          + (i.Hours > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53572) + i.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53578) + (i.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53592)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53598) : "")
-                          + (i.Minutes > 0 ? CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53604) + i.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53610) + (i.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53622)) : "");
+                    return (i.Days > 0 ? i.Days + CalnoVik.StringProtection.StringTable.Get(53548) + (i.Days == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53560)) + CalnoVik.StringProtection.StringTable.Get(53566) : "")
+                          + (i.Hours > 0 ? CalnoVik.StringProtection.StringTable.Get(53572) + i.Hours.ToString() + CalnoVik.StringProtection.StringTable.Get(53578) + (i.Hours == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53592)) + CalnoVik.StringProtection.StringTable.Get(53598) : "")
+                          + (i.Minutes > 0 ? CalnoVik.StringProtection.StringTable.Get(53604) + i.Minutes.ToString() + CalnoVik.StringProtection.StringTable.Get(53610) + (i.Minutes == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53622)) : "");
                 }
             }
             catch { return ""; }
@@ -167,7 +167,7 @@ namespace CalnoVik.Utilities
             // Anything under one day, including negative spans, returns a fixed text.
             if (i.TotalDays < 1)
             {
-                return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53628);
+                return CalnoVik.StringProtection.StringTable.Get(53628);
             }
             // Years count as 364 days and months as 30, so the age is approximate.
             Days = (int)i.TotalDays;
@@ -184,15 +184,15 @@ namespace CalnoVik.Utilities
             }
             if (Years > 0)
             {
-                result = Years.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53642) + (Years == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53656)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53662);
+                result = Years.ToString() + CalnoVik.StringProtection.StringTable.Get(53642) + (Years == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53656)) + CalnoVik.StringProtection.StringTable.Get(53662);
             }
             if (Months > 0)
             {
-                result += Months.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53668) + (Months == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53684)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53690);
+                result += Months.ToString() + CalnoVik.StringProtection.StringTable.Get(53668) + (Months == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53684)) + CalnoVik.StringProtection.StringTable.Get(53690);
             }
             if (Days > 0)
             {
-                result += Days.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53696) + (Days == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53708)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53714);
+                result += Days.ToString() + CalnoVik.StringProtection.StringTable.Get(53696) + (Days == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(53708)) + CalnoVik.StringProtection.StringTable.Get(53714);
             }
             return result.Trim();
         }
@@ -206,103 +206,103 @@ namespace CalnoVik.Utilities
                 // above the next threshold; the order must be kept.
                 if (i.TotalDays > 364 * 5)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53720);
+                    result = CalnoVik.StringProtection.StringTable.Get(53720);
                 }
                 else if (i.TotalDays > 364 * 4)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53772);
+                    result = CalnoVik.StringProtection.StringTable.Get(53772);
                 }
                 else if (i.TotalDays > 364 * 3)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53824);
+                    result = CalnoVik.StringProtection.StringTable.Get(53824);
                 }
                 else if (i.TotalDays > 364 * 2)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53878);
+                    result = CalnoVik.StringProtection.StringTable.Get(53878);
                 }
                 else if (i.TotalDays > 500)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53928);
+                    result = CalnoVik.StringProtection.StringTable.Get(53928);
                 }
                 else if (i.TotalDays > 364 + 86)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(53974);
+                    result = CalnoVik.StringProtection.StringTable.Get(53974);
                 }
                 else if (i.TotalDays > 364)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54032);
+                    result = CalnoVik.StringProtection.StringTable.Get(54032);
                 }
                 else if (i.TotalDays > 330)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54068);
+                    result = CalnoVik.StringProtection.StringTable.Get(54068);
                 }
                 else if (i.TotalDays > 300)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54114);
+                    result = CalnoVik.StringProtection.StringTable.Get(54114);
                 }
                 else if (i.TotalDays > 270)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54146);
+                    result = CalnoVik.StringProtection.StringTable.Get(54146);
                 }
                 else if (i.TotalDays > 240)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54180);
+                    result = CalnoVik.StringProtection.StringTable.Get(54180);
                 }
                 else if (i.TotalDays > 210)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54216);
+                    result = CalnoVik.StringProtection.StringTable.Get(54216);
                 }
                 else if (i.TotalDays > 180)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54252);
+                    result = CalnoVik.StringProtection.StringTable.Get(54252);
                 }
                 else if (i.TotalDays > 150)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54284);
+                    result = CalnoVik.StringProtection.StringTable.Get(54284);
                 }
                 else if (i.TotalDays > 120)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54318);
+                    result = CalnoVik.StringProtection.StringTable.Get(54318);
                 }
                 else if (i.TotalDays > 90)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54352);
+                    result = CalnoVik.StringProtection.StringTable.Get(54352);
                 }
                 else if (i.TotalDays > 60)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54388);
+                    result = CalnoVik.StringProtection.StringTable.Get(54388);
                 }
                 else if (i.TotalDays > 30)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54420);
+                    result = CalnoVik.StringProtection.StringTable.Get(54420);
                 }
                 else if (i.TotalDays > 1)
                 {
-                    result = i.TotalDays.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54450)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54458);
+                    result = i.TotalDays.ToString(CalnoVik.StringProtection.StringTable.Get(54450)) + CalnoVik.StringProtection.StringTable.Get(54458);
                 }
                 else if (i.TotalDays == 1)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54480);
+                    result = CalnoVik.StringProtection.StringTable.Get(54480);
                 }
                 else if (i.TotalHours > 12)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54502);
+                    result = CalnoVik.StringProtection.StringTable.Get(54502);
                 }
                 else if (i.TotalHours > 1)
                 {
-                    result = i.TotalHours.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54544)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54552);
+                    result = i.TotalHours.ToString(CalnoVik.StringProtection.StringTable.Get(54544)) + CalnoVik.StringProtection.StringTable.Get(54552);
                 }
                 else if (i.TotalHours == 1)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54576);
+                    result = CalnoVik.StringProtection.StringTable.Get(54576);
                 }
                 else if (i.TotalMinutes > 1)
                 {
-                    result = i.TotalMinutes.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54602)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54610);
+                    result = i.TotalMinutes.ToString(CalnoVik.StringProtection.StringTable.Get(54602)) + CalnoVik.StringProtection.StringTable.Get(54610);
                 }
                 else
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54638);
+                    result = CalnoVik.StringProtection.StringTable.Get(54638);
                 }
             }
             catch { }
@@ -318,12 +318,12 @@ namespace CalnoVik.Utilities
             if (dateTime.Day == dtimeNow.Day && dateTime.Month == dtimeNow.Month && dateTime.Year == dtimeNow.Year)
             {
                 // today
-                result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54658) + dateTime.ToShortTimeString();
+                result = CalnoVik.StringProtection.StringTable.Get(54658) + dateTime.ToShortTimeString();
             }
             else if (dateTime.AddDays(1).Day == dtimeNow.Day && dateTime.AddDays(1).Month == dtimeNow.Month && dateTime.AddDays(1).Year == dtimeNow.Year)
             {
                 // yesterday
-                result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54680) + dateTime.ToShortTimeString();
+                result = CalnoVik.StringProtection.StringTable.Get(54680) + dateTime.ToShortTimeString();
             }
             return result;
         }
@@ -337,12 +337,12 @@ namespace CalnoVik.Utilities
             if (dateTime.Day == dtimeNow.Day && dateTime.Month == dtimeNow.Month && dateTime.Year == dtimeNow.Year)
             {
                 // today
-                result =CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54710);
+                result =CalnoVik.StringProtection.StringTable.Get(54710);
             }
             else if (dateTime.AddDays(1).Day == dtimeNow.Day && dateTime.AddDays(1).Month == dtimeNow.Month && dateTime.AddDays(1).Year == dtimeNow.Year)
             {
                 // yesterday
-                result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54724);
+                result = CalnoVik.StringProtection.StringTable.Get(54724);
             }
             else
             {
@@ -353,63 +353,63 @@ namespace CalnoVik.Utilities
                 // 501 to 728 days.
                 if (t.TotalDays > 364 * 2)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54746);
+                    result = CalnoVik.StringProtection.StringTable.Get(54746);
                 }
                 else if (t.TotalDays > 500)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54786);
+                    result = CalnoVik.StringProtection.StringTable.Get(54786);
                 }
                 else if (t.TotalDays > 364)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54820);
+                    result = CalnoVik.StringProtection.StringTable.Get(54820);
                 }
                 else if (t.TotalDays > 330)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54856);
+                    result = CalnoVik.StringProtection.StringTable.Get(54856);
                 }
                 else if (t.TotalDays > 300)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54886);
+                    result = CalnoVik.StringProtection.StringTable.Get(54886);
                 }
                 else if (t.TotalDays > 270)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54918);
+                    result = CalnoVik.StringProtection.StringTable.Get(54918);
                 }
                 else if (t.TotalDays > 240)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54952);
+                    result = CalnoVik.StringProtection.StringTable.Get(54952);
                 }
                 else if (t.TotalDays > 210)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(54988);
+                    result = CalnoVik.StringProtection.StringTable.Get(54988);
                 }
                 else if (t.TotalDays > 180)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55024);
+                    result = CalnoVik.StringProtection.StringTable.Get(55024);
                 }
                 else if (t.TotalDays > 150)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55056);
+                    result = CalnoVik.StringProtection.StringTable.Get(55056);
                 }
                 else if (t.TotalDays > 120)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55090);
+                    result = CalnoVik.StringProtection.StringTable.Get(55090);
                 }
                 else if (t.TotalDays > 90)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55124);
+                    result = CalnoVik.StringProtection.StringTable.Get(55124);
                 }
                 else if (t.TotalDays > 60)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55160);
+                    result = CalnoVik.StringProtection.StringTable.Get(55160);
                 }
                 else if (t.TotalDays > 30)
                 {
-                    result = CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55192);
+                    result = CalnoVik.StringProtection.StringTable.Get(55192);
                 }
                 else if (t.TotalDays > 1)
                 {
-                    result = t.TotalDays.ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55222)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55230);
+                    result = t.TotalDays.ToString(CalnoVik.StringProtection.StringTable.Get(55222)) + CalnoVik.StringProtection.StringTable.Get(55230);
                 }
             }
             return result;
@@ -429,12 +429,12 @@ namespace CalnoVik.Utilities
                 }
                 else
                 {
-                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55252);
+                    return CalnoVik.StringProtection.StringTable.Get(55252);
                 }
             }
             catch
             {
-                return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55270);
+                return CalnoVik.StringProtection.StringTable.Get(55270);
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -446,15 +446,15 @@ namespace CalnoVik.Utilities
                 // Uses the Hours component, so whole days in the span are not shown.
                 if (t.Hours > 0)
                 {
-                    result = t.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55288) + (t.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55302)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55308) + t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55316) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55334)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55340) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55348) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55366));
+                    result = t.Hours.ToString() + CalnoVik.StringProtection.StringTable.Get(55288) + (t.Hours == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55302)) + CalnoVik.StringProtection.StringTable.Get(55308) + t.Minutes.ToString() + CalnoVik.StringProtection.StringTable.Get(55316) + (t.Minutes == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55334)) + CalnoVik.StringProtection.StringTable.Get(55340) + t.Seconds.ToString() + CalnoVik.StringProtection.StringTable.Get(55348) + (t.Seconds == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55366));
                 }
                 else if (t.Minutes > 0)
                 {
-                    result = t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55372) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55390)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55396) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55404) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55422));
+                    result = t.Minutes.ToString() + CalnoVik.StringProtection.StringTable.Get(55372) + (t.Minutes == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55390)) + CalnoVik.StringProtection.StringTable.Get(55396) + t.Seconds.ToString() + CalnoVik.StringProtection.StringTable.Get(55404) + (t.Seconds == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55422));
                 }
                 else if (t.Seconds > 0)
                 {
-                    result = t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55428) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55446));
+                    result = t.Seconds.ToString() + CalnoVik.StringProtection.StringTable.Get(55428) + (t.Seconds == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55446));
                 }
             }
             catch { }
@@ -468,15 +468,15 @@ namespace CalnoVik.Utilities
             {
                 if (t.Hours > 0)
                 {
-                    result = t.Hours.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55452) + (t.Hours == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55466)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55472) + t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55480) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55492)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55498) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55506) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55518));
+                    result = t.Hours.ToString() + CalnoVik.StringProtection.StringTable.Get(55452) + (t.Hours == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55466)) + CalnoVik.StringProtection.StringTable.Get(55472) + t.Minutes.ToString() + CalnoVik.StringProtection.StringTable.Get(55480) + (t.Minutes == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55492)) + CalnoVik.StringProtection.StringTable.Get(55498) + t.Seconds.ToString() + CalnoVik.StringProtection.StringTable.Get(55506) + (t.Seconds == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55518));
                 }
                 else if (t.Minutes > 0)
                 {
-                    result = t.Minutes.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55524) + (t.Minutes == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55536)) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55542) + t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55550) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55562));
+                    result = t.Minutes.ToString() + CalnoVik.StringProtection.StringTable.Get(55524) + (t.Minutes == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55536)) + CalnoVik.StringProtection.StringTable.Get(55542) + t.Seconds.ToString() + CalnoVik.StringProtection.StringTable.Get(55550) + (t.Seconds == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55562));
                 }
                 else if (t.Seconds > 0)
                 {
-                    result = t.Seconds.ToString() + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55568) + (t.Seconds == 1 ? "" : CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55580));
+                    result = t.Seconds.ToString() + CalnoVik.StringProtection.StringTable.Get(55568) + (t.Seconds == 1 ? "" : CalnoVik.StringProtection.StringTable.Get(55580));
                 }
             }
             catch { }
@@ -491,23 +491,23 @@ namespace CalnoVik.Utilities
                 // even for the same hive, returns an empty string.
                 if (input == Microsoft.Win32.Registry.LocalMachine)
                 {
-                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55586);
+                    return CalnoVik.StringProtection.StringTable.Get(55586);
                 }
                 if (input == Microsoft.Win32.Registry.CurrentUser)
                 {
-                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55598);
+                    return CalnoVik.StringProtection.StringTable.Get(55598);
                 }
                 if (input == Microsoft.Win32.Registry.ClassesRoot)
                 {
-                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55610);
+                    return CalnoVik.StringProtection.StringTable.Get(55610);
                 }
                 if (input == Microsoft.Win32.Registry.Users)
                 {
-                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55622);
+                    return CalnoVik.StringProtection.StringTable.Get(55622);
                 }
                 if (input == Microsoft.Win32.Registry.CurrentConfig)
                 {
-                    return CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55632);
+                    return CalnoVik.StringProtection.StringTable.Get(55632);
                 }
                 return "";
             }
@@ -540,7 +540,7 @@ namespace CalnoVik.Utilities
                         // characters.
                         while (strWord.Length > nMaxCharDisplay)
                         {
-                            sbWrap.Append(strWord.Substring(0, nMaxCharDisplay - 1) + CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55644));
+                            sbWrap.Append(strWord.Substring(0, nMaxCharDisplay - 1) + CalnoVik.StringProtection.StringTable.Get(55644));
                             strWord = strWord.Substring(nMaxCharDisplay - 1);
                             sbWrap.Append(Environment.NewLine);
                         }
@@ -608,7 +608,7 @@ namespace CalnoVik.Utilities
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < md5Template.Length; i++)
                 {
-                    sb.Append(md5Template[i].ToString(CalnoVik.e3nXyWx54eXrMCJOPu.eAcKHQHop2SvdpjExo.cQNI9kbxsF(55650)));
+                    sb.Append(md5Template[i].ToString(CalnoVik.StringProtection.StringTable.Get(55650)));
                 }
                 result = sb.ToString();
             }

@@ -1,4 +1,4 @@
-namespace CalnoVik.e3nXyWx54eXrMCJOPu
+namespace CalnoVik.StringProtection
 {
     /// <summary>
     /// The program's hidden string table stands behind this accessor. Its contents are not part
@@ -6,9 +6,9 @@ namespace CalnoVik.e3nXyWx54eXrMCJOPu
     /// string. Code that rests on these strings runs, but finds nothing where a hidden key, folder
     /// or text would be (see README).
     /// </summary>
-    internal static class eAcKHQHop2SvdpjExo
+    internal static class StringTable
     {
-        public static string cQNI9kbxsF(int index)
+        public static string Get(int index)
         {
             return string.Empty;
         }

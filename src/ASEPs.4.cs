@@ -298,7 +298,7 @@ namespace CalnoVik
             {
                 foreach (string filePath in ASEPList)
                 {
-                    if (FileSystemUtils.iIw3RCu97B(filePath, fileHash, false) == true)
+                    if (FileSystemUtils.DoesFileHashMatch(filePath, fileHash, false) == true)
                     {
                         found = true;
                         break;
@@ -570,7 +570,7 @@ namespace CalnoVik
                                     if (file.ToLower()
                                         .EndsWith(StringProtection.StringTable.Get(104166)))
                                     {
-                                        targetPath = FileSystemUtils.lCl3EcV5HS(file, false);
+                                        targetPath = FileSystemUtils.GetShortcutTarget(file, false);
 
                                         if (resources != null)
                                         {
@@ -668,7 +668,7 @@ namespace CalnoVik
             {
                 List<string> folders = new List<string>();
 
-                string commonStartupFolder = FileSystemUtils.H7g7BjCLLx();
+                string commonStartupFolder = FileSystemUtils.GetCommonStartupFolder();
                 if (!folders.Contains(commonStartupFolder))
                 {
                     folders.Add(commonStartupFolder);
@@ -698,7 +698,7 @@ namespace CalnoVik
                                     if (file.ToLower()
                                         .EndsWith(StringProtection.StringTable.Get(104438)))
                                     {
-                                        targetPath = FileSystemUtils.lCl3EcV5HS(file, false);
+                                        targetPath = FileSystemUtils.GetShortcutTarget(file, false);
 
                                         if (resources != null)
                                         {

@@ -242,7 +242,7 @@ namespace CalnoVik
                     entries = RegistryUtils.GetSubKeyNames(hive, keyPath);
                     foreach (string entry in entries)
                     {
-                        // Null names are skipped, so ResolveFilePath and File.Exists never see
+                        // Null names are skipped, so GetCanonicalDirectory and File.Exists never see
                         // them.
                         if (entry != null)
                         {

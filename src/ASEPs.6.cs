@@ -113,8 +113,9 @@ namespace CalnoVik
                   }
                   else
                   {
-                    // The last two levels go through ExpandFilePath instead of GetFilePath, so
-                    // their values are expanded before the existence check.
+                    // The last two levels go through ExpandEnvironmentVariables instead of
+                    // GetCanonicalDirectory, so their values are expanded before the existence
+                    // check.
                     var thirdValue = RegistryUtils.GetValue(rootKey, keyPath + StringProtection.StringTable.Get(110258) + subKeyName, StringProtection.StringTable.Get(110264));
                     filePath = FileSystemUtils.ExpandEnvironmentVariables(thirdValue);
                     if (File.Exists(filePath) == true)
@@ -452,7 +453,7 @@ namespace CalnoVik
           {
             if (file != null)
             {
-              // Files found by the search pattern that IsSupportedFile rejects are ignored
+              // Files found by the search pattern that IsPEFormat rejects are ignored
               // entirely.
               var isSupported = FileSystemUtils.IsPEFormat(file);
               if (isSupported)

@@ -391,8 +391,8 @@ internal sealed partial class ASEPs
 					{
 						continue;
 					}
-					// ResolveFilePath is used here instead of ExpandPath, so registered values
-					// that are not plain paths can still map to a file.
+					// GetCanonicalDirectory is used here instead of ExpandEnvironmentVariables, so
+					// registered values that are not plain paths can still map to a file.
 					string filePath = FileSystemUtils.GetCanonicalDirectory(path, true);
 					if (File.Exists(filePath) && ((fileFilter.Length > 0 && FileSystemUtils.GetFileName(filePath) == fileFilter) || fileFilter.Length == 0))
 					{

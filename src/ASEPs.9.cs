@@ -13,7 +13,7 @@ namespace CalnoVik
         /// <summary>
         /// Collects file paths from six fixed run-style keys, four under LocalMachine and two under
         /// CurrentUser. An empty filter keeps every existing file. A non-empty filter keeps only
-        /// files whose fK83JJluSn result equals it exactly, using a case-sensitive string
+        /// files whose GetQMD5HashFromFile result equals it exactly, using a case-sensitive string
         /// comparison. When asepObjects is not null, one ASEPObject is appended to it for each path
         /// kept. The list is passed by ref but is never reassigned, so the caller's instance
         /// receives the entries.
@@ -29,19 +29,19 @@ namespace CalnoVik
             try
             {
                 // Add keys from different locations:
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120326), filter, ref asepObjects));
+                result.AddRange(GetRunKeyFilePaths(Registry.LocalMachine, StringProtection.StringTable.Get(120326), filter, ref asepObjects));
                 // Each key is scanned on its own and the results are appended in this order. The
                 // same file found under two keys appears twice, because no duplicates are removed.
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120558), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120794), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.LocalMachine, StringProtection.StringTable.Get(120968), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, StringProtection.StringTable.Get(121146), filter, ref asepObjects));
-                result.AddRange(vuWrBuFVD5(Registry.CurrentUser, StringProtection.StringTable.Get(121320), filter, ref asepObjects));
+                result.AddRange(GetRunKeyFilePaths(Registry.LocalMachine, StringProtection.StringTable.Get(120558), filter, ref asepObjects));
+                result.AddRange(GetRunKeyFilePaths(Registry.LocalMachine, StringProtection.StringTable.Get(120794), filter, ref asepObjects));
+                result.AddRange(GetRunKeyFilePaths(Registry.LocalMachine, StringProtection.StringTable.Get(120968), filter, ref asepObjects));
+                result.AddRange(GetRunKeyFilePaths(Registry.CurrentUser, StringProtection.StringTable.Get(121146), filter, ref asepObjects));
+                result.AddRange(GetRunKeyFilePaths(Registry.CurrentUser, StringProtection.StringTable.Get(121320), filter, ref asepObjects));
             }
             catch (Exception ex)
             {
-                // An exception not handled inside vuWrBuFVD5 skips every key after the one that
-                // failed. The paths gathered up to that point are still returned.
+                // An exception not handled inside GetRunKeyFilePaths skips every key after the one
+                // that failed. The paths gathered up to that point are still returned.
                 Program.LogError(StringProtection.StringTable.Get(121498), StringProtection.StringTable.Get(121512), StringProtection.StringTable.Get(121562), ex);
             }
 
@@ -51,7 +51,7 @@ namespace CalnoVik
 
         // Iterates through the specified Registry Key and returns the file path for each matching command
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static List<String> vuWrBuFVD5(RegistryKey rootKey, String keyPath, String filter, ref List<ASEPObject> asepObjects)
+        private static List<String> GetRunKeyFilePaths(RegistryKey rootKey, String keyPath, String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();
@@ -323,8 +323,9 @@ namespace CalnoVik
                                     // this read uses a separate fixed suffix.
                                     inprocServer = RegistryUtils.GetValue(Registry.ClassesRoot, clsid + StringProtection.StringTable.Get(122928), "");
                                 }
-                                // Only the in-process server value is expanded with Lq77Gd42IS. A
-                                // ProgID-based path goes straight to gXO3BE2kj8.
+                                // Only the in-process server value is expanded with
+                                // ExpandEnvironmentVariables. A ProgID-based path goes straight
+                                // to GetCanonicalDirectory.
                                 if (inprocServer.Length > 0)
                                 {
                                     // This overwrites cFilepath only when inprocServer is
@@ -471,11 +472,11 @@ namespace CalnoVik
 
         // Gathers legacy desktop wallpaper Objects.
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<String> z0lrEd84t3()
+        public static List<String> GetWallpaperFilePaths()
         {
             // Path-only wrapper with an empty filter.
             List<ASEPObject> asepObjects = null;
-            return vNMrcEWp3x("", ref asepObjects);
+            return GetWallpaperFilePaths("", ref asepObjects);
         }
 
         /// <summary>
@@ -483,7 +484,7 @@ namespace CalnoVik
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         // Gathers legacy desktop wallpaper Objects.
-        public static List<String> vNMrcEWp3x(String filter, ref List<ASEPObject> asepObjects)
+        public static List<String> GetWallpaperFilePaths(String filter, ref List<ASEPObject> asepObjects)
         {
             // Create the list to return and populate it
             List<String> result = new List<String>();

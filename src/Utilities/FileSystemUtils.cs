@@ -1510,7 +1510,7 @@ namespace CalnoVik.Utilities
         /// matches.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool iIw3RCu97B(string filePath, string fileHash, bool retry)
+        public static bool DoesFileHashMatch(string filePath, string fileHash, bool retry)
         {
             string hash = GetMD5HashFromFile(filePath, retry);
             return hash.Length > 0 && string.Equals(hash, fileHash, StringComparison.OrdinalIgnoreCase);
@@ -2811,7 +2811,7 @@ namespace CalnoVik.Utilities
         /// The Startup folder of all users ("" where the system has none).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static String H7g7BjCLLx()
+        public static String GetCommonStartupFolder()
         {
             return Environment.GetFolderPath(Environment.SpecialFolder.CommonStartup);
         }
@@ -4165,7 +4165,7 @@ namespace CalnoVik.Utilities
         /// argument changes nothing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static String lCl3EcV5HS(String file, bool resolve)
+        public static String GetShortcutTarget(String file, bool resolve)
         {
             try
             {

@@ -135,7 +135,9 @@ namespace CalnoVik
 
     internal static class ASEP
     {
-        /// <summary>The locations the ASEPs.10 scanners label their entries with.</summary>
+        /// <summary>
+        /// The locations the scanners of ASEPs.ChromeAndStartupFolders.cs label their entries with.
+        /// </summary>
         public enum Locations
         {
             ASEP_AppInit_DLLs_Enum,

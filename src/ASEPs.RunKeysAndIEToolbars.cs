@@ -14,8 +14,8 @@ namespace CalnoVik
         /// <summary>
         /// Scans two LocalMachine locations and returns their files concatenated, first location
         /// first. Both ref lists may be null, in which case details and orphans are not collected.
-        /// Its shorter overloads are in ASEPs.4.cs. GetRegistryASEPs compares the filter with
-        /// the file hash.
+        /// Its shorter overloads are in ASEPs.StartMenuServicesAndStartupFolders.cs.
+        /// GetRegistryASEPs compares the filter with the file hash.
         /// </summary>
         public static List<string> GetStartupRegistryHLMRunOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {

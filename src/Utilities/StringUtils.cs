@@ -174,12 +174,12 @@ namespace CalnoVik.Utilities
             // Years are split off from 364 days upward; 400 days gives 1 year, 1 month and 6 days.
             if (Days / 364 >= 1)
             {
-                Years = (int)(Days / 364);
+                Years = Days / 364;
                 Days = Days - (Years * 364);
             }
             if (Days > 30)
             {
-                Months = (int)(Days / 30);
+                Months = Days / 30;
                 Days = Days - (Months * 30);
             }
             if (Years > 0)

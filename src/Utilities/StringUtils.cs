@@ -100,7 +100,7 @@ namespace CalnoVik.Utilities
             return CalnoVik.StringProtection.StringTable.Get(53338);
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static string FormatMemorySize(long nBytesUint)
+        public static string FormatMemorySize(long byteCount)
         {
             try
             {
@@ -111,8 +111,8 @@ namespace CalnoVik.Utilities
                 foreach (string size in suf)
                 {
 
-                    if (nBytesUint > bytes)
-                        return String.Format(CalnoVik.StringProtection.StringTable.Get(53376), (decimal)nBytesUint / (decimal)bytes, size);
+                    if (byteCount > bytes)
+                        return String.Format(CalnoVik.StringProtection.StringTable.Get(53376), (decimal)byteCount / (decimal)bytes, size);
                     bytes = bytes / 1024;
                 }
             }

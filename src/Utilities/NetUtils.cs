@@ -129,7 +129,7 @@ internal sealed class NetUtils
 			byte[] bytes = Encoding.UTF8.GetBytes(stringBuilder.ToString());
 			// The length must be set before opening the request stream and counts UTF-8 bytes, not
 			// characters.
-			httpWebRequest.ContentLength = (long)bytes.Length;
+			httpWebRequest.ContentLength = bytes.Length;
 			using (System.IO.Stream requestStream = httpWebRequest.GetRequestStream())
 			{
 				requestStream.Write(bytes, 0, bytes.Length);
@@ -223,9 +223,7 @@ internal sealed class NetUtils
 	[MethodImplAttribute(MethodImplOptions.NoInlining)]
 	public static WebProxy GetProxy()
 	{
-		WebProxy result = new WebProxy();
-		result = WebProxy.GetDefaultProxy();
-		return result;
+		return WebProxy.GetDefaultProxy();
 	}
 
 	[MethodImplAttribute(MethodImplOptions.NoInlining)]

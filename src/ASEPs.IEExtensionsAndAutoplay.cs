@@ -58,7 +58,7 @@ namespace CalnoVik
                     asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                     asepObject.ExtraData1 = StringProtection.StringTable.Get(110520);
                     // ExtraData2 records which root hive the entry came from.
-                    asepObject.ExtraData2 = rootKey.Name.ToString();
+                    asepObject.ExtraData2 = rootKey.Name;
                     asepObjects.Add(asepObject);
                   }
                 }
@@ -82,7 +82,7 @@ namespace CalnoVik
                       asepObject.DisplayName = subKeyName;
                       asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                       asepObject.ExtraData1 = StringProtection.StringTable.Get(110460);
-                      asepObject.ExtraData2 = rootKey.Name.ToString();
+                      asepObject.ExtraData2 = rootKey.Name;
                       asepObjects.Add(asepObject);
                     }
                   }
@@ -106,7 +106,7 @@ namespace CalnoVik
                         asepObject.DisplayName = subKeyName;
                         asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                         asepObject.ExtraData1 = StringProtection.StringTable.Get(110410);
-                        asepObject.ExtraData2 = rootKey.Name.ToString();
+                        asepObject.ExtraData2 = rootKey.Name;
                         asepObjects.Add(asepObject);
                       }
                     }
@@ -131,7 +131,7 @@ namespace CalnoVik
                           asepObject.DisplayName = subKeyName;
                           asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                           asepObject.ExtraData1 = StringProtection.StringTable.Get(110366);
-                          asepObject.ExtraData2 = rootKey.Name.ToString();
+                          asepObject.ExtraData2 = rootKey.Name;
                           asepObjects.Add(asepObject);
                         }
                       }
@@ -155,7 +155,7 @@ namespace CalnoVik
                             asepObject.DisplayName = subKeyName;
                             asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                             asepObject.ExtraData1 = StringProtection.StringTable.Get(110326);
-                            asepObject.ExtraData2 = rootKey.Name.ToString();
+                            asepObject.ExtraData2 = rootKey.Name;
                             asepObjects.Add(asepObject);
                           }
                         }
@@ -198,7 +198,7 @@ namespace CalnoVik
                     asepObject.DisplayName = valueName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(valueName);
                     asepObject.ExtraData1 = StringProtection.StringTable.Get(110826);
-                    asepObject.ExtraData2 = rootKey.Name.ToString();
+                    asepObject.ExtraData2 = rootKey.Name;
                     asepObjects.Add(asepObject);
                   }
                 }
@@ -274,7 +274,7 @@ namespace CalnoVik
                     // This source has no extra label, so ExtraData1 is left empty rather than
                     // null.
                     asepObject.ExtraData1 = "";
-                    asepObject.ExtraData2 = rootKey.Name.ToString();
+                    asepObject.ExtraData2 = rootKey.Name;
                     asepObjects.Add(asepObject);
                   }
                 }
@@ -320,7 +320,7 @@ namespace CalnoVik
                     asepObject.DisplayName = subKeyName;
                     asepObject.ASEPID = StringUtils.GetMd5Hash(subKeyName);
                     asepObject.ExtraData1 = "";
-                    asepObject.ExtraData2 = rootKey.Name.ToString();
+                    asepObject.ExtraData2 = rootKey.Name;
                     asepObjects.Add(asepObject);
                   }
                 }

@@ -282,7 +282,7 @@ namespace CalnoVik
                                         asepObject.ExtraData1 = RegistryUtils.GetValue(hive, keyPath + StringProtection.StringTable.Get(109428) + entry, "");
                                         // Records which hive the entry came from, since the same
                                         // scan covers both LocalMachine and CurrentUser.
-                                        asepObject.ExtraData2 = hive.Name.ToString();
+                                        asepObject.ExtraData2 = hive.Name;
                                         asepObjects.Add(asepObject);
                                     }
                                 }

@@ -455,8 +455,7 @@ namespace CalnoVik
             {
               // Files found by the search pattern that IsPEFormat rejects are ignored
               // entirely.
-              var isSupported = FileSystemUtils.IsPEFormat(file);
-              if (isSupported)
+              if (FileSystemUtils.IsPEFormat(file))
               {
                 if ((fileHash.Length > 0 && FileSystemUtils.GetQMD5HashFromFile(file) == fileHash) || fileHash.Length == 0)
                 {

@@ -17,12 +17,12 @@ namespace CalnoVik
         /// Its shorter overloads are in ASEPs.StartMenuServicesAndStartupFolders.cs.
         /// GetRegistryASEPs compares the filter with the file hash.
         /// </summary>
-        public static List<string> GetStartupRegistryHLMRunOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHLMRunOnceFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
             // Each call appends into the same ref lists, so records from both locations accumulate
             // in scan order.
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(104996), Registry.LocalMachine, StringProtection.StringTable.Get(105060), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105162), Registry.LocalMachine, StringProtection.StringTable.Get(105226), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(104996), Registry.LocalMachine, StringProtection.StringTable.Get(105060), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105162), Registry.LocalMachine, StringProtection.StringTable.Get(105226), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>
@@ -37,18 +37,18 @@ namespace CalnoVik
         /// Passes a null orphan list, so missing targets are ignored while details may still be
         /// gathered.
         /// </summary>
-        public static List<string> GetStartupRegistryHLMRunOnceSetupFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHLMRunOnceSetupFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHLMRunOnceSetupFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHLMRunOnceSetupFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
         /// <summary>
         /// Same two-location pattern as group 1, appending into shared lists.
         /// </summary>
-        public static List<string> GetStartupRegistryHLMRunOnceSetupFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHLMRunOnceSetupFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(105352), Registry.LocalMachine, StringProtection.StringTable.Get(105426), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105540), Registry.LocalMachine, StringProtection.StringTable.Get(105614), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(105352), Registry.LocalMachine, StringProtection.StringTable.Get(105426), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105540), Registry.LocalMachine, StringProtection.StringTable.Get(105614), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>
@@ -59,18 +59,18 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetStartupRegistryHLMRunOnceExFilePaths("", ref asepObjects);
         }
-        public static List<string> GetStartupRegistryHLMRunOnceExFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHLMRunOnceExFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHLMRunOnceExFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHLMRunOnceExFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
         /// <summary>
         /// Two further LocalMachine locations, combined in order.
         /// </summary>
-        public static List<string> GetStartupRegistryHLMRunOnceExFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHLMRunOnceExFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(105752), Registry.LocalMachine, StringProtection.StringTable.Get(105820), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105926), Registry.LocalMachine, StringProtection.StringTable.Get(105994), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(105752), Registry.LocalMachine, StringProtection.StringTable.Get(105820), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(105926), Registry.LocalMachine, StringProtection.StringTable.Get(105994), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHLMRunServicesOnceFilePaths()
@@ -78,18 +78,18 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetStartupRegistryHLMRunServicesOnceFilePaths("", ref asepObjects);
         }
-        public static List<string> GetStartupRegistryHLMRunServicesOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHLMRunServicesOnceFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHLMRunServicesOnceFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHLMRunServicesOnceFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
         /// <summary>
         /// Two further LocalMachine locations, combined in order.
         /// </summary>
-        public static List<string> GetStartupRegistryHLMRunServicesOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHLMRunServicesOnceFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106124), Registry.LocalMachine, StringProtection.StringTable.Get(106196), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(106306), Registry.LocalMachine, StringProtection.StringTable.Get(106378), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106124), Registry.LocalMachine, StringProtection.StringTable.Get(106196), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(106306), Registry.LocalMachine, StringProtection.StringTable.Get(106378), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetApprovedShellExtensionsFilePaths()
@@ -97,18 +97,18 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetApprovedShellExtensionsFilePaths("", ref asepObjects);
         }
-        public static List<string> GetApprovedShellExtensionsFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetApprovedShellExtensionsFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetApprovedShellExtensionsFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetApprovedShellExtensionsFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
         /// <summary>
         /// Two further LocalMachine locations, combined in order.
         /// </summary>
-        public static List<string> GetApprovedShellExtensionsFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetApprovedShellExtensionsFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106512), Registry.LocalMachine, StringProtection.StringTable.Get(106592), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(106710), Registry.LocalMachine, StringProtection.StringTable.Get(106790), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106512), Registry.LocalMachine, StringProtection.StringTable.Get(106592), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(106710), Registry.LocalMachine, StringProtection.StringTable.Get(106790), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>
@@ -119,19 +119,19 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetStartupRegistryHCURunFilePaths("", ref asepObjects);
         }
-        public static List<string> GetStartupRegistryHCURunFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHCURunFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHCURunFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHCURunFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
         /// <summary>
         /// Both locations are read from the current user's hive, so results depend on which account
         /// runs the scan.
         /// </summary>
-        public static List<string> GetStartupRegistryHCURunFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHCURunFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106932), Registry.CurrentUser, StringProtection.StringTable.Get(106988), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107082), Registry.CurrentUser, StringProtection.StringTable.Get(107138), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(106932), Registry.CurrentUser, StringProtection.StringTable.Get(106988), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107082), Registry.CurrentUser, StringProtection.StringTable.Get(107138), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunOnceFilePaths()
@@ -139,15 +139,15 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetStartupRegistryHCURunOnceFilePaths("", ref asepObjects);
         }
-        public static List<string> GetStartupRegistryHCURunOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHCURunOnceFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHCURunOnceFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHCURunOnceFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
-        public static List<string> GetStartupRegistryHCURunOnceFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHCURunOnceFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(107256), Registry.CurrentUser, StringProtection.StringTable.Get(107320), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107422), Registry.CurrentUser, StringProtection.StringTable.Get(107486), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(107256), Registry.CurrentUser, StringProtection.StringTable.Get(107320), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107422), Registry.CurrentUser, StringProtection.StringTable.Get(107486), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunOnceSetupFilePaths()
@@ -155,15 +155,15 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetStartupRegistryHCURunOnceSetupFilePaths("", ref asepObjects);
         }
-        public static List<string> GetStartupRegistryHCURunOnceSetupFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHCURunOnceSetupFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHCURunOnceSetupFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHCURunOnceSetupFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
-        public static List<string> GetStartupRegistryHCURunOnceSetupFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHCURunOnceSetupFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(107612), Registry.CurrentUser, StringProtection.StringTable.Get(107686), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107800), Registry.CurrentUser, StringProtection.StringTable.Get(107874), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(107612), Registry.CurrentUser, StringProtection.StringTable.Get(107686), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(107800), Registry.CurrentUser, StringProtection.StringTable.Get(107874), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunOnceExFilePaths()
@@ -171,15 +171,15 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetStartupRegistryHCURunOnceExFilePaths("", ref asepObjects);
         }
-        public static List<string> GetStartupRegistryHCURunOnceExFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHCURunOnceExFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHCURunOnceExFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHCURunOnceExFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
-        public static List<string> GetStartupRegistryHCURunOnceExFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHCURunOnceExFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(108012), Registry.CurrentUser, StringProtection.StringTable.Get(108080), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(108186), Registry.CurrentUser, StringProtection.StringTable.Get(108254), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(108012), Registry.CurrentUser, StringProtection.StringTable.Get(108080), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(108186), Registry.CurrentUser, StringProtection.StringTable.Get(108254), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         public static List<string> GetStartupRegistryHCURunServicesFilePaths()
@@ -187,15 +187,15 @@ namespace CalnoVik
             List<ASEPObject> asepObjects = null;
             return GetStartupRegistryHCURunServicesFilePaths("", ref asepObjects);
         }
-        public static List<string> GetStartupRegistryHCURunServicesFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects)
+        public static List<string> GetStartupRegistryHCURunServicesFilePaths(string checkHash, ref List<ASEPObject> asepObjects)
         {
             List<ResourceObjectRegistryValue> orphanedEntries = null;
-            return GetStartupRegistryHCURunServicesFilePaths(fileNameFilter, ref asepObjects, ref orphanedEntries);
+            return GetStartupRegistryHCURunServicesFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
-        public static List<string> GetStartupRegistryHCURunServicesFilePaths(string fileNameFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
+        public static List<string> GetStartupRegistryHCURunServicesFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {
-            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(108384), Registry.CurrentUser, StringProtection.StringTable.Get(108452), fileNameFilter, ref asepObjects, ref orphanedEntries);
-            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(108562), Registry.CurrentUser, StringProtection.StringTable.Get(108630), fileNameFilter, ref asepObjects, ref orphanedEntries));
+            List<string> files = GetRegistryASEPs(StringProtection.StringTable.Get(108384), Registry.CurrentUser, StringProtection.StringTable.Get(108452), checkHash, ref asepObjects, ref orphanedEntries);
+            files.AddRange(GetRegistryASEPs(StringProtection.StringTable.Get(108562), Registry.CurrentUser, StringProtection.StringTable.Get(108630), checkHash, ref asepObjects, ref orphanedEntries));
             return files;
         }
         /// <summary>

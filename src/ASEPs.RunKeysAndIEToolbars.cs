@@ -43,7 +43,8 @@ namespace CalnoVik
             return GetStartupRegistryHLMRunOnceSetupFilePaths(checkHash, ref asepObjects, ref orphanedEntries);
         }
         /// <summary>
-        /// Same two-location pattern as group 1, appending into shared lists.
+        /// Same two-location pattern as GetStartupRegistryHLMRunOnceFilePaths, appending into
+        /// shared lists.
         /// </summary>
         public static List<string> GetStartupRegistryHLMRunOnceSetupFilePaths(string checkHash, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> orphanedEntries)
         {

@@ -123,7 +123,7 @@ namespace CalnoVik
                                         // root hive name, so the entry can later be traced back to
                                         // its registry location.
                                         asep.ExtraData1 = keyPath;
-                                        asep.ExtraData2 = rootKey.Name.ToString();
+                                        asep.ExtraData2 = rootKey.Name;
                                         asepObjects.Add(asep);
                                     }
                                 }
@@ -220,7 +220,7 @@ namespace CalnoVik
                                             asep.DisplayName = subKeyName;
                                             asep.ASEPID = "";
                                             asep.ExtraData1 = keyPath;
-                                            asep.ExtraData2 = rootKey.Name.ToString();
+                                            asep.ExtraData2 = rootKey.Name;
                                             asepObjects.Add(asep);
                                         }
                                     }

@@ -84,7 +84,7 @@ namespace CalnoVik
                                         entry.ExtraData1 = sK;
                                         // The root hive name is kept so that the subkey can be
                                         // found again under the right hive later.
-                                        entry.ExtraData2 = regRoot.Name.ToString();
+                                        entry.ExtraData2 = regRoot.Name;
                                         entry.ParentProcess = WebBrowserUtils.filePathMozillaFirefox();
 
                                         Entries.Add(entry);
@@ -105,7 +105,7 @@ namespace CalnoVik
                                         entry.DisplayName = sK;
                                     entry.ASEPID = RegistryUtils.GetValue(regRoot, subKey + @"\" + sK, "");
                                     entry.ExtraData1 = sK;
-                                    entry.ExtraData2 = regRoot.Name.ToString();
+                                    entry.ExtraData2 = regRoot.Name;
                                     entry.ParentProcess = WebBrowserUtils.filePathMozillaFirefox();
 
                                     Entries.Add(entry);

@@ -488,7 +488,7 @@ internal sealed partial class ASEPs
 								asepObject.ExtraData1 = RegistryUtils.GetValue(key, value, valueName);
 								// The hive name is kept so the same value name under the current
 								// user and under the local machine can be told apart.
-								asepObject.ExtraData2 = key.Name.ToString();
+								asepObject.ExtraData2 = key.Name;
 								asepObjects.Add(asepObject);
 							}
 						}

@@ -86,7 +86,7 @@ namespace CalnoVik
                                 curObject.ExtraData1 = RegistryUtils.GetValue(KVP.Key, KVP.Value, ValueName);
                                 // Name holds the full hive name, for example "HKEY_CURRENT_USER",
                                 // so the UI can show which hive the entry came from.
-                                curObject.ExtraData2 = BaseKey.Name.ToString();
+                                curObject.ExtraData2 = BaseKey.Name;
                                 ASEPSList.Add(curObject);
                             }
                         }
@@ -346,7 +346,7 @@ namespace CalnoVik
                                 curObject.ExtraData1 = StringUtils.GetMd5Hash(ValueData);
                                 // Records which hive the entry came from, so machine-wide and
                                 // per-user entries with the same name stay distinguishable.
-                                curObject.ExtraData2 = BaseKey.Name.ToString();
+                                curObject.ExtraData2 = BaseKey.Name;
                                 ASEPSList.Add(curObject);
                             }
                         }

@@ -14,12 +14,10 @@ internal sealed partial class ASEPs
 	public static List<string> GetPROTOCOLSFiltersFilePaths(string fileFilter, ref List<ASEPObject> asepObjects)
 	{
 		List<string> paths = new List<string>();
-		List<string> result;
 		try
 		{
 			string[] subKeyNames = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, StringProtection.StringTable.Get(117362));
-			string[] array = subKeyNames;
-			foreach (string entryName in array)
+			foreach (string entryName in subKeyNames)
 			{
 				if (entryName == null)
 				{
@@ -63,8 +61,7 @@ internal sealed partial class ASEPs
 			// the result can be partial.
 			Program.LogError(StringProtection.StringTable.Get(117646), StringProtection.StringTable.Get(117660), StringProtection.StringTable.Get(117722), ex);
 		}
-		result = paths;
-		return result;
+		return paths;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -88,7 +85,6 @@ internal sealed partial class ASEPs
 	public static List<string> GetWindowsFirewallFilesFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
 	{
 		List<string> paths = new List<string>();
-		List<string> result;
 		try
 		{
 			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
@@ -140,8 +136,7 @@ internal sealed partial class ASEPs
 		{
 			Program.LogError(StringProtection.StringTable.Get(118094), StringProtection.StringTable.Get(118108), StringProtection.StringTable.Get(118156), ex);
 		}
-		result = paths;
-		return result;
+		return paths;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -184,7 +179,6 @@ internal sealed partial class ASEPs
 	public static List<string> GetFolderTasks(TaskFolder folder, string fileFilter, ref List<ASEPObject> asepObjects, ref List<string> missingTasks, bool startupTriggeredOnly)
 	{
 		List<string> paths = new List<string>();
-		List<string> result;
 		try
 		{
 			foreach (Microsoft.Win32.TaskScheduler.Task task in folder.Tasks)
@@ -300,8 +294,7 @@ internal sealed partial class ASEPs
 		{
 			Program.LogError(StringProtection.StringTable.Get(118556), StringProtection.StringTable.Get(118570), StringProtection.StringTable.Get(118620), ex3);
 		}
-		result = paths;
-		return result;
+		return paths;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -444,7 +437,6 @@ internal sealed partial class ASEPs
 	public static List<string> GetPoliciesExplorerRunFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryValue> missingEntries)
 	{
 		List<string> paths = new List<string>();
-		List<string> result;
 		try
 		{
 			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
@@ -506,8 +498,7 @@ internal sealed partial class ASEPs
 		{
 			Program.LogError(StringProtection.StringTable.Get(119828), StringProtection.StringTable.Get(119842), StringProtection.StringTable.Get(119890), ex);
 		}
-		result = paths;
-		return result;
+		return paths;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -529,7 +520,6 @@ internal sealed partial class ASEPs
 	public static List<string> GetIEActiveXObjectsFilePaths(string fileFilter, ref List<ASEPObject> asepObjects, ref List<ResourceObjectRegistryKey> missingKeys)
 	{
 		List<string> paths = new List<string>();
-		List<string> result;
 		try
 		{
 			List<KeyValuePair<RegistryKey, string>> locations = new List<KeyValuePair<RegistryKey, string>>();
@@ -585,8 +575,7 @@ internal sealed partial class ASEPs
 		{
 			Program.LogError(StringProtection.StringTable.Get(120250), StringProtection.StringTable.Get(120264), StringProtection.StringTable.Get(120308), ex);
 		}
-		result = paths;
-		return result;
+		return paths;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

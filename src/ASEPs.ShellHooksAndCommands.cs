@@ -307,13 +307,13 @@ namespace CalnoVik
                     KeyName = KVP.Value;
                     String[] ValueNames = RegistryUtils.GetValueNames(BaseKey, KeyName);
 
-                    foreach (String beep in ValueNames)
+                    foreach (String ValueName in ValueNames)
                     {
-                        if (beep == null)
+                        if (ValueName == null)
                         {
                             continue;
                         }
-                        String ValueData = RegistryUtils.GetValue(BaseKey, KeyName, beep);
+                        String ValueData = RegistryUtils.GetValue(BaseKey, KeyName, ValueName);
                         // Data of ten characters or fewer is skipped before any path parsing. For
                         // example, "C:\a\b.exe" is exactly 10 characters and is skipped, while
                         // "C:\a\bc.exe" at 11 is kept.
@@ -338,7 +338,7 @@ namespace CalnoVik
                                 ASEPObject curObject = new ASEPObject();
                                 curObject.ASEP = ResourceObject.ASEPRUN;
                                 curObject.FilePath = FinalFileName.ToLower();
-                                curObject.DisplayName = beep;
+                                curObject.DisplayName = ValueName;
                                 // The raw command line serves as the ID and its MD5 hash as
                                 // ExtraData1. Two values with identical data therefore share an ID
                                 // even if their names differ.
@@ -383,15 +383,15 @@ namespace CalnoVik
                 String TargetStr = "txtfile,regfile,inifile,batfile,comfile,cmdfile,exefile,piffile,FirmwareFile";
                 String[] StrSpilt = TargetStr.Split(new Char[] { ',' });
 
-                foreach (String iC in StrSpilt)
+                foreach (String ClassName in StrSpilt)
                 {
-                    if (iC == null)
+                    if (ClassName == null)
                     {
                         continue;
                     }
                     // An empty value name reads the key's default value, which is where the open
                     // command lives.
-                    String ValueData = RegistryUtils.GetValue(Registry.ClassesRoot, iC + @"\shell\open\command\", "");
+                    String ValueData = RegistryUtils.GetValue(Registry.ClassesRoot, ClassName + @"\shell\open\command\", "");
                     // ValueData is overwritten with the cleaned path. The ASEPID assignment
                     // therefore has to re-read the key to keep the raw command line.
                     ValueData = FileSystemUtils.GetCanonicalDirectory(ValueData);
@@ -411,10 +411,10 @@ namespace CalnoVik
                             ASEPObject curObject = new ASEPObject();
                             curObject.ASEP = ResourceObject.ASEPSHELLOPEN;
                             curObject.FilePath = ValueData.ToLower();
-                            curObject.DisplayName = iC;
+                            curObject.DisplayName = ClassName;
                             // This re-read returns the unmodified command, not the cleaned path
                             // held in ValueData.
-                            curObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, iC + @"\shell\open\command\", "");
+                            curObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, ClassName + @"\shell\open\command\", "");
                             curObject.ExtraData1 = "";
                             curObject.ExtraData2 = "";
                             ASEPSList.Add(curObject);
@@ -450,15 +450,15 @@ namespace CalnoVik
             List<String> Files = new List<String>();
             try
             {
-                String[] ValueNames = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, "");
+                String[] SubKeyNames = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, "");
 
-                foreach (String iC in ValueNames)
+                foreach (String SubKeyName in SubKeyNames)
                 {
-                    if (iC == null)
+                    if (SubKeyName == null)
                     {
                         continue;
                     }
-                    String ValueData = RegistryUtils.GetValue(Registry.ClassesRoot, iC + @"\shell\open\command\", "");
+                    String ValueData = RegistryUtils.GetValue(Registry.ClassesRoot, SubKeyName + @"\shell\open\command\", "");
                     // Same ten-character cutoff as the Run scan. Keys without an open command also
                     // drop out here.
                     if (ValueData.Length <= 10)
@@ -482,10 +482,10 @@ namespace CalnoVik
                             ASEPObject curObject = new ASEPObject();
                             curObject.ASEP = ResourceObject.ASEPSHELLOPEN;
                             curObject.FilePath = FinalFileName.ToLower();
-                            curObject.DisplayName = iC;
+                            curObject.DisplayName = SubKeyName;
                             // The raw command is re-read because ValueData was only used to derive
                             // the sanitised path. ExtraData1 then hashes that raw command.
-                            curObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, iC + @"\shell\open\command\", "");
+                            curObject.ASEPID = RegistryUtils.GetValue(Registry.ClassesRoot, SubKeyName + @"\shell\open\command\", "");
                             curObject.ExtraData1 = StringUtils.GetMd5Hash(curObject.ASEPID);
                             curObject.ExtraData2 = "";
                             ASEPSList.Add(curObject);
@@ -526,16 +526,16 @@ namespace CalnoVik
                 
                 foreach (KeyValuePair<RegistryKey, string> KVP in Folders)
                 {
-                    String[] ValueNames = RegistryUtils.GetSubKeyNames(KVP.Key, KVP.Value);
-                    foreach (String ValueName in ValueNames)
+                    String[] SubKeyNames = RegistryUtils.GetSubKeyNames(KVP.Key, KVP.Value);
+                    foreach (String SubKeyName in SubKeyNames)
                     {
-                        if (ValueName == null)
+                        if (SubKeyName == null)
                         {
                             continue;
                         }
                         // KVP.Value already ends in a backslash, so the subkey name is appended
                         // without one.
-                        String keypath = KVP.Value + ValueName;
+                        String keypath = KVP.Value + SubKeyName;
                         // StubPath and Version are read once per component and copied into every
                         // hook entry found under it.
                         String ValueData = RegistryUtils.GetValue(KVP.Key, keypath, "StubPath");
@@ -566,10 +566,10 @@ namespace CalnoVik
                                     ASEPObject curObject = new ASEPObject();
                                     curObject.ASEP = ResourceObject.ASEPACTIVESETUP;
                                     curObject.FilePath = FinalFileName.ToLower();
-                                    curObject.DisplayName = ValueName;
+                                    curObject.DisplayName = SubKeyName;
                                     // The ID is the hash of the component subkey name. Every hook
                                     // file under one component therefore shares the same ID.
-                                    curObject.ASEPID = StringUtils.GetMd5Hash(ValueName);
+                                    curObject.ASEPID = StringUtils.GetMd5Hash(SubKeyName);
                                     curObject.ExtraData1 = ValueData;
                                     curObject.ExtraData2 = Version;
                                     ASEPSList.Add(curObject);

@@ -28,7 +28,7 @@ namespace CalnoVik
         /// for each one when Entries is not null.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetMozillaPluginsFilePaths(string FilePathStopAt, ref List<ASEPObject> Entries)
+        public static List<string> GetMozillaPluginsFilePaths(string FileHash, ref List<ASEPObject> Entries)
         {
             List<string> ret = new List<string>();
 
@@ -61,11 +61,11 @@ namespace CalnoVik
                         defaultValue = FileSystemUtils.ExpandEnvironmentVariables(defaultValue);
                         if (File.Exists(defaultValue))
                         {
-                            if (FilePathStopAt.Length > 0)
+                            if (FileHash.Length > 0)
                             {
                                 // Matching is by content hash, so a file that was renamed or moved
                                 // is still found. Only that one file is recorded.
-                                if (FileSystemUtils.GetQMD5HashFromFile(defaultValue) == FilePathStopAt)
+                                if (FileSystemUtils.GetQMD5HashFromFile(defaultValue) == FileHash)
                                 {
                                     ret.Add(defaultValue.ToLower());
 
@@ -136,7 +136,7 @@ namespace CalnoVik
         /// names contain '@'. Paths are returned lower-cased.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<string> GetMozillaExtensionsFilePaths(string FilePathStopAt, ref List<ASEPObject> Entries)
+        public static List<string> GetMozillaExtensionsFilePaths(string FileHash, ref List<ASEPObject> Entries)
         {
             // This flag is always false, so the folder scan below always runs.
             bool useProfileSection = false;
@@ -160,9 +160,9 @@ namespace CalnoVik
 
                             if (File.Exists(file))
                             {
-                                if (FilePathStopAt.Length > 0)
+                                if (FileHash.Length > 0)
                                 {
-                                    if (FileSystemUtils.GetQMD5HashFromFile(file) == FilePathStopAt)
+                                    if (FileSystemUtils.GetQMD5HashFromFile(file) == FileHash)
                                     {
                                         ret.Add(file.ToLower());
 
@@ -218,9 +218,9 @@ namespace CalnoVik
                                 string fileToLookFor = Path.Combine(subdir, @"install.rdf");
                                 if (File.Exists(fileToLookFor))
                                 {
-                                    if (FilePathStopAt.Length > 0)
+                                    if (FileHash.Length > 0)
                                     {
-                                        if (FileSystemUtils.GetQMD5HashFromFile(fileToLookFor) == FilePathStopAt)
+                                        if (FileSystemUtils.GetQMD5HashFromFile(fileToLookFor) == FileHash)
                                         {
                                             ret.Add(fileToLookFor.ToLower());
 
@@ -434,14 +434,14 @@ namespace CalnoVik
 
         #region Other
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string ClassRootHandlerValue(string infoTip)
+        public static string ClassRootHandlerValue(string clsid)
         {
             string HandlerValue = "";
             try
             {
-                HandlerValue = RegistryUtils.GetValue(Registry.ClassesRoot, @"CLSID\" + infoTip, @"");
+                HandlerValue = RegistryUtils.GetValue(Registry.ClassesRoot, @"CLSID\" + clsid, @"");
                 if (HandlerValue.Length == 0)
-                    HandlerValue = RegistryUtils.GetValue(Registry.ClassesRoot, @"Wow6432Node\CLSID\" + infoTip, @"");
+                    HandlerValue = RegistryUtils.GetValue(Registry.ClassesRoot, @"Wow6432Node\CLSID\" + clsid, @"");
             }
             catch
             {

@@ -162,6 +162,6 @@ namespace CalnoVik
     internal static class Messages
     {
         public const string AsepFind = "An error occured while searching for ASEPs in ";
-        public const string AsepFindAnother = "An error occured while reading a Chrome extension's file";
+        public const string ChromeExtensionFileRead = "An error occured while reading a Chrome extension's file";
     }
 }

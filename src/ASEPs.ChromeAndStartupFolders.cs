@@ -29,7 +29,7 @@ namespace CalnoVik
 			{
 				string[] clsidSubkeys;
 				string clsidPath = "";
-				string aseppath1a = "";
+				string filePath = "";
 
 				clsidSubkeys = RegistryUtils.GetSubKeyNames(Registry.ClassesRoot, @"CLSID");
 				foreach (string clsidSubkey in clsidSubkeys)
@@ -50,18 +50,18 @@ namespace CalnoVik
 						if (clsidPath.Length > 10)
 						{
 							// Check file exists.
-							aseppath1a = FileSystemUtils.ExpandEnvironmentVariables(clsidPath);
-							if (File.Exists(aseppath1a))
+							filePath = FileSystemUtils.ExpandEnvironmentVariables(clsidPath);
+							if (File.Exists(filePath))
 							{
 								// An empty restrictToProgramFullPath means no filter and every
 								// existing file is kept; otherwise the file's full path must equal
 								// it exactly, so the caller has to pass it in the same form
 								// GetFullPathOrFileName returns.
-								if ((restrictToProgramFullPath.Length > 0 && FileSystemUtils.GetFullPathOrFileName(aseppath1a) == restrictToProgramFullPath) || (restrictToProgramFullPath.Length == 0))
+								if ((restrictToProgramFullPath.Length > 0 && FileSystemUtils.GetFullPathOrFileName(filePath) == restrictToProgramFullPath) || (restrictToProgramFullPath.Length == 0))
 								{
 									// Paths go into the result lower-cased, so callers that
 									// compare against this list need lower-case input.
-									aseps.Add(aseppath1a.ToLower());
+									aseps.Add(filePath.ToLower());
 
 									// A null list means the caller only wants the path strings, as
 									// the parameterless overloads do.
@@ -70,7 +70,7 @@ namespace CalnoVik
 										ASEPObject resourceObject = new ASEPObject();
 										
 										resourceObject.ASEP = ASEP_AppInit_DLLs_Enum.ToString();
-										resourceObject.FilePath = aseppath1a.ToLower();
+										resourceObject.FilePath = filePath.ToLower();
 										resourceObject.DisplayName = clsidSubkey;
 										resourceObject.ASEPID = clsidPath;
 										resourceObject.ExtraData1 = "";
@@ -643,7 +643,7 @@ namespace CalnoVik
 			{
 				// Errors are logged with the file path as context and the outputs keep whatever
 				// was set before the failure.
-				Program.LogError("ParseExtensionChromePreferencesFile_1", Messages.AsepFindAnother, @"" + "\r\n\r\nContext Info:\r\n" + "filepath: " + chromePreferencesFilepath, ex);
+				Program.LogError("ParseExtensionChromePreferencesFile_1", Messages.ChromeExtensionFileRead, @"" + "\r\n\r\nContext Info:\r\n" + "filepath: " + chromePreferencesFilepath, ex);
 			}
 		}
 
@@ -663,11 +663,11 @@ namespace CalnoVik
 
 			try
 			{
-				string aseppath1 = Path.Combine(WebBrowserUtils.pathGoogleChromeUserData(), @"Default\Preferences");
+				string chromePreferencesFilepath = Path.Combine(WebBrowserUtils.pathGoogleChromeUserData(), @"Default\Preferences");
 
-				if (File.Exists(aseppath1))
+				if (File.Exists(chromePreferencesFilepath))
 				{
-					string jsonFileContents = FileSystemUtils.ReadWritableFileTo(aseppath1);
+					string jsonFileContents = FileSystemUtils.ReadWritableFileTo(chromePreferencesFilepath);
 					if (jsonFileContents.Contains("extensions"))
 					{
 						MatchCollection matches = Regex.Matches(jsonFileContents, @"""path"": ""(?<PATH>[^""]+)""", RegexOptions.IgnoreCase);

@@ -95,7 +95,7 @@ namespace CalnoVik
                                 filePath = command;
                             }
 
-                            // Clean it up via cleanPath() and add it to the ArrayList
+                            // Clean it up via GetCanonicalDirectory() and add it to the ArrayList
                             filePath = FileSystemUtils.GetCanonicalDirectory(filePath);
                             // Values whose cleaned path is not an existing file are dropped
                             // silently and never reported.

@@ -2644,7 +2644,7 @@ namespace CalnoVik.Utilities
                     {
                         using (StreamReader sw = new StreamReader(fs))
                         {
-                            retval = sw.ReadToEnd().ToString();
+                            retval = sw.ReadToEnd();
                             sw.Close();
                         }
                         fs.Close();
@@ -3022,12 +3022,12 @@ namespace CalnoVik.Utilities
                     inp = inp.Replace("!", "");
                     inp = inp.Replace("@", "");
 
-                    file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"CLSID\" + inp + @"\InprocServer32", @"").ToString();
+                    file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"CLSID\" + inp + @"\InprocServer32", @"");
 
                     // if we didn't get this, then try the out of process value
-                    if ((file.ToLower() == "mscoree.dll") && (RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"CLSID\" + inp + @"\InprocServer32", @"CodeBase").ToString().Length > 0))
+                    if ((file.ToLower() == "mscoree.dll") && (RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"CLSID\" + inp + @"\InprocServer32", @"CodeBase").Length > 0))
                     {
-                        file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"CLSID\" + inp + @"\InprocServer32", @"CodeBase").ToString().Replace("file:///", "");
+                        file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"CLSID\" + inp + @"\InprocServer32", @"CodeBase").Replace("file:///", "");
                     }
                     else if (file.ToLower() == "mscoree.dll")
                     {
@@ -3055,12 +3055,12 @@ namespace CalnoVik.Utilities
 
                             if (RegistryUtils.KeyExists(Microsoft.Win32.Registry.ClassesRoot, @"WOW6432Node\CLSID\" + inp + @"\InprocServer32") == true)
                             {
-                                file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"WOW6432Node\CLSID\" + inp + @"\InprocServer32", @"").ToString();
+                                file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"WOW6432Node\CLSID\" + inp + @"\InprocServer32", @"");
 
                                 // if we didn't get this, then try the out of process value
-                                if ((file.ToLower() == "mscoree.dll") && (RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"WOW6432Node\CLSID\" + inp + @"\InprocServer32", @"CodeBase").ToString().Length > 0))
+                                if ((file.ToLower() == "mscoree.dll") && (RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"WOW6432Node\CLSID\" + inp + @"\InprocServer32", @"CodeBase").Length > 0))
                                 {
-                                    file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"WOW6432Node\CLSID\" + inp + @"\InprocServer32", @"CodeBase").ToString().Replace("file:///", "");
+                                    file = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"WOW6432Node\CLSID\" + inp + @"\InprocServer32", @"CodeBase").Replace("file:///", "");
                                 }
                                 else if (file.ToLower() == "mscoree.dll")
                                 {
@@ -3113,7 +3113,7 @@ namespace CalnoVik.Utilities
                 if (RegistryUtils.KeyExists(Microsoft.Win32.Registry.ClassesRoot, strcom + @"\CLSID"))
                 {
                     String clsid = string.Empty;
-                    clsid = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, strcom + @"\CLSID", "").ToString();
+                    clsid = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, strcom + @"\CLSID", "");
                     if (clsid.Length > 0)
                     {
                         detect = GetFileFromClsidString(clsid);
@@ -3135,7 +3135,7 @@ namespace CalnoVik.Utilities
 
             try
             {
-                svalue = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"Addins\" + namez + @"\DLLPath", "").ToString();
+                svalue = RegistryUtils.GetStringValueExpanded(Microsoft.Win32.Registry.ClassesRoot, @"Addins\" + namez + @"\DLLPath", "");
 
                 // A value starting with "*" is treated as no path.
                 if (svalue.IndexOf(@"*") == 0)

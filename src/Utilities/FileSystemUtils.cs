@@ -2210,12 +2210,10 @@ namespace CalnoVik.Utilities
         {
             try
             {
-                String inputpath = longpath;
                 StringBuilder vsb = new StringBuilder(256);
-                int vcapacity = vsb.Capacity;
 
                 //Get the short path :)
-                int vlength = NativeMethods.GetShortPathName(inputpath, vsb, vcapacity);
+                int vlength = NativeMethods.GetShortPathName(longpath, vsb, vsb.Capacity);
 
                 uint error = (uint)Marshal.GetLastWin32Error();
 
@@ -2242,9 +2240,8 @@ namespace CalnoVik.Utilities
             try
             {
                 StringBuilder sb = new StringBuilder(512);
-                uint length = (uint)sb.Capacity;
 
-                NativeMethods.GetLongPathName(path, sb, length);
+                NativeMethods.GetLongPathName(path, sb, (uint)sb.Capacity);
 
                 pathupdated = sb.ToString();
 

@@ -273,9 +273,9 @@ namespace CalnoVik.Utilities
 
                     if (asIsFormat == false)
                     {
-                        // CutOffZeroByte returns a non-empty string only for zip, cab, lnk or http
+                        // GetContainerType returns a non-empty string only for zip, cab, lnk or http
                         // values. It acts purely as a flag here; its returned text is not used.
-                        if (CutOffZeroByte(dirseed).Length > 0)
+                        if (GetContainerType(dirseed).Length > 0)
                         {
                             dirseed = ExtractPathFromContainer(dirseed);
                         }
@@ -481,16 +481,16 @@ namespace CalnoVik.Utilities
                     {
                         indpos += 4;
                         foundpath = GetCanonicalDirectory(fullcommandstring.Substring(0, indpos), true, true);
-                        String ColonDetection = fullcommandstring.Substring(indpos, fullcommandstring.Length - indpos);
-                        if (ColonDetection.Length > 0)
+                        String arguments = fullcommandstring.Substring(indpos, fullcommandstring.Length - indpos);
+                        if (arguments.Length > 0)
                         {
-                            ColonDetection = ColonDetection.Trim();
-                            if (ColonDetection.StartsWith("\""))
+                            arguments = arguments.Trim();
+                            if (arguments.StartsWith("\""))
                             {
-                                ColonDetection = ColonDetection.Substring(1, ColonDetection.Length - 1);
+                                arguments = arguments.Substring(1, arguments.Length - 1);
                             }
-                            ColonDetection = ColonDetection.Trim();
-                            foundcommandstring = ColonDetection;
+                            arguments = arguments.Trim();
+                            foundcommandstring = arguments;
                         }
                     }
                 }
@@ -560,7 +560,7 @@ namespace CalnoVik.Utilities
         /// "" for anything else or on error.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static String CutOffZeroByte(String detect)
+        public static String GetContainerType(String detect)
         {
             try
             {
@@ -1046,7 +1046,7 @@ namespace CalnoVik.Utilities
                 fs.Close();
                 fs = null;
 
-                if (TestBufferMicrosoftCrFilm(buffer) == true)
+                if (TestBufferCab(buffer) == true)
                 {
                     return true;
                 }
@@ -1079,7 +1079,7 @@ namespace CalnoVik.Utilities
         /// shorter array throws IndexOutOfRangeException, because these methods have no catch.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool TestBufferMicrosoftCrFilm(byte[] buff)
+        public static bool TestBufferCab(byte[] buff)
         {
             if (buff[0x0000] == 0x4D)
             {
@@ -2639,10 +2639,10 @@ namespace CalnoVik.Utilities
                 {
                     using (FileStream fs = new FileStream(fname, FileMode.Open, FileAccess.Read))
                     {
-                        using (StreamReader sw = new StreamReader(fs))
+                        using (StreamReader sr = new StreamReader(fs))
                         {
-                            retval = sw.ReadToEnd();
-                            sw.Close();
+                            retval = sr.ReadToEnd();
+                            sr.Close();
                         }
                         fs.Close();
                     }

@@ -586,7 +586,7 @@ namespace CalnoVik
                 // only one row is open at a time.
                 if (!AlertMode)
                 {
-                    ((ctlFeature_Programs)(object)Program.ofrmMain.LoadedFeatureControl).CollapseOtherPrograms(oProgramObject.GetProductKey());
+                    ((ctlFeature_Programs)Program.ofrmMain.LoadedFeatureControl).CollapseOtherPrograms(oProgramObject.GetProductKey());
                 }
             }
             catch (Exception ex)

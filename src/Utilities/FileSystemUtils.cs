@@ -1215,7 +1215,7 @@ namespace CalnoVik.Utilities
         /// false.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsPE32(String detect)
+        public static bool IsDotNetAssembly(String detect)
         {
             bool bcode = false;
             uint dw;
@@ -2817,7 +2817,7 @@ namespace CalnoVik.Utilities
         /// SfcIsFileProtected returns non-zero for files under Windows Resource Protection.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsFileOSProcedure(String fname)
+        public static bool IsFileProtectedBySfc(String fname)
         {
             bool retval = false;
 

@@ -263,7 +263,7 @@ internal sealed class NetUtils
 	}
 
 	[MethodImplAttribute(MethodImplOptions.NoInlining)]
-	internal static void GetNetIORegValues(out long bytesSent, out long bytesReceived)
+	internal static void GetNetworkByteCounts(out long bytesSent, out long bytesReceived)
 	{
 		// Both outputs stay zero when no network is available or reading statistics throws.
 		bytesSent = 0L;

@@ -59,21 +59,21 @@ namespace CalnoVik.Tests
         {
             string text = MakeFile("a.txt", new string('x', 2048));
             Assert.True(FileSystemUtils.IsPEFormat(Assembly));
-            Assert.True(FileSystemUtils.IsPE32(Assembly));
+            Assert.True(FileSystemUtils.IsDotNetAssembly(Assembly));
             Assert.False(FileSystemUtils.IsPEFormat(text));
-            Assert.False(FileSystemUtils.IsPE32(text));
+            Assert.False(FileSystemUtils.IsDotNetAssembly(text));
         }
 
-        // IsPE32 tests the CLR header's address (data directory 14). The same assembly with that
-        // address cleared, its size left, is native code.
+        // IsDotNetAssembly tests the CLR header's address (data directory 14). The same assembly
+        // with that address cleared, its size left, is native code.
         [Fact]
-        public void IsPE32ReadsTheClrDirectoryEntryItself()
+        public void IsDotNetAssemblyReadsTheClrDirectoryEntryItself()
         {
             byte[] pe = File.ReadAllBytes(Assembly);
             int optionalHeader = BitConverter.ToInt32(pe, 0x3C) + 24;
             int clr = optionalHeader + (BitConverter.ToUInt16(pe, optionalHeader) == 0x20B ? 0x70 : 0x60) + 14 * 8;
             Array.Clear(pe, clr, 4);
-            Assert.False(FileSystemUtils.IsPE32(MakeFile("pe.dll", pe)));
+            Assert.False(FileSystemUtils.IsDotNetAssembly(MakeFile("pe.dll", pe)));
         }
 
         [Theory]
@@ -315,7 +315,7 @@ namespace CalnoVik.Tests
             Assert.False(NetUtils.IsConnectedToNetwork());
             Func<long> received = () => NetworkInterface.GetAllNetworkInterfaces().Sum(n => n.GetIPv4Statistics().BytesReceived);
             long before = received();
-            NetUtils.GetNetIORegValues(out long sent, out long got);
+            NetUtils.GetNetworkByteCounts(out long sent, out long got);
             Assert.InRange(got, before, received());
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
